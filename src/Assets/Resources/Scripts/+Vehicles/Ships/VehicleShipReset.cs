@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VehicleShipReset : MonoBehaviour {
+	void Start () {
+		Global.playerShip.Reset();
+	}
+}

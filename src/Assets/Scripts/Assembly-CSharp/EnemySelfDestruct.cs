@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class EnemySelfDestruct : MonoBehaviour {
+	
+	
+	Transform cachedPlayer;
+	
+	public float damage = 5f;
+	public float explodeDistance = 10f;
+	
+	void Awake () {
+		cachedPlayer = (Transform)Global.playerShip.transform;
+	}
+	
+	void FixedUpdate () {
+		if ((transform.position - cachedPlayer.position).sqrMagnitude < explodeDistance * 5f) {
+			Global.playerShip.DamageShip(damage);
+			
+			GetComponent<EnemyController>().InstantKill();
+		}
+	}
+	
+}

@@ -1,0 +1,74 @@
+using UnityEngine;
+
+public class CommonRotate : MonoBehaviour 
+{
+
+	public Vector3 rotationVector;
+	public bool setRandom;
+	
+	bool enabled;
+	bool process = true;
+	Vector3 randomRotation;
+	
+	private Transform cachedTransform;
+	private void Awake()
+	{
+		cachedTransform = transform;
+	}
+
+	private void OnEnable()
+	{
+		if(setRandom)
+		{
+			SetRandom();
+		}
+		
+		if(!enabled)
+		{
+			enabled = true;
+		}
+	}
+
+    void OnBecameInvisible()
+    {
+        process = false;
+    }
+    void OnBecameVisible()
+    {
+        process = true;
+    }
+
+	private void SetRandom()
+	{
+		randomRotation = new Vector3(Random.Range(-rotationVector.x,rotationVector.x),Random.Range(-rotationVector.y,rotationVector.y),Random.Range(-rotationVector.z,rotationVector.z));
+	}
+
+	private void FixedUpdate()
+	{
+		if(enabled && process)
+		{
+			if(!setRandom)
+			{
+				cachedTransform.Rotate(rotationVector*Time.deltaTime);
+			}
+			else
+			{
+				cachedTransform.Rotate(randomRotation*Time.deltaTime);
+			}
+		}
+	}
+	
+	public void Trigger()
+	{
+		if(!enabled)
+		{
+			enabled = true;
+		}
+	}
+	
+	public void Stop()
+	{
+		enabled = false;	
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HudSetRedHaze : MonoBehaviour {
+
+	void Awake () {
+		Global.redHaze = renderer;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HudSetTopCamera : MonoBehaviour {
+
+	void Awake () {
+		Global.topCamera = transform.camera;
+	}
+}

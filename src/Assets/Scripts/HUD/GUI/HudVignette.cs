@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HudVignette : MonoBehaviour {
+
+	void Awake () {
+		Global.hudVignette=this;
+	}
+}

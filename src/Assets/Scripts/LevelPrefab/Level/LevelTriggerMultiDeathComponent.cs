@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class LevelTriggerMultiDeathComponent : MonoBehaviour {
+
+	public GameObject[] otherComponents;
+	public MonoBehaviour[] triggerScripts;
+	public string triggerScriptsMethod = "Trigger";
+
+	void OnDrawGizmos () {
+		foreach(GameObject go in otherComponents) {
+			Gizmos.DrawLine(transform.position, go.transform.position);
+		}
+	}
+
+	public void Trigger() {
+		bool allDead = false;
+
+		foreach(GameObject go in otherComponents) {
+			if(go.activeSelf ) {
+				allDead = true;
+				break;
+			}
+		}
+
+		if(!allDead) {
+			foreach(MonoBehaviour g in triggerScripts) {
+				g.StartCoroutine(triggerScriptsMethod);
+			}
+		}
+	}
+}

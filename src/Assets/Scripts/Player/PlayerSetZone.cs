@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayerSetZone : MonoBehaviour
+{
+	void Awake()
+	{
+		Global.playerZone = transform;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SkinSet : MonoBehaviour {
+
+	public Texture skinTexture;
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CommonDontDestroyOnLoad : MonoBehaviour {
+	
+	private void Awake() {
+		DontDestroyOnLoad(gameObject);
+	}
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StateIdleFindOrigin : MonoBehaviour {
+							
+	void UseState () {
+
+	}
+}

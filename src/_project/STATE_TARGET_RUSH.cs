@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StateTargetRush : MonoBehaviour {
+
+	void UseState () {
+		
+	}
+}
