@@ -76,7 +76,7 @@ public class MenuButlerAnimation : MonoBehaviour
         animationMesh.Play("oil_to_ship");
         while (animationMesh.isPlaying)
             yield return null;
-        StartCoroutine(skipToShipPost[Random.Range(0, skipToShipPost.Length)]);
+        StartCoroutine(oilToShipPost[Random.Range(0, oilToShipPost.Length)]);
     }
     private IEnumerator LookAtShip()
     {

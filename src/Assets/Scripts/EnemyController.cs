@@ -238,7 +238,7 @@ public class EnemyController : MonoBehaviour {
 		if(DoDamage()) {
 			if(enemyActive && delayTakeDamage == 0 || enemyActive && Time.time - triggerTime > delayTakeDamage) {
 				
-				if(Global.cameraAttach) Global.cameraAttach.enemyHitSource.volume = 1 * (Global.settingsSoundVolume/100);
+				if(Global.cameraAttach) Global.cameraAttach.enemyHitSource.volume = 1 * (Global.settingsSoundVolume/100f);
 				
 				currentHealth -= damageArguments;
 				

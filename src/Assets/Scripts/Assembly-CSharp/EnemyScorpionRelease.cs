@@ -47,8 +47,8 @@ public class EnemyScorpionRelease : MonoBehaviour {
 	
 	public void Trigger () {
 		if (addToKillTally) {
-			Global.levelEnemiesDestroyed += killTally;
-			Global.levelTotalEnemies += killTally;
+			Global.levelController.destroyedEnemies += killTally;
+			Global.levelController.totalEnemies += killTally;
 		}
 	}
 	

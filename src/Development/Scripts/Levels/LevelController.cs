@@ -43,6 +43,7 @@ public class LevelController : MonoBehaviour
 	{
 		if (levelUsesLives)
 		{
+			if (GameUserState.Instance().LivesLeft == 0) GameUserState.Instance().SetLivesLeft(levelLives);
 			// pull current lives from the game user state
 			levelLives = GameUserState.Instance().LivesLeft;
 		}

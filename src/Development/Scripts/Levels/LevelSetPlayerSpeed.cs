@@ -73,6 +73,7 @@ public class LevelSetPlayerSpeed : MonoBehaviour
 		}
 		else
 		{
+			triggered = true;
 			Global.playerShip.velocity = goal;
 		}
 	}

@@ -24,6 +24,6 @@ public class InventoryController : MonoBehaviour {
 			triggerOnCollectionIngame[i].StartCoroutine(triggerOnCollectionIngameMethod);
 		}
 		yield return null;
-		PathologicalGames.PoolManager.Pools["Effects"].Despawn(transform);
+		PathologicalGames.PoolManager.Pools["Inventory"].Despawn(transform);
 	}
 }

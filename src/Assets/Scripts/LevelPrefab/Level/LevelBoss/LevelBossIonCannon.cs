@@ -118,13 +118,13 @@ public class LevelBossIonCannon : MonoBehaviour {
 	public GameObject endExplosionGeo;
 
 	public IEnumerator IonCannonDeath() {
-		Global.whiteFlash.StartCoroutine("TimedFlash", 0.2d);
+		Global.whiteFlash.StartCoroutine("TimedFlash", 0.2f);
 
 		Global.currentMusic.FadeVolumeDown(1.5f);
 
 		yield return new WaitForSeconds(2.2f);
 
-		Global.whiteFlash.StartCoroutine("TimedFlash", 2d);
+		Global.whiteFlash.StartCoroutine("TimedFlash", 2f);
 
 		yield return new WaitForSeconds(0.9f);
 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CameraShake : MonoBehaviour {
+	public float shakeAmount;
+
+	public void Trigger () {
+		Global.cameraAttach.shakeDensity = shakeAmount;
+	}
+}
