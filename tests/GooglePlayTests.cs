@@ -1,0 +1,69 @@
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class GooglePlayTests : GameTest {
+	// the level select as the hub shows it, its leaderboard button not yet pressed
+	static MenuLevelSelectController LevelSelect() {
+		GameObject go = GameScenes.Root("levelSelect");
+		MenuLevelSelectController select = GameScenes.Add<MenuLevelSelectController>(go);
+		select.menuLevelSelect = Host.Prefab("levelSelectMenu").transform;
+		select.levelSlider = GameScenes.Child(go, "levelSlider").transform;
+		select.intelButton = GameScenes.Child(go, "intelButton");
+		select.fadeBackgroundIn = GameScenes.Child<RendererLerpMaterial>(go, "fadeIn");
+		select.fadeBackgroundOut = GameScenes.Child<RendererLerpMaterial>(go, "fadeOut");
+		select.rowTitle = Row(go, "rowTitle");
+		select.rowScore = Row(go, "rowScore");
+		// the sign-in prompt logs in as it opens and closes itself on either answer
+		GameObject prompt = Host.Prefab("googlePlayLogin", typeof(MenuGooglePlayLogin), typeof(CommonRealDestroy));
+		MenuGooglePlayLogin login = prompt.GetComponent<MenuGooglePlayLogin>();
+		login.loginOnStart = true;
+		login.triggerOnSuccess = login.triggerOnFailure = new MonoBehaviour[] { prompt.GetComponent<CommonRealDestroy>() };
+		select.promptGooglePlayLogin = prompt.transform;
+		GameScenes.Wake(go);
+		return select;
+	}
+
+	static MenuRowInfo Row(GameObject parent, string name) {
+		MenuRowInfo row = GameScenes.Child<MenuRowInfo>(parent, name);
+		row.face = GameScenes.Child<TextMesh>(row.gameObject, "face");
+		row.animationMesh = GameScenes.Add<Animation>(row.gameObject);
+		return row;
+	}
+
+	static PlayGamesPlatform OpenLeaderboardAfterSignIn() {
+		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + GameScenes.FirstLevel, 1300);
+		GameScenes.StandardGlobal();
+		MenuLevelSelectController select = LevelSelect();
+		Host.Step();
+		select.StartCoroutine("LoadLevelLeaderboard");
+		Host.Run(0.5f);
+		Assert.NotNull(GameObject.Find("googlePlayLogin(Clone)"));
+		Assert.True(Host.RunUntil(() => !GameObject.Find("googlePlayLogin(Clone)"), 4f));
+		Host.Run(2f);
+		Assert.NotNull(GameObject.Find("levelSelectMenu(Clone)"));
+		return (PlayGamesPlatform)Social.Active;
+	}
+
+	[Fact]
+	public void TheLeaderboardButtonSignsInThenPostsAndShowsTheLevelScore() {
+		PlayGamesPlatform platform = OpenLeaderboardAfterSignIn();
+		Assert.True(GooglePlayController.Instance().loggedIn);
+		Assert.Equal(1, PlayerPrefs.GetInt("PLAYER_DEFAULT_LOGIN"));
+		Assert.Equal(1300, platform.reportedScores["board_" + GameScenes.FirstLevel]);
+		Assert.Equal("board_" + GameScenes.FirstLevel, platform.lastLeaderboardShown);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void AFailedSignInClearsTheDefaultLoginAndShowsNoLeaderboard() {
+		PlayerPrefs.SetInt("PLAYER_DEFAULT_LOGIN", 1);
+		PlayGamesPlatform.signInFails = true;
+		PlayGamesPlatform platform = OpenLeaderboardAfterSignIn();
+		Assert.False(GooglePlayController.Instance().loggedIn);
+		Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_DEFAULT_LOGIN"));
+		Assert.Empty(platform.reportedScores);
+		Assert.Null(platform.lastLeaderboardShown);
+		NoScriptErrors();
+	}
+}
