@@ -1,0 +1,76 @@
+using UnityEngine;
+using Xunit;
+
+public class FlightTests : GameTest {
+	static T Marker<T>(LevelController level, float z) where T : Component {
+		T marker = GameScenes.Child<T>(level.gameObject, typeof(T).Name);
+		marker.transform.position = new Vector3(0f, 0f, z);
+		return marker;
+	}
+
+	[Fact]
+	public void TheShipFliesWithTheZoneAndTheCameraFollowsThroughMarkers() {
+		ShipScenes.Load(level => {
+			Marker<LevelSetPlayerSpeed>(level, 500f).goal = new Vector3(0f, 0f, 120f);
+			Marker<LevelSetCameraGoal>(level, 400f).goal = new Vector3(0f, -40f, 0f);
+		});
+		Transform ship = Global.playerShip.transform, zone = Global.playerZone, cam = Camera.main.transform;
+		Host.Run(2f);
+		Assert.Same(zone, ship.parent);
+		Assert.InRange(zone.position.z, 50f, 70f);
+		Assert.Equal(150f, cam.position.y, 1);
+
+		Host.Touch(new Vector2(Screen.width * 0.6f, Screen.height * 0.5f), TouchPhase.Began);
+		Host.Run(0.3f);
+		float shipX = ship.localPosition.x;
+		Assert.True(shipX > 5f, "ship steered right: " + shipX);
+		Assert.NotEqual(0f, ship.localEulerAngles.z);
+		Host.Run(0.5f);
+		Assert.Equal(0.37f * ship.localPosition.x, cam.position.x - zone.position.x, 1);
+		Assert.Equal(7.33f + 0.1f * ship.localPosition.z, cam.position.z - zone.position.z, 1);
+
+		Assert.True(Host.RunUntil(() => zone.position.z > 250f, 10f));
+		Host.Run(6f);
+		float z = zone.position.z;
+		Host.Run(1f);
+		Assert.Equal(120f, zone.position.z - z, 0);
+		Assert.Equal(110f, cam.position.y, 1);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void AnInstantSpeedMarkerActsOnceAndLaterMarkersStillCount() {
+		ShipScenes.Load(level => {
+			LevelSetPlayerSpeed instant = Marker<LevelSetPlayerSpeed>(level, 350f);
+			instant.goal = new Vector3(0f, 0f, 90f);
+			instant.instant = true;
+			LevelSetPlayerSpeed later = Marker<LevelSetPlayerSpeed>(level, 600f);
+			later.goal = new Vector3(0f, 0f, 40f);
+			later.transitionSpeed = 0.5f;
+		});
+		Transform zone = Global.playerZone;
+		Assert.True(Host.RunUntil(() => zone.position.z > 100f, 10f));
+		float z = zone.position.z;
+		Host.Run(1f);
+		Assert.Equal(90f, zone.position.z - z, 0);
+		Assert.True(Host.RunUntil(() => zone.position.z > 300f, 10f));
+		Host.Run(1f);
+		z = zone.position.z;
+		Host.Run(1f);
+		Assert.InRange(zone.position.z - z, 40f, 43f); // the transition stops one step short of its goal
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void ALevelStartedWithoutTheGlobalObjectLoadsInit() {
+		Host.Scene("init", () => GameScenes.Root("initMarker"));
+		GameObject level = GameScenes.Root("level");
+		GameScenes.Add<LevelController>(level);
+		GameScenes.Add<LevelStart>(level).generatePlayer = GameScenes.Ship();
+		GameScenes.Wake(level);
+		Host.Run(0.1f);
+		Assert.Equal("init", Application.loadedLevelName);
+		Assert.Null(Global.playerShip);
+		NoScriptErrors();
+	}
+}
