@@ -20,6 +20,12 @@ public static class ShipScenes {
 		return Global.levelController;
 	}
 
+	// a _Global object whose first primary weapon is the default; the support weapon fires nothing unless given
+	public static void GlobalWith(Transform[] primaries, Transform support = null) {
+		GameScenes.Global(primaries, new Transform[] { support ?? GameScenes.Weapon("Pulse", null, 0.3f) },
+			new Transform[] { GameScenes.SecondaryWeapon("Missile") }, new Transform[] { GameScenes.Skin("Factory Paint") });
+	}
+
 	public static void ArmWeapons() {
 		Assert.True(Host.RunUntil(() => Global.currentWeaponsController && Global.currentWeaponsController.WeaponsControllerActive, 10f));
 	}
