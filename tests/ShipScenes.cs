@@ -21,9 +21,9 @@ public static class ShipScenes {
 	}
 
 	// a _Global object whose first primary weapon is the default; the support weapon fires nothing unless given
-	public static void GlobalWith(Transform[] primaries, Transform support = null) {
+	public static void GlobalWith(Transform[] primaries, Transform support = null, Transform secondary = null) {
 		GameScenes.Global(primaries, new Transform[] { support ?? GameScenes.Weapon("Pulse", null, 0.3f) },
-			new Transform[] { GameScenes.SecondaryWeapon("Missile") }, new Transform[] { GameScenes.Skin("Factory Paint") });
+			new Transform[] { secondary ?? GameScenes.SecondaryWeapon("Missile") }, new Transform[] { GameScenes.Skin("Factory Paint") });
 	}
 
 	public static void ArmWeapons() {

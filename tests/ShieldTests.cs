@@ -1,0 +1,89 @@
+using UnityEngine;
+using Xunit;
+
+public class ShieldTests : GameTest {
+	static readonly Vector4 shieldMode = new Vector4(1f, 0f, 0f, 0f), firingMode = new Vector4(0f, 0f, 1f, 0f);
+
+	// a level whose zone holds still, the ship armed; an enemy beside the ship if asked
+	static VehicleShipController ArmedAtRest(bool enemyBeside = false) {
+		ShipScenes.Load(level => {
+			level.GetComponent<LevelStart>().setVelocity = 0f;
+			if (enemyBeside) GameScenes.SpawnPoint(level, GameScenes.Enemy(30f, 100, 25), new Vector3(60f, 0f, 60f));
+		});
+		ShipScenes.ArmWeapons();
+		return Global.playerShip;
+	}
+
+	static Vector4 StatusIcon() { return Global.currentWeaponsController.primaryWeaponStatusIcon.renderer.material.GetVector("_Vector"); }
+
+	[Fact]
+	public void ShieldsHealTheShipThenAShockwaveShakesTheCameraAndHitsEnemies() {
+		VehicleShipController ship = ArmedAtRest(true);
+		AudioSource alarm = ship.audio.damageAlarmController.source;
+		Material panel = Global.currentWeaponsController.renderers[0].materials[0];
+		ship.DamageShip(640f); // easy: 640 x 0.25 x 0.5 = 80
+		Host.Step();
+		Assert.True(alarm.isPlaying);
+		Assert.Equal(1f, panel.GetFloat("_Active"));
+
+		ship.RequestFiringLoopToggle();
+		Assert.Equal(shieldMode, StatusIcon());
+		Assert.False(ship.weapons.primaryWeapon.weaponActive);
+		Assert.True(Host.RunUntil(() => !alarm.isPlaying, 1f));
+		Assert.Equal(0f, panel.GetFloat("_Active"));
+		Transform shockwave = ship.shieldShockwave;
+		Assert.True(Host.RunUntil(() => shockwave.gameObject.activeSelf, 1.5f));
+		Assert.True(ship.currentHealth >= 100f);
+		Assert.Equal(firingMode, StatusIcon());
+		Assert.True(ship.weapons.primaryWeapon.weaponActive);
+		Assert.InRange(Global.cameraAttach.shakeDensity, 15f, 20f); // 80 x 0.25, dying down
+		Assert.True(Global.shakeVector.magnitude > 1f);
+		Assert.Equal(40f, shockwave.GetComponent<WorldDamage>().collisionDamage);
+		Host.Run(0.2f);
+		Assert.True(shockwave.localScale.x > 100f);
+		Assert.True(Host.RunUntil(() => !shockwave.gameObject.activeSelf, 0.3f));
+		Assert.Equal(100, Global.levelController.levelScore);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void ShieldsNeedDamageAndAWeakShieldReleasesNoShockwave() {
+		VehicleShipController ship = ArmedAtRest();
+		ship.RequestFiringLoopToggle();
+		Assert.Equal(firingMode, StatusIcon());
+		Assert.True(ship.weapons.primaryWeapon.weaponActive);
+
+		ship.DamageShip(80f); // health 90
+		ship.RequestFiringLoopToggle();
+		Assert.Equal(shieldMode, StatusIcon());
+		Assert.True(Host.RunUntil(() => StatusIcon() == firingMode, 1f));
+		Assert.False(ship.shieldShockwave.gameObject.activeSelf);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void TheSecondaryWeaponSpendsItsLoadedShotsOnTheHudCounter() {
+		Transform missile = GameScenes.SecondaryWeapon("Missile");
+		WeaponSecondaryController loader = missile.GetComponent<WeaponSecondaryController>();
+		loader.fireScripts = new MonoBehaviour[] { GameScenes.Sound(missile.gameObject, "launch") };
+		loader.fireScriptsMethod = "Play";
+		ShipScenes.GlobalWith(new Transform[] { GameScenes.Weapon("Blaster", GameScenes.Projectile(4f), 0.15f) }, null, missile);
+		VehicleShipController ship = ArmedAtRest();
+		WeaponSecondaryController secondary = ship.weapons.secondaryWeapon;
+		AudioSource launch = secondary.GetComponentInChildren<AudioSource>();
+		TextMesh counter = Global.currentWeaponsController.secondaryWeaponsLoadCounter;
+		secondary.loadedShots = 2; // as the boss warning loads a shot
+		Global.currentWeaponsController.RefreshSecondaryLoader(secondary.loadedShots);
+		Assert.Equal("2", counter.text);
+
+		ship.FireSecondaryWeapon();
+		Assert.True(launch.isPlaying);
+		Assert.Equal("1", counter.text);
+		ship.FireSecondaryWeapon();
+		launch.Stop();
+		ship.FireSecondaryWeapon();
+		Assert.False(launch.isPlaying);
+		Assert.Equal("0", counter.text);
+		NoScriptErrors();
+	}
+}
