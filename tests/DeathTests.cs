@@ -1,0 +1,135 @@
+using UnityEngine;
+using Xunit;
+
+public class DeathTests : GameTest {
+	Transform enemyShot;
+
+	// an enemy projectile fired at the ship from just ahead, as an enemy weapon fires it from its pool
+	void Shoot(float damage) {
+		if (!enemyShot) {
+			GameObject go = Host.Prefab("projectileEnemy", typeof(ProjectileEnemyController), typeof(SphereCollider));
+			go.tag = "ProjectileEnemy";
+			go.GetComponent<SphereCollider>().isTrigger = true;
+			go.GetComponent<SphereCollider>().radius = 3f;
+			enemyShot = go.transform;
+		}
+		ProjectileEnemyController shot = PathologicalGames.PoolManager.Pools["ProjectilesEnemy"].Spawn(enemyShot).GetComponent<ProjectileEnemyController>();
+		shot.damage = damage;
+		shot.Fire(Global.playerShip.transform.position + new Vector3(0f, 0f, 60f), 180f, null);
+		Assert.True(Host.RunUntil(() => !shot.isActive, 0.5f));
+	}
+
+	static VehicleShipController ArmedAtRest(int skill, bool lives = false) {
+		PlayerPrefs.SetInt("PLAYER_SKILL", skill);
+		ShipScenes.Load(level => {
+			level.GetComponent<LevelStart>().setVelocity = 0f;
+			level.levelUsesLives = lives;
+		});
+		Global.whiteFlash.renderer.enabled = Global.redHaze.enabled = false; // hidden, as the HUD holds them
+		ShipScenes.ArmWeapons();
+		return Global.playerShip;
+	}
+
+	[Fact]
+	public void DeathWithoutLivesHalvesTheCreditsAndRespawnsTheShipInvulnerable() {
+		VehicleShipController ship = ArmedAtRest(1);
+		Global.levelController.levelCredits = 100;
+		Shoot(400f); // 400 x 0.25 on normal
+		Assert.True(Global.hudDeniedText.activeSelf);
+		Assert.Equal(-10000f, ship.transform.position.y);
+		Host.Step();
+		Assert.True(Global.whiteFlash.renderer.enabled);
+		Assert.True(Host.RunUntil(() => Global.redHaze.enabled, 0.3f));
+		Assert.Equal("-50", Global.hudCreditsDisplayIngame.negDisplay.text);
+		Host.Run(1.5f);
+		Assert.Equal(50, Global.levelController.levelCredits);
+
+		Assert.True(Host.RunUntil(() => Global.playerIsAlive, 4f));
+		Assert.False(Global.redHaze.enabled);
+		Assert.Equal(Global.playerZone.position, ship.transform.position);
+		Assert.Equal(100f, ship.currentHealth);
+		Assert.True(ship.isInvincible);
+		Assert.True(ship.godModeFx.isPlaying);
+		Host.Run(2.1f);
+		Assert.False(ship.isInvincible);
+		Assert.False(Global.levelController.PlayerHasNoDeathBonus);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void DamageScalesWithTheDifficulty() {
+		VehicleShipController ship = ArmedAtRest(0);
+		Shoot(40f); // 40 x 0.25 x 0.5 on easy
+		Assert.Equal(95f, ship.currentHealth);
+		Global.skill = 1;
+		Shoot(40f);
+		Assert.Equal(85f, ship.currentHealth);
+		Global.skill = 2;
+		Shoot(40f);
+		Assert.Equal(55f, ship.currentHealth);
+		NoScriptErrors();
+	}
+
+	static void DamageZone(LevelController level, float z, bool damagePlayer) {
+		BoxCollider box = GameScenes.Child<BoxCollider>(level.gameObject, "damageZone");
+		box.tag = "WorldHit";
+		box.isTrigger = true;
+		box.size = new Vector3(40f, 20f, 40f);
+		box.transform.position = new Vector3(0f, 0f, z);
+		WorldDamage damage = GameScenes.Add<WorldDamage>(box.gameObject);
+		damage.collisionDamage = 4f;
+		damage.damagePlayer = damagePlayer;
+	}
+
+	[Fact]
+	public void DamageZonesAndEnemiesHurtTheShipWhileTheyOverlapIt() {
+		ShipScenes.GlobalWith(new Transform[] { GameScenes.Weapon("Blaster", null, 0.15f) }); // fires nothing
+		ShipScenes.Load(level => {
+			DamageZone(level, 300f, true);
+			DamageZone(level, 380f, false);
+			GameScenes.SpawnPoint(level, GameScenes.Enemy(8f, 100, 25), new Vector3(0f, 0f, 460f));
+		});
+		ShipScenes.ArmWeapons();
+		VehicleShipController ship = Global.playerShip;
+		Transform zone = Global.playerZone;
+		Assert.True(Host.RunUntil(() => zone.position.z > 300f, 3f));
+		Assert.True(ship.currentHealth < 100f);
+		Assert.True(Host.RunUntil(() => zone.position.z > 330f, 1f));
+		float health = ship.currentHealth;
+		Assert.InRange(health, 70f, 85f);
+		Assert.True(Host.RunUntil(() => zone.position.z > 420f, 2f));
+		Assert.Equal(health, ship.currentHealth);
+		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 100, 2f));
+		Assert.True(ship.currentHealth < health);
+		NoScriptErrors();
+	}
+
+	static string DeniedText() { return Global.hudDeniedText.GetComponent<TextMesh>().text; }
+
+	[Fact]
+	public void OnANewSaveTheFirstDeathInALevelWithLivesLeavesFour() {
+		ArmedAtRest(1, true);
+		Global.levelController.levelCredits = 100;
+		Shoot(400f);
+		Assert.Equal("4 LIVES LEFT!", DeniedText());
+		Assert.Equal(4, PlayerPrefs.GetInt("GRAGE_USET_LivesLeft"));
+		Assert.True(Host.RunUntil(() => Global.playerIsAlive, 5f));
+		Assert.Equal(100, Global.levelController.levelCredits);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void TheLastLifeLostSaysBadLuckAndTheBlastDoorsGoToIntermission() {
+		PlayerPrefs.SetInt("GRAGE_USET_LivesLeft", 2);
+		Host.Scene("intermission", () => GameScenes.Root("intermissionHub"));
+		ArmedAtRest(1, true);
+		Shoot(400f);
+		Assert.Equal("1 LIFE LEFT!", DeniedText());
+		ShipScenes.ArmWeapons();
+		Shoot(400f);
+		Assert.Equal("BAD LUCK...", DeniedText());
+		Assert.Equal(0, PlayerPrefs.GetInt("GRAGE_USET_LivesLeft"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "intermission", 10f));
+		NoScriptErrors();
+	}
+}
