@@ -31,7 +31,7 @@ public class WeaponTests : GameTest {
 		NoScriptErrors();
 	}
 
-	// the primary weapon given, enemies (health, x, z) spawned ahead, weapons armed
+	// the given primary weapon, enemies of that health spawned at the given places, weapons armed
 	static void FlyArmed(Transform primary, float health, params Vector3[] enemies) {
 		ShipScenes.GlobalWith(new Transform[] { primary });
 		ShipScenes.Load(level => {
