@@ -1,6 +1,5 @@
-// The intermission hub as its scene and prefabs hold it (the hub controller with its cameras and pivots,
-// the garage, the level select, the intel display, the menu and window prefabs, the player ship), and the
-// _Global object with the garage items, level textures and pause buttons of the HUD.
+// The intermission hub as its scene and prefabs hold it (cameras, garage, level select, intel display, menus,
+// item window, player ship), and the _Global object with more garage items, intel textures and pause buttons.
 using UnityEngine;
 using static GameScenes;
 
@@ -22,6 +21,17 @@ public static class IntermissionScenes {
 		return root;
 	}
 
+	public static GameUserState Boot() {
+		Global();
+		Host.Step();
+		return GameUserState.Instance();
+	}
+
+	public static void EnterHub() {
+		Application.LoadLevel("intermission");
+		Host.Run(1.5f);
+	}
+
 	static Transform Item(Transform item, int value) {
 		InventoryController ic = item.GetComponent<InventoryController>();
 		ic.itemValue = value;
@@ -30,7 +40,7 @@ public static class IntermissionScenes {
 		return item;
 	}
 
-	// ---- touches: a HUD button at a fraction of the screen, a window item through the window's camera
+	// touches: a HUD button at a fraction of the screen, a window item through the window's camera
 
 	public static void Press(float x, float y) { Touch(new Vector3(Screen.width * x, Screen.height * y, 0f)); }
 
@@ -77,13 +87,13 @@ public static class IntermissionScenes {
 	}
 
 	static Transform PauseMenu(bool ingame) {
-		GameObject go = Host.Prefab(ingame ? "menuPaused" : "menuOptions", typeof(MenuPausedIngame), typeof(AudioSource));
+		GameObject go = Host.Prefab("menuPaused", typeof(MenuPausedIngame), typeof(AudioSource));
 		MenuPausedIngame menu = go.GetComponent<MenuPausedIngame>();
 		menu.ingameMenu = ingame;
 		menu.pauseSource = go.GetComponent<AudioSource>();
 		menu.skillDisplay = Child<TextMesh>(go, "skill");
-		menu.soundFXDisplay = Child<TextMesh>(go, "soundVolume");
-		menu.musicDisplay = Child<TextMesh>(go, "musicVolume");
+		menu.soundFXDisplay = Child<TextMesh>(go, "sound");
+		menu.musicDisplay = Child<TextMesh>(go, "music");
 		menu.checkboxFilledTexture = new Texture2D(1, 1);
 		menu.checkboxEmptyTexture = new Texture2D(1, 1);
 		menu.soundFXCheckboxes = new Renderer[5];
@@ -96,7 +106,7 @@ public static class IntermissionScenes {
 		return go.transform;
 	}
 
-	// ---- the intermission scene; its menus' buttons sit in rows: main y 0.05, garage 0.25, level select 0.35
+	// the intermission scene; menu buttons sit in rows: main y 0.05, garage 0.25, level select 0.35
 
 	public static void Hub() {
 		GameObject root = Root("intermission");
@@ -107,9 +117,8 @@ public static class IntermissionScenes {
 		hub.cameraIntermission = Add<Camera>(cam);
 		CommonObjectShakeActivator shaker = Add<CommonObjectShakeActivator>(cam);
 		shaker.shaker = Add<CommonObjectShake>(cam);
-		hub.cameraFirepower = Child<Camera>(root, "cameraFirepower");
-		hub.cameraLevelSelect = Child<Camera>(root, "cameraLevelSelect");
-		hub.cameraFirepower.enabled = hub.cameraLevelSelect.enabled = false;
+		(hub.cameraFirepower = Child<Camera>(root, "cameraFirepower")).enabled = false;
+		(hub.cameraLevelSelect = Child<Camera>(root, "cameraLevelSelect")).enabled = false;
 		hub.garageCameraPivotX = hub.garageCameraPivotY = cam.transform;
 		hub.audioBuyPaintjob = Sound(root, "audioBuyPaintjob");
 		hub.sprayFX = Child<ParticleSystem>(root, "sprayFX");
@@ -140,8 +149,7 @@ public static class IntermissionScenes {
 		intel.intelDisplay = Add<MeshRenderer>(intel.intelObject);
 		intel.intelObject.SetActive(false);
 		intel.intelAnimator = Animated(intel.gameObject, "activate", "pack");
-		intel.audioActivate = Sound(intel.gameObject, "audioActivate");
-		intel.audioPack = Sound(intel.gameObject, "audioPack");
+		intel.audioActivate = intel.audioPack = Sound(intel.gameObject, "audio");
 		Wake(root);
 	}
 
