@@ -1,26 +1,23 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static IntermissionScenes;
 
 public class LevelSelectTests : GameTest {
 	GameUserState state;
 	MenuLevelSelectController select;
 
-	void Start() {
-		IntermissionScenes.Global();
-		Host.Step();
-		state = GameUserState.Instance();
-	}
+	public LevelSelectTests() { state = Boot(); }
 
 	void OpenLevelSelect() {
-		Application.LoadLevel("intermission");
-		Host.Run(1.5f);
-		IntermissionScenes.Press(0.3f, 0.05f);
+		EnterHub();
+		Press(0.3f, 0.05f);
 		Host.Run(1.5f);
 		select = MenuLevelSelectController.Instance();
 	}
 
 	void ChangeLevel(int number) {
-		IntermissionScenes.Press(0.1f * number, 0.35f);
+		Press(0.1f * number, 0.35f);
 		Host.Run(0.5f);
 	}
 
@@ -28,10 +25,9 @@ public class LevelSelectTests : GameTest {
 
 	[Fact]
 	public void AnUnlockedLevelShowsItsNameAndBestScoreAndIsPlayed() {
-		Start();
-		state.SetLevelScore(2500, GameScenes.FirstLevel);
-		state.SetLevelUnlocked(GameScenes.SecondLevel);
-		state.SetLevelScore(1800, GameScenes.SecondLevel);
+		state.SetLevelScore(2500, FirstLevel);
+		state.SetLevelUnlocked(SecondLevel);
+		state.SetLevelScore(1800, SecondLevel);
 		state.SetLevelUnlocked("total");
 		OpenLevelSelect();
 		Assert.True(select.levelSlider.gameObject.activeSelf && MenuIntermissionController.Instance().cameraLevelSelect.enabled);
@@ -51,21 +47,20 @@ public class LevelSelectTests : GameTest {
 		Assert.True(select.levelButtons[1].localScale.x > 1.2f);
 		Assert.Equal(-50f, select.levelSlider.localPosition.x, 0);
 
-		IntermissionScenes.Press(0.5f, 0.35f);
+		Press(0.5f, 0.35f);
 		Host.Run(1.5f);
-		Assert.Equal(GameScenes.SecondLevel, Application.loadedLevelName);
+		Assert.Equal(SecondLevel, Application.loadedLevelName);
 		NoScriptErrors();
 	}
 
 	[Fact]
 	public void ALockedLevelShowsItsPadlockAndIsNotPlayed() {
-		Start();
 		OpenLevelSelect();
 		Assert.True(select.levelButtons[1].GetComponent<MenuLevelSelectLock>().padlockObject.activeSelf);
 		ChangeLevel(2);
 		Assert.Equal("??", Row(select.rowTitle));
 		Assert.Equal("0", Row(select.rowScore));
-		IntermissionScenes.Press(0.5f, 0.35f);
+		Press(0.5f, 0.35f);
 		Host.Run(3f);
 		Assert.Equal("intermission", Application.loadedLevelName);
 		Assert.Equal(10, Object.FindObjectsOfType(typeof(MenuLevelSelectActivator)).Length);
@@ -74,20 +69,19 @@ public class LevelSelectTests : GameTest {
 
 	[Fact]
 	public void IntelCollectedInALevelCanBeViewedInLevelSelect() {
-		Start();
-		state.SetLevelUnlocked(GameScenes.SecondLevel);
+		state.SetLevelUnlocked(SecondLevel);
 		// an enemy that carries the level's intel, and the variant spawned once it is collected
-		Transform carrier = GameScenes.Enemy(8f, 100, 25);
+		Transform carrier = Enemy(8f, 100, 25);
 		LevelAddScore intel = carrier.gameObject.AddComponent<LevelAddScore>();
 		intel.triggerOnly = intel.saveIntelCollection = true;
 		carrier.GetComponent<EnemyController>().triggerOnDeath = new MonoBehaviour[] { intel };
-		Host.Scene(GameScenes.SecondLevel, () => {
-			LevelController level = GameScenes.Level(GameScenes.SecondLevel, "", GameScenes.Ship());
-			GameScenes.SpawnPoint(level, carrier, new Vector3(0f, 0f, 500f)).spawnObjectIfIntelCollected = GameScenes.Enemy(8f, 100, 25);
-			GameScenes.Wake(level.gameObject);
+		Host.Scene(SecondLevel, () => {
+			LevelController level = Level(SecondLevel, "", Ship());
+			SpawnPoint(level, carrier, new Vector3(0f, 0f, 500f)).spawnObjectIfIntelCollected = Enemy(8f, 100, 25);
+			Wake(level.gameObject);
 		});
-		Application.LoadLevel(GameScenes.SecondLevel);
-		Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("INTEL_COLLECTED_" + GameScenes.SecondLevel) == 1, 30f));
+		Application.LoadLevel(SecondLevel);
+		Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("INTEL_COLLECTED_" + SecondLevel) == 1, 30f));
 
 		OpenLevelSelect();
 		ChangeLevel(2);
@@ -95,7 +89,7 @@ public class LevelSelectTests : GameTest {
 		ChangeLevel(1);
 		Assert.False(select.intelButton.activeSelf);
 		ChangeLevel(2);
-		IntermissionScenes.Press(0.6f, 0.35f);
+		Press(0.6f, 0.35f);
 		Host.Run(0.5f);
 		MenuIntelDisplay display = MenuIntelDisplay.Instance();
 		Assert.True(display.intelObject.activeSelf);
