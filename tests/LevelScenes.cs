@@ -1,0 +1,35 @@
+// Builders shared by the level-scripting, environment and boss tests: a level in flight (the _Global
+// object, the level with the player ship, which scrolls the zone once it starts) and its pieces.
+using UnityEngine;
+
+public static class LevelScenes {
+	public static LevelController Flying() {
+		GameScenes.StandardGlobal();
+		return GameScenes.Level(GameScenes.FirstLevel, GameScenes.SecondLevel, GameScenes.Ship());
+	}
+
+	public static GameObject Place(LevelController level, string name, float z) {
+		GameObject go = GameScenes.Child(level.gameObject, name);
+		go.transform.position = new Vector3(0f, 0f, z);
+		return go;
+	}
+
+	public static T Piece<T>(LevelController level, string name, float z) where T : Component { return Place(level, name, z).AddComponent<T>(); }
+
+	// fires its scripts as the zone comes within 300 of z
+	public static LevelTriggerScript TriggerAt(LevelController level, float z, params MonoBehaviour[] scripts) {
+		LevelTriggerScript trigger = Piece<LevelTriggerScript>(level, "trigger", z);
+		trigger.scripts = scripts;
+		return trigger;
+	}
+
+	public static LevelController.LevelSpecial Special(string name, int triggerValue, params MonoBehaviour[] targets) {
+		LevelController.LevelSpecial special = new LevelController.LevelSpecial();
+		special.specialName = name;
+		special.specialTriggerValue = triggerValue;
+		special.specialTriggerOnTarget = targets;
+		return special;
+	}
+
+	public static float Zone { get { return Global.playerZone.position.z; } }
+}
