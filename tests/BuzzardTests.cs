@@ -1,0 +1,75 @@
+using UnityEngine;
+using Xunit;
+
+public class BuzzardTests : GameTest {
+	static EnemyFire Gun(GameObject boss, string name, int credits) {
+		EnemyFire fire = GameScenes.Child<EnemyFire>(boss, name);
+		fire.forceEnemyController = boss.GetComponent<EnemyController>();
+		fire.fireOnEnable = false;
+		EnemyFire.ProjectileSpawn spot = new EnemyFire.ProjectileSpawn();
+		spot.projectile = Host.Prefab(name + "Shot", typeof(ProjectileEnemyController)).transform;
+		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { spot };
+		LevelAddScore counter = fire.gameObject.AddComponent<LevelAddScore>(); // counts the shots in credits
+		counter.triggerOnly = counter.credits = true;
+		counter.amount = credits;
+		fire.triggerOnFire = new MonoBehaviour[] { counter };
+		return fire;
+	}
+
+	[Fact]
+	public void TheBuzzardFiresOneOfItsGunsAtRandomEveryFewSeconds() {
+		LevelController level = LevelScenes.Flying();
+		GameObject boss = LevelScenes.Place(level, "buzzard", 400f);
+		boss.AddComponent<EnemyController>();
+		LevelBossBuzzard buzzard = boss.AddComponent<LevelBossBuzzard>();
+		buzzard.fireScripts = new EnemyFire[] { Gun(boss, "left", 1), Gun(boss, "right", 100) };
+		GameScenes.Wake(level.gameObject);
+
+		Host.Run(2.9f);
+		Assert.Equal(0, level.levelCredits);
+		Host.Run(0.2f);
+		Assert.True(level.levelCredits == 1 || level.levelCredits == 100);
+		Host.Run(2.8f);
+		Assert.True(level.levelCredits == 1 || level.levelCredits == 100);
+		Host.Run(15f);
+		int left = level.levelCredits % 100, right = level.levelCredits / 100;
+		Assert.InRange(left + right, 4, 6);
+		Assert.True(left > 0 && right > 0);
+		NoScriptErrors();
+	}
+
+	static LevelBossBuzzardBeamHit HitPoint(LevelController level, float z, bool once, int special) {
+		LevelBossBuzzardBeamHit hit = LevelScenes.Piece<LevelBossBuzzardBeamHit>(level, "hit", z);
+		hit.gameObject.layer = 12;
+		hit.gameObject.AddComponent<SphereCollider>().radius = 10f;
+		hit.triggerOnce = once;
+		LevelModifySpecial count = hit.gameObject.AddComponent<LevelModifySpecial>();
+		count.specialName = "hits" + special;
+		count.add = true;
+		count.value = 1;
+		hit.triggerScripts = new MonoBehaviour[] { count };
+		return hit;
+	}
+
+	[Fact]
+	public void TheBeamRunsTheScriptsOfTheHitPointItHitsOnceWhenAsked() {
+		LevelController level = LevelScenes.Flying();
+		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("hits0", -1), LevelScenes.Special("hits1", -1) };
+		LevelBossBuzzardBeam beam = LevelScenes.Piece<LevelBossBuzzardBeam>(level, "beam", 200f);
+		beam.lineRenderer = beam.gameObject.AddComponent<LineRenderer>();
+		beam.ignoreCollisions = 1 << 12;
+		beam.hitPoints = new LevelBossBuzzardBeamHit[] { HitPoint(level, 100f, true, 0), HitPoint(level, 150f, false, 1) };
+		beam.hitPoints[1].gameObject.SetActive(false);
+		GameScenes.Wake(level.gameObject);
+
+		Host.Run(0.5f);
+		Assert.Equal(1, level.levelSpecials[0].specialValue);
+		Assert.Equal(new Vector3(0f, 0f, 110f), LevelScenes.LineEnd(beam.lineRenderer, 1));
+		beam.hitPoints[1].gameObject.SetActive(true);
+		Host.Run(0.5f);
+		Assert.Equal(new Vector3(0f, 0f, 160f), LevelScenes.LineEnd(beam.lineRenderer, 1));
+		Assert.Equal(1, level.levelSpecials[0].specialValue);
+		Assert.Equal(25, level.levelSpecials[1].specialValue);
+		NoScriptErrors();
+	}
+}
