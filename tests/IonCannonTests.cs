@@ -10,16 +10,15 @@ public class IonCannonTests : GameTest {
 		return enemy;
 	}
 
-	[Fact]
-	public void ShotGunsShrinkTheBossBarAndTheFallenBossFlashesFadesTheMusicAndLeaves() {
-		LevelController level = LevelScenes.Flying();
+	// the boss as its level holds it, with its guns, sections, effects and the camera moves of its fall
+	static LevelBossIonCannon Boss(LevelController level, int guns) {
 		GameScenes.End(level, 100000f);
 		GameObject bossGo = LevelScenes.Place(level, "enemyIonCannon", 600f);
 		LevelBossIonCannon boss = bossGo.AddComponent<LevelBossIonCannon>();
-		EnemyController hull = Enemy(bossGo, 100f, boss, bossGo.AddComponent<EnemyIonCannonExit>());
+		Enemy(bossGo, 100f, boss, bossGo.AddComponent<EnemyIonCannonExit>());
 		bossGo.AddComponent<SphereCollider>().enabled = false;
-		boss.frontGuns = new EnemyIonCannonGun[2];
-		for (int i = 0; i < 2; i++) {
+		boss.frontGuns = new EnemyIonCannonGun[guns];
+		for (int i = 0; i < guns; i++) {
 			GameObject gunGo = GameScenes.Child(bossGo, "gun" + i);
 			gunGo.AddComponent<BoxCollider>();
 			gunGo.AddComponent<CommonRotate>();
@@ -33,15 +32,22 @@ public class IonCannonTests : GameTest {
 		boss.cylinder = GameScenes.Child(bossGo, "cylinder");
 		boss.ionBlast = GameScenes.Child(bossGo, "ionBlast");
 		boss.firstCylinderFire = GameScenes.Child<ParticleSystem>(bossGo, "cylinderFire");
-		boss.audioFire = GameScenes.Sound(bossGo, "fire");
 		boss.audioCylinder = GameScenes.Sound(bossGo, "cylinderAudio");
-		boss.fireShake = GameScenes.Child<CameraShake>(bossGo, "shake");
 		boss.glideCamera = GameScenes.Animated(GameScenes.Child(level.gameObject, "glideCamera"), "bossDefeat");
 		boss.cameraTrigger = GameScenes.Child<LevelSetCameraGoal>(level.gameObject, "cameraGoal");
 		boss.cameraTrigger.triggerOnly = true;
 		boss.cameraTrigger.goal = new Vector3(0f, 0f, 200f);
 		boss.endExplosionGeo = GameScenes.Child(bossGo, "explosion");
 		boss.endExplosionGeo.SetActive(false);
+		return boss;
+	}
+
+	[Fact]
+	public void ShotGunsShrinkTheBossBarAndTheFallenBossFlashesFadesTheMusicAndLeaves() {
+		LevelController level = LevelScenes.Flying();
+		LevelBossIonCannon boss = Boss(level, 2);
+		GameObject bossGo = boss.gameObject;
+		EnemyController hull = bossGo.GetComponent<EnemyController>();
 		EnemyBossBar bar = GameScenes.Child<EnemyBossBar>(level.gameObject, "bossBar");
 		bar.startHealth = 2f;
 		bar.healthJoint = GameScenes.Child(bar.gameObject, "health").transform;
@@ -73,6 +79,47 @@ public class IonCannonTests : GameTest {
 		Assert.Equal(cameraOffset + boss.cameraTrigger.goal, Global.cameraAttach.offset);
 		Assert.True(Host.RunUntil(() => level.levelHasEnded, 6f));
 		Assert.InRange(bossGo.transform.position.z, 1400f, 1500f);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void TheCylinderFiresItsLiveWeaponsInTurnAndFallsWhenFewerThanFourAreLeft() {
+		LevelController level = LevelScenes.Flying();
+		LevelBossIonCannon boss = Boss(level, 0);
+		boss.currentState = LevelBossIonCannon.BossStates.FirstCylinder; // the fight has come to the cylinder
+		EnemyIonCannonCylinderRotator rotator = boss.cylinder.AddComponent<EnemyIonCannonCylinderRotator>();
+		rotator.audio.error = boss.cylinder.AddComponent<AudioSource>();
+		EnemyIonCannonCylinderWeapon[] weapons = boss.frontCylinderWeapons = rotator.attachedWeapons = new EnemyIonCannonCylinderWeapon[5];
+		for (int i = 0; i < weapons.Length; i++) {
+			GameObject go = GameScenes.Child(boss.cylinder, "weapon");
+			go.transform.localEulerAngles = new Vector3(0f, 0f, 72f * i);
+			weapons[i] = go.AddComponent<EnemyIonCannonCylinderWeapon>();
+			weapons[i].beamAnimator = GameScenes.Animated(GameScenes.Child(go, "beam"), "fire");
+			weapons[i].beamAnimator.gameObject.SetActive(false);
+			Enemy(go, 10f, weapons[i]);
+		}
+		MeshRenderer shield = GameScenes.Child<MeshRenderer>(boss.gameObject, "shield"), wreck = GameScenes.Child<MeshRenderer>(boss.gameObject, "wreck");
+		wreck.enabled = false;
+		boss.firstCylinderDectivateOnDeath = new Renderer[] { shield };
+		boss.firstCylinderActivateOnDeath = new Renderer[] { wreck };
+		boss.cylinder.SetActive(false);
+		LevelScenes.TriggerAt(level, 300f, boss);
+		GameScenes.Wake(level.gameObject);
+
+		EnemyIonCannonCylinderWeapon last = null;
+		for (int k = 0; k < 2; k++) {
+			Assert.True(Host.RunUntil(() => System.Array.Exists(weapons, w => w != last && w.beamAnimator.gameObject.activeSelf && w.controller.enemyActive), 12f));
+			last = System.Array.Find(weapons, w => w.controller.enemyActive);
+			Assert.Equal(1, System.Array.FindAll(weapons, w => w.controller.enemyActive).Length);
+			Assert.False(boss.firstCylinderFire.isPlaying);
+			last.controller.Damage(20f, Global.playerShip.gameObject);
+		}
+		Host.Step();
+		Host.Step();
+		Assert.True(boss.firstCylinderFire.isPlaying);
+		Assert.True(wreck.enabled && !shield.enabled);
+		Assert.DoesNotContain(weapons, w => w.gameObject.activeSelf);
+		Assert.True(Host.RunUntil(() => !boss.cylinder.activeSelf, 1.1f));
 		NoScriptErrors();
 	}
 }
