@@ -9,10 +9,7 @@ public class BuzzardTests : GameTest {
 		EnemyFire.ProjectileSpawn spot = new EnemyFire.ProjectileSpawn();
 		spot.projectile = Host.Prefab(name + "Shot", typeof(ProjectileEnemyController)).transform;
 		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { spot };
-		LevelAddScore counter = fire.gameObject.AddComponent<LevelAddScore>(); // counts the shots in credits
-		counter.triggerOnly = counter.credits = true;
-		counter.amount = credits;
-		fire.triggerOnFire = new MonoBehaviour[] { counter };
+		fire.triggerOnFire = new MonoBehaviour[] { LevelScenes.Credits(fire.gameObject, credits) }; // counts its shots
 		return fire;
 	}
 
@@ -43,11 +40,7 @@ public class BuzzardTests : GameTest {
 		hit.gameObject.layer = 12;
 		hit.gameObject.AddComponent<SphereCollider>().radius = 10f;
 		hit.triggerOnce = once;
-		LevelModifySpecial count = hit.gameObject.AddComponent<LevelModifySpecial>();
-		count.specialName = "hits" + special;
-		count.add = true;
-		count.value = 1;
-		hit.triggerScripts = new MonoBehaviour[] { count };
+		hit.triggerScripts = new MonoBehaviour[] { LevelScenes.Modify(hit.gameObject, "hits" + special, 1) };
 		return hit;
 	}
 

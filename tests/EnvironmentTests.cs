@@ -5,8 +5,7 @@ public class EnvironmentTests : GameTest {
 	[Fact]
 	public void TheSunLightsEnemiesAndTerrainTheFogClosesInAndLightningFlashes() {
 		LevelController level = LevelScenes.Flying();
-		MeshRenderer terrain = LevelScenes.Piece<MeshRenderer>(level, "terrain", 0f);
-		terrain.gameObject.AddComponent<RendererSetEnvironment>();
+		Renderer terrain = LevelScenes.Drawn<RendererSetEnvironment>(level, "terrain", 0f).renderer;
 		LevelFxSun sun = LevelScenes.Piece<LevelFxSun>(level, "sun", 0f);
 		sun.lightAngle = new Vector3(0.3f, -1f, 0.2f);
 		sun.lightTint = new Color(1f, 0.8f, 0.6f, 1f);
@@ -49,34 +48,28 @@ public class EnvironmentTests : GameTest {
 		NoScriptErrors();
 	}
 
-	static T Part<T>(LevelController level, string name) where T : Component {
-		GameObject go = GameScenes.Child(level.gameObject, name);
-		go.AddComponent<MeshRenderer>();
-		return go.AddComponent<T>();
-	}
-
 	[Fact]
 	public void RendererScriptsSetAndAnimateTheirMaterialsWhenTriggered() {
 		LevelController level = LevelScenes.Flying();
-		RendererSetTexture paint = Part<RendererSetTexture>(level, "sign");
+		RendererSetTexture paint = LevelScenes.Drawn<RendererSetTexture>(level, "sign", 0f);
 		paint.setTo = new Texture2D(16, 16);
-		paint.GetComponent<Renderer>().sharedMaterials = new Material[2];
+		paint.renderer.sharedMaterials = new Material[2];
 		paint.setToRenderers = new Renderer[] { paint.renderer, paint.renderer };
 		paint.materialIndex = new int[] { 0, 1 };
-		RendererSetVisible show = Part<RendererSetVisible>(level, "beacon");
+		RendererSetVisible show = LevelScenes.Drawn<RendererSetVisible>(level, "beacon", 0f);
 		show.setTo = true;
 		show.renderers = new Renderer[] { show.renderer };
 		show.renderer.enabled = false;
-		RendererLerpMaterial glow = Part<RendererLerpMaterial>(level, "glow");
+		RendererLerpMaterial glow = LevelScenes.Drawn<RendererLerpMaterial>(level, "glow", 0f);
 		glow.valueName = "_Glow";
 		glow.transitionTime = 1f;
 		glow.renderers = new Renderer[] { glow.renderer };
-		RendererAnimateMaterial dissolve = Part<RendererAnimateMaterial>(level, "dissolve");
+		RendererAnimateMaterial dissolve = LevelScenes.Drawn<RendererAnimateMaterial>(level, "dissolve", 0f);
 		dissolve.startEnabled = false;
 		dissolve.valueName = "_Dissolve";
 		dissolve.valueEnd = 2f;
 		dissolve.transitionTime = 2f;
-		RendererAnimateMaterialCurve flash = Part<RendererAnimateMaterialCurve>(level, "flash");
+		RendererAnimateMaterialCurve flash = LevelScenes.Drawn<RendererAnimateMaterialCurve>(level, "flash", 0f);
 		flash.valueName = "_Flash";
 		flash.curve = AnimationCurve.Linear(0f, 0f, 1f, 4f);
 		flash.curveLength = 1f;
@@ -84,10 +77,10 @@ public class EnvironmentTests : GameTest {
 		flash.gameObject.SetActive(false);
 		CommonActivate flashOn = level.gameObject.AddComponent<CommonActivate>();
 		flashOn.activate = new GameObject[] { flash.gameObject };
-		RendererIncreaseTime water = Part<RendererIncreaseTime>(level, "water");
+		RendererIncreaseTime water = LevelScenes.Drawn<RendererIncreaseTime>(level, "water", 0f);
 		water.OverrideUse = true;
 		water.speedMultiplier = 0.4f;
-		RendererAttachLine tether = Part<RendererAttachLine>(level, "tether");
+		RendererAttachLine tether = LevelScenes.Piece<RendererAttachLine>(level, "tether", 0f);
 		tether.lr = tether.gameObject.AddComponent<LineRenderer>();
 		tether.target = GameScenes.Child(level.gameObject, "anchor").transform;
 		LevelScenes.TriggerAt(level, 250f, paint, show, glow, dissolve, flashOn);

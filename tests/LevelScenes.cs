@@ -18,11 +18,33 @@ public static class LevelScenes {
 
 	public static T Piece<T>(LevelController level, string name, float z) where T : Component { return Place(level, name, z).AddComponent<T>(); }
 
+	public static T Drawn<T>(LevelController level, string name, float z) where T : Component {
+		return Piece<MeshRenderer>(level, name, z).gameObject.AddComponent<T>();
+	}
+
 	// fires its scripts as the zone comes within 300 of z
 	public static LevelTriggerScript TriggerAt(LevelController level, float z, params MonoBehaviour[] scripts) {
 		LevelTriggerScript trigger = Piece<LevelTriggerScript>(level, "trigger", z);
 		trigger.scripts = scripts;
 		return trigger;
+	}
+
+	// adds to the level's credits when triggered: a counter the tests read
+	public static LevelAddScore Credits(GameObject go, int amount) {
+		LevelAddScore counter = go.AddComponent<LevelAddScore>();
+		counter.triggerOnly = counter.credits = true;
+		counter.amount = amount;
+		return counter;
+	}
+
+	public static LevelModifySpecial Modify(GameObject go, string name, int value, bool add = true, bool subtract = false, bool set = false) {
+		LevelModifySpecial modify = go.AddComponent<LevelModifySpecial>();
+		modify.specialName = name;
+		modify.value = value;
+		modify.add = add;
+		modify.subtract = subtract;
+		modify.set = set;
+		return modify;
 	}
 
 	public static LevelController.LevelSpecial Special(string name, int triggerValue, params MonoBehaviour[] targets) {

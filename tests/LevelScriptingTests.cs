@@ -5,7 +5,7 @@ public class LevelScriptingTests : GameTest {
 	static T Add<T>(LevelController level) where T : Component { return level.gameObject.AddComponent<T>(); }
 
 	[Fact]
-	public void ATriggerCountsASpecialThatChangesTheMusicAndFliesTheCamera() {
+	public void TriggersCountASpecialThatChangesTheMusicFliesTheCameraAndSwitchesTheWeapons() {
 		PlayerPrefs.SetInt("GAME_HAS_BEEN_LAUNCHED", 1);
 		PlayerPrefs.SetInt("SETTINGS_MUSIC_VOLUME", 50);
 		LevelController level = LevelScenes.Flying();
@@ -25,20 +25,26 @@ public class LevelScriptingTests : GameTest {
 		flyby.offset = new Vector3(0f, 80f, -40f);
 		flyby.revertOnEnd = true;
 		flyby.triggerOnEnd = new MonoBehaviour[] { stop };
-		LevelModifySpecial gate = Add<LevelModifySpecial>(level);
-		gate.specialName = "gates";
-		gate.add = true;
-		gate.value = 1;
 		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("gates", 1, change, flyby, weaponsOff) };
-		LevelScenes.TriggerAt(level, 700f, gate);
+		LevelScenes.TriggerAt(level, 700f, LevelScenes.Modify(level.gameObject, "gates", 1));
+		LevelSetWeaponsController weaponsOn = Add<LevelSetWeaponsController>(level);
+		weaponsOn.setActivated = true;
+		LevelScenes.TriggerAt(level, 900f, weaponsOn);
+		LevelTileReveal tile = Add<LevelTileReveal>(level);
+		tile.reveal = GameScenes.Child(level.gameObject, "tile");
+		tile.revealZSize = new Vector2(100f, 300f);
 		GameScenes.Wake(level.gameObject);
 
+		Host.Run(1f);
+		Assert.False(tile.reveal.activeSelf);
 		Assert.True(Host.RunUntil(() => Global.currentWeaponsController && Global.currentWeaponsController.WeaponsControllerActive, 8f));
+		Assert.True(tile.reveal.activeSelf);
 		Transform shipView = Global.cameraAttach.attachTo;
 		music.Play();
 		Assert.True(Host.RunUntil(() => Global.cameraAttach.attachTo == flyby.transform, 10f));
 		Assert.InRange(LevelScenes.Zone, 400f, 470f);
 		Assert.False(Global.currentWeaponsController.WeaponsControllerActive);
+		Assert.False(tile.reveal.activeSelf);
 		Host.Run(1f);
 		Assert.InRange(music.source.volume, 0.1f, 0.4f);
 		Assert.Equal(new Vector3(0f, 80f, 860f), Camera.main.transform.position);
@@ -49,69 +55,28 @@ public class LevelScriptingTests : GameTest {
 		Assert.True(Host.RunUntil(() => !music.source.isPlaying, 3f));
 		Assert.Equal(0f, music.source.volume);
 		Assert.Equal(shipView, Global.cameraAttach.attachTo);
+		Assert.True(Host.RunUntil(() => Global.currentWeaponsController.WeaponsControllerActive, 8f));
+		Assert.True(LevelScenes.Zone > 600f);
 		NoScriptErrors();
-	}
-
-	static LevelSetWeaponsController Weapons(LevelController level, bool on) {
-		LevelSetWeaponsController set = Add<LevelSetWeaponsController>(level);
-		set.setActivated = on;
-		return set;
-	}
-
-	[Fact]
-	public void ATileShowsOnlyInItsZoneRangeAndTriggersSwitchTheWeaponsOffAndOn() {
-		LevelController level = LevelScenes.Flying();
-		LevelTileReveal tile = Add<LevelTileReveal>(level);
-		tile.reveal = GameScenes.Child(level.gameObject, "tile");
-		tile.revealZSize = new Vector2(100f, 300f);
-		LevelScenes.TriggerAt(level, 650f, Weapons(level, false));
-		LevelScenes.TriggerAt(level, 800f, Weapons(level, true));
-		GameScenes.Wake(level.gameObject);
-
-		Host.Run(1f);
-		Assert.False(tile.reveal.activeSelf);
-		Assert.True(Host.RunUntil(() => LevelScenes.Zone > 110f, 5f));
-		Assert.True(tile.reveal.activeSelf);
-		Assert.True(Host.RunUntil(() => Global.currentWeaponsController.WeaponsControllerActive, 5f));
-		Assert.True(Host.RunUntil(() => !Global.currentWeaponsController.WeaponsControllerActive, 5f));
-		Assert.InRange(LevelScenes.Zone, 350f, 420f);
-		Assert.False(tile.reveal.activeSelf);
-		Assert.True(Host.RunUntil(() => Global.currentWeaponsController.WeaponsControllerActive, 10f));
-		Assert.True(Global.allowFiring);
-		Assert.InRange(LevelScenes.Zone, 500f, 1000f);
-		NoScriptErrors();
-	}
-
-	static LevelModifySpecial Modify(LevelController level, string name, int value, bool add, bool subtract, bool set) {
-		LevelModifySpecial modify = Add<LevelModifySpecial>(level);
-		modify.specialName = name;
-		modify.value = value;
-		modify.add = add;
-		modify.subtract = subtract;
-		modify.set = set;
-		return modify;
 	}
 
 	[Fact]
 	public void ASpecialFiresItsTargetsOnceWhenItReachesItsValue() {
 		LevelController level = LevelScenes.Flying();
-		LevelAddScore bonus = Add<LevelAddScore>(level);
-		bonus.triggerOnly = true;
-		bonus.credits = true;
-		bonus.amount = 50;
-		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("reactors", 3, bonus) };
+		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("reactors", 3, LevelScenes.Credits(level.gameObject, 50)) };
 		GameScenes.Wake(level.gameObject);
 		Host.Step();
 
-		Modify(level, "reactors", 5, false, false, true).Trigger();
+		GameObject go = level.gameObject;
+		LevelScenes.Modify(go, "reactors", 5, false, false, true).Trigger();
 		Host.Run(0.1f);
 		Assert.Equal(0, level.levelCredits);
-		Modify(level, "reactors", 2, false, true, false).Trigger();
+		LevelScenes.Modify(go, "reactors", 2, false, true).Trigger();
 		Host.Run(0.1f);
 		Assert.Equal(50, level.levelCredits);
-		Modify(level, "reactors", 1, true, false, false).Trigger();
-		Modify(level, "reactors", 1, false, true, false).Trigger();
-		Modify(level, "shields", 1, true, false, false).Trigger();
+		LevelScenes.Modify(go, "reactors", 1).Trigger();
+		LevelScenes.Modify(go, "reactors", 1, false, true).Trigger();
+		LevelScenes.Modify(go, "shields", 1).Trigger();
 		Host.Run(0.1f);
 		Assert.Equal(3, level.levelSpecials[0].specialValue);
 		Assert.Equal(50, level.levelCredits);

@@ -20,12 +20,13 @@ public class ScrewerTests : GameTest {
 		string last = null;
 		float lastTime = 0f;
 		Host.RunUntil(() => {
-			foreach (AnimationState s in new AnimationState[] { mesh["slam"], mesh["drillAttack"], mesh["spin"], mesh["rage"], mesh["dive"], mesh["final"] })
-				if (s.enabled) {
-					if (s.name != last || s.time < lastTime) played.Add(s.name);
-					last = s.name;
-					lastTime = s.time;
-				}
+			foreach (string clip in new string[] { "slam", "drillAttack", "spin", "rage", "dive", "final" }) {
+				AnimationState s = mesh[clip];
+				if (!s.enabled) continue;
+				if (clip != last || s.time < lastTime) played.Add(clip);
+				last = clip;
+				lastTime = s.time;
+			}
 			return false;
 		}, seconds);
 		return played;
@@ -37,6 +38,13 @@ public class ScrewerTests : GameTest {
 			Assert.Contains(played[i], clips);
 			if (i > 0 && clips.Length > 1) Assert.NotEqual(played[i - 1], played[i]);
 		}
+	}
+
+	static LevelScrewerReboundGeo Terrain(LevelController level, float z, float threshold) {
+		LevelScrewerReboundGeo terrain = LevelScenes.Drawn<LevelScrewerReboundGeo>(level, "terrain", z);
+		terrain.transform.localScale = new Vector3(200f, 1f, 100f); // bounds 100 long
+		terrain.threshold = threshold;
+		return terrain;
 	}
 
 	[Fact]
@@ -54,24 +62,14 @@ public class ScrewerTests : GameTest {
 		CommonTriggerTimed drill = GameScenes.Child<CommonTriggerTimed>(screwer.gameObject, "drill");
 		drill.onStart = false;
 		drill.waitTime = 0f;
-		LevelAddScore drillCounter = drill.gameObject.AddComponent<LevelAddScore>();
-		drillCounter.triggerOnly = drillCounter.credits = true;
-		drillCounter.amount = 1;
-		drill.triggerScripts = new MonoBehaviour[] { drillCounter };
+		drill.triggerScripts = new MonoBehaviour[] { LevelScenes.Credits(drill.gameObject, 1) };
 		screwer.FireOnDrillAttack = new CommonTriggerTimed[] { drill };
 		GameObject[] plates = new GameObject[5];
 		for (int i = 0; i < plates.Length; i++) (plates[i] = GameScenes.Child(screwer.gameObject, "plate")).tag = "Special";
 		LevelScenes.TriggerAt(level, 300f, screwer);
 		LevelScenes.TriggerAt(level, 1000f, screwer);
-		LevelScrewerReboundGeo ground = LevelScenes.Piece<LevelScrewerReboundGeo>(level, "ground", 0f);
-		ground.gameObject.AddComponent<MeshRenderer>();
-		ground.transform.localScale = new Vector3(200f, 1f, 100f);
-		ground.threshold = 150f;
+		LevelScrewerReboundGeo ground = Terrain(level, 0f, 150f), sky = Terrain(level, 1000f, 500f);
 		ground.terrainMovingDown = true;
-		LevelScrewerReboundGeo sky = LevelScenes.Piece<LevelScrewerReboundGeo>(level, "sky", 1000f);
-		sky.gameObject.AddComponent<MeshRenderer>();
-		sky.transform.localScale = new Vector3(200f, 1f, 100f);
-		sky.threshold = 500f;
 		GameScenes.Wake(level.gameObject);
 
 		List<string> played = Watch(screwer.animationMesh, 4f);
