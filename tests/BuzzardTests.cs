@@ -50,7 +50,8 @@ public class BuzzardTests : GameTest {
 		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("hits0", -1), LevelScenes.Special("hits1", -1) };
 		LevelBossBuzzardBeam beam = LevelScenes.Piece<LevelBossBuzzardBeam>(level, "beam", 200f);
 		beam.lineRenderer = beam.gameObject.AddComponent<LineRenderer>();
-		beam.ignoreCollisions = 1 << 12;
+		beam.ignoreCollisions = 1 << 12; // the mask it hits: the hit points' layer
+		// it aims at the player's glide-space point, the origin here (the level has no glide camera)
 		beam.hitPoints = new LevelBossBuzzardBeamHit[] { HitPoint(level, 100f, true, 0), HitPoint(level, 150f, false, 1) };
 		beam.hitPoints[1].gameObject.SetActive(false);
 		GameScenes.Wake(level.gameObject);

@@ -18,6 +18,7 @@ public static class LevelScenes {
 
 	public static T Piece<T>(LevelController level, string name, float z) where T : Component { return Place(level, name, z).AddComponent<T>(); }
 
+	// a piece with a renderer of its own
 	public static T Drawn<T>(LevelController level, string name, float z) where T : Component {
 		return Piece<MeshRenderer>(level, name, z).gameObject.AddComponent<T>();
 	}
