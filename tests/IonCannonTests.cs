@@ -1,0 +1,125 @@
+using UnityEngine;
+using Xunit;
+
+public class IonCannonTests : GameTest {
+	static EnemyController Enemy(GameObject go, float health, params MonoBehaviour[] onDeath) {
+		EnemyController enemy = go.AddComponent<EnemyController>();
+		enemy.startHealth = health;
+		enemy.despawnOnDeath = false;
+		enemy.triggerOnDeath = onDeath;
+		return enemy;
+	}
+
+	// the boss as its level holds it, with its guns, sections, effects and the camera moves of its fall
+	static LevelBossIonCannon Boss(LevelController level, int guns) {
+		GameScenes.End(level, 100000f);
+		GameObject bossGo = LevelScenes.Place(level, "enemyIonCannon", 600f);
+		LevelBossIonCannon boss = bossGo.AddComponent<LevelBossIonCannon>();
+		Enemy(bossGo, 100f, boss, bossGo.AddComponent<EnemyIonCannonExit>());
+		bossGo.AddComponent<SphereCollider>().enabled = false;
+		boss.frontGuns = new EnemyIonCannonGun[guns];
+		for (int i = 0; i < guns; i++) {
+			GameObject gunGo = GameScenes.Child(bossGo, "gun" + i);
+			gunGo.AddComponent<BoxCollider>();
+			gunGo.AddComponent<CommonRotate>();
+			EnemyIonCannonGun gun = boss.frontGuns[i] = gunGo.AddComponent<EnemyIonCannonGun>();
+			gun.animationMeshes = new Animation[] { GameScenes.Animated(gunGo, "fire") };
+			gun.muzzleFlash = gunGo.AddComponent<CommonActivate>();
+			gun.activateAudio = GameScenes.Sound(gunGo, "activate");
+			Enemy(gunGo, 10f, gun);
+		}
+		boss.frontSection = boss.zGoalPosition1 = GameScenes.Child(bossGo, "front").transform;
+		boss.cylinder = GameScenes.Child(bossGo, "cylinder");
+		boss.ionBlast = GameScenes.Child(bossGo, "ionBlast");
+		boss.firstCylinderFire = GameScenes.Child<ParticleSystem>(bossGo, "cylinderFire");
+		boss.audioCylinder = GameScenes.Sound(bossGo, "cylinderAudio");
+		boss.glideCamera = GameScenes.Animated(GameScenes.Child(level.gameObject, "glideCamera"), "bossDefeat");
+		boss.cameraTrigger = GameScenes.Child<LevelSetCameraGoal>(level.gameObject, "cameraGoal");
+		boss.cameraTrigger.triggerOnly = true;
+		boss.cameraTrigger.goal = new Vector3(0f, 0f, 200f);
+		boss.endExplosionGeo = GameScenes.Child(bossGo, "explosion");
+		boss.endExplosionGeo.SetActive(false);
+		return boss;
+	}
+
+	[Fact]
+	public void ShotGunsShrinkTheBossBarAndTheFallenBossFlashesFadesTheMusicAndLeaves() {
+		LevelController level = LevelScenes.Flying();
+		LevelBossIonCannon boss = Boss(level, 2);
+		GameObject bossGo = boss.gameObject;
+		EnemyController hull = bossGo.GetComponent<EnemyController>();
+		EnemyBossBar bar = GameScenes.Child<EnemyBossBar>(level.gameObject, "bossBar");
+		bar.startHealth = 2f;
+		bar.healthJoint = GameScenes.Child(bar.gameObject, "health").transform;
+		LevelScenes.TriggerAt(level, 300f, boss, bar);
+		GameScenes.Wake(level.gameObject);
+
+		Host.Run(2f);
+		Global.currentMusic.Play();
+		boss.frontGuns[0].GetComponent<EnemyController>().Damage(20f, Global.playerShip.gameObject);
+		Host.Run(1f);
+		Assert.Equal(1, boss.aliveGuns);
+		Assert.InRange(bar.healthJoint.localScale.x, 0.49f, 0.51f);
+		Vector3 cameraOffset = Global.cameraAttach.offset;
+
+		// the boss's finale shoots its last gun and then the boss itself
+		Assert.True(Host.RunUntil(() => hull.currentHealth < 0f, 25f));
+		Host.Run(0.06f);
+		Renderer flash = Global.whiteFlash.renderer;
+		Assert.True(flash.enabled);
+		Assert.True(flash.material.GetFloat("_FadeBlend") > 0f);
+		Host.Run(1.55f);
+		Assert.Equal(0, boss.aliveGuns);
+		Assert.InRange(bar.healthJoint.localScale.x, 0f, 0.01f);
+		Assert.False(flash.enabled);
+		Assert.Equal(0f, Global.currentMusic.source.volume);
+		Assert.True(Host.RunUntil(() => boss.endExplosionGeo.activeSelf, 2f));
+		Assert.True(flash.enabled);
+		Assert.True(boss.glideCamera.IsPlaying("bossDefeat"));
+		Assert.Equal(cameraOffset + boss.cameraTrigger.goal, Global.cameraAttach.offset);
+		Assert.True(Host.RunUntil(() => level.levelHasEnded, 6f));
+		Assert.InRange(bossGo.transform.position.z, 1400f, 1500f);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void TheCylinderFiresItsLiveWeaponsInTurnAndFallsWhenFewerThanFourAreLeft() {
+		LevelController level = LevelScenes.Flying();
+		LevelBossIonCannon boss = Boss(level, 0);
+		boss.currentState = LevelBossIonCannon.BossStates.FirstCylinder; // the fight has come to the cylinder
+		EnemyIonCannonCylinderRotator rotator = boss.cylinder.AddComponent<EnemyIonCannonCylinderRotator>();
+		rotator.audio.error = boss.cylinder.AddComponent<AudioSource>();
+		EnemyIonCannonCylinderWeapon[] weapons = boss.frontCylinderWeapons = rotator.attachedWeapons = new EnemyIonCannonCylinderWeapon[5];
+		for (int i = 0; i < weapons.Length; i++) {
+			GameObject go = GameScenes.Child(boss.cylinder, "weapon");
+			go.transform.localEulerAngles = new Vector3(0f, 0f, 72f * i);
+			weapons[i] = go.AddComponent<EnemyIonCannonCylinderWeapon>();
+			weapons[i].beamAnimator = GameScenes.Animated(GameScenes.Child(go, "beam"), "fire");
+			weapons[i].beamAnimator.gameObject.SetActive(false);
+			Enemy(go, 10f, weapons[i]);
+		}
+		MeshRenderer shield = GameScenes.Child<MeshRenderer>(boss.gameObject, "shield"), wreck = GameScenes.Child<MeshRenderer>(boss.gameObject, "wreck");
+		wreck.enabled = false;
+		boss.firstCylinderDectivateOnDeath = new Renderer[] { shield };
+		boss.firstCylinderActivateOnDeath = new Renderer[] { wreck };
+		boss.cylinder.SetActive(false);
+		LevelScenes.TriggerAt(level, 300f, boss);
+		GameScenes.Wake(level.gameObject);
+
+		EnemyIonCannonCylinderWeapon last = null;
+		for (int k = 0; k < 2; k++) {
+			Assert.True(Host.RunUntil(() => System.Array.Exists(weapons, w => w != last && w.beamAnimator.gameObject.activeSelf && w.controller.enemyActive), 12f));
+			last = System.Array.Find(weapons, w => w.controller.enemyActive);
+			Assert.Equal(1, System.Array.FindAll(weapons, w => w.controller.enemyActive).Length);
+			Assert.False(boss.firstCylinderFire.isPlaying);
+			last.controller.Damage(20f, Global.playerShip.gameObject);
+		}
+		Host.Step();
+		Host.Step();
+		Assert.True(boss.firstCylinderFire.isPlaying);
+		Assert.True(wreck.enabled && !shield.enabled);
+		Assert.DoesNotContain(weapons, w => w.gameObject.activeSelf);
+		Assert.True(Host.RunUntil(() => !boss.cylinder.activeSelf, 1.1f));
+		NoScriptErrors();
+	}
+}
