@@ -226,7 +226,11 @@ namespace UnityEngine {
 
 		public bool IsPlaying(string stateName) { return stateName != null && States.ContainsKey(stateName) && States[stateName].enabled; }
 
-		public bool Play() { return clip != null && Play(clip.name); }
+		// the default clip plays as itself, also when it was set after the clips were listed
+		public bool Play() {
+			if (clip != null && !clips.Contains(clip)) AddClip(clip, clip.name);
+			return clip != null && Play(clip.name);
+		}
 
 		public bool Play(string stateName) {
 			AnimationState state = this[stateName];
