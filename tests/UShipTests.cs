@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static GameScenes;
+
+public class UShipTests : GameTest {
+	LevelBossUShip boss;
+	readonly List<string> started = new List<string>();
+	readonly List<float> startTimes = new List<float>();
+
+	LevelBossUShip.BossAction Action(string clip, float length, params MonoBehaviour[] triggers) {
+		LevelBossUShip.BossAction action = new LevelBossUShip.BossAction();
+		action.animationClip = Host.Clip(clip, length);
+		action.clipToPlay = Host.Sound(clip + "Sound", length);
+		action.particlesToPlay = new ParticleSystem[] { Child<ParticleSystem>(boss.gameObject, clip + "Fx") };
+		action.triggerScripts = triggers;
+		return action;
+	}
+
+	// runs the loop, noting each action (or hurt) as its clip starts
+	void Watch(float seconds) {
+		float last = float.MaxValue;
+		for (float t = 0f; t < seconds; t += Host.frameTime) {
+			Host.Step();
+			if (!boss.animationMesh.clip) continue;
+			AnimationState state = boss.animationMesh[boss.animationMesh.clip.name];
+			if (started.Count == 0 || started[started.Count - 1] != state.name || state.time < last) {
+				started.Add(state.name);
+				startTimes.Add(Time.time);
+			}
+			last = state.time;
+		}
+	}
+
+	// every clip ran its whole length before the next one started
+	void EachRanItsLength(int from, Dictionary<string, float> lengths) {
+		for (int i = from + 1; i < started.Count; i++) {
+			float ran = startTimes[i] - startTimes[i - 1];
+			Assert.True(ran > lengths[started[i - 1]] - 0.01f && ran < lengths[started[i - 1]] + 0.2f, started[i - 1] + " ran " + ran);
+		}
+	}
+
+	[Fact]
+	public void ActionsHonourTheHandsRunTheirClipsAndHurtInterruptsUntilStopped() {
+		LevelController level = SetPieceScenes.Level();
+		GameObject ship = Child(level.gameObject, "uShip");
+		boss = Add<LevelBossUShip>(ship);
+		boss.animationMesh = Child<Animation>(ship, "mesh");
+		boss.audioController = Sound(ship, "voice");
+		boss.leftHand = Child(ship, "leftHand");
+		boss.rightHand = Child(ship, "rightHand");
+		GameObject laser = Child(ship, "laser");
+		laser.SetActive(false);
+		CommonActivate fireLaser = Add<CommonActivate>(ship);
+		fireLaser.activate = new GameObject[] { laser };
+		boss.bossActions = new LevelBossUShip.BossAction[] {
+			Action("leftSwipe", 0.6f), Action("rightSwipe", 0.8f, fireLaser), Action("slam", 0.7f), Action("roar", 1f) };
+		boss.bossActions[0].leftHandTriggerOnly = true;
+		boss.bossActions[1].rightHandTriggerOnly = true;
+		boss.bossActions[2].useOnlyIfLeftHandDestroyed = true;
+		boss.hurtClip = Host.Clip("hurt", 1.5f);
+		Dictionary<string, float> lengths = new Dictionary<string, float> { { "leftSwipe", 0.6f }, { "rightSwipe", 0.8f }, { "slam", 0.7f }, { "roar", 1f }, { "hurt", 1.5f } };
+
+		// the boss's hull: losing half its health hurts the boss; its entrance starts the actions
+		EnemyController hull = SetPieceScenes.Enemy(ship, "hull", 100f);
+		EnemyController.HealthPointTriggerEvent halfHealth = new EnemyController.HealthPointTriggerEvent();
+		halfHealth.healthThreshold = 50f;
+		halfHealth.triggerScripts = new MonoBehaviour[] { boss };
+		halfHealth.triggerScriptsMethod = "Hurt";
+		hull.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { halfHealth };
+		CommonTriggerTimed entrance = Add<CommonTriggerTimed>(ship);
+		entrance.triggerScripts = new MonoBehaviour[] { boss };
+		entrance.waitTime = 0.5f;
+		SetPieceScenes.Fly(level);
+
+		Watch(5f);
+		Assert.True(started.Count >= 5);
+		Assert.DoesNotContain("slam", started);
+		Assert.Contains("rightSwipe", started);
+		Assert.True(laser.activeSelf);
+		Assert.Equal(started[started.Count - 1] + "Sound", boss.audioController.source.clip.name);
+		Assert.True(boss.audioController.source.isPlaying);
+		Assert.True(System.Array.Find(boss.bossActions, a => a.animationClip.name == started[started.Count - 1]).particlesToPlay[0].isPlaying);
+		EachRanItsLength(0, lengths);
+
+		Host.Run(0.2f);
+		SetPieceScenes.Hit(hull, 60f).Trigger();
+		Assert.Equal("hurt", boss.animationMesh.clip.name);
+		Assert.DoesNotContain(boss.GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying);
+		int hurtAt = started.Count;
+		boss.leftHand.SetActive(false);
+		Watch(6f);
+		Assert.Equal("hurt", started[hurtAt]);
+		EachRanItsLength(hurtAt, lengths);
+		Assert.DoesNotContain("leftSwipe", started.GetRange(hurtAt, started.Count - hurtAt));
+		Assert.Contains("slam", started);
+
+		boss.Stop();
+		int stoppedAt = started.Count;
+		Watch(3f);
+		Assert.True(started.Count <= stoppedAt + 1);
+		Assert.False(boss.animationMesh.isPlaying);
+		NoScriptErrors();
+	}
+}
