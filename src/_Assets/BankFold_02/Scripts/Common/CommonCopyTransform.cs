@@ -38,6 +38,7 @@ public class CommonCopyTransform : MonoBehaviour {
 	}
 	
 	private void Configure() {
+		offsetPos = Vector3.zero;
 		if (!string.IsNullOrEmpty(copyByName))
 			cachedTrans = GameObject.Find(copyByName).transform;
 		else
