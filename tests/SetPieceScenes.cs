@@ -1,5 +1,5 @@
 // Builders shared by the set-piece, boss and common-block tests: a level with a flying ship, and the
-// animated, enemy and counted pieces a level scene holds.
+// animated, enemy and placed pieces a level scene holds.
 using UnityEngine;
 
 public static class SetPieceScenes {
@@ -13,6 +13,26 @@ public static class SetPieceScenes {
 	public static void Fly(LevelController level) {
 		GameScenes.Wake(level.gameObject);
 		Host.Run(0.1f);
+	}
+
+	public static T At<T>(GameObject parent, string name, float x, float z) where T : Component {
+		T part = GameScenes.Child<T>(parent, name);
+		part.transform.position = new Vector3(x, 0f, z);
+		return part;
+	}
+
+	public static GameObject Off(GameObject parent, string name) {
+		GameObject go = GameScenes.Child(parent, name);
+		go.SetActive(false);
+		return go;
+	}
+
+	public static MonoBehaviour[] On(params MonoBehaviour[] scripts) { return scripts; }
+
+	public static CommonActivate Activates(GameObject host, params GameObject[] objects) {
+		CommonActivate activate = host.AddComponent<CommonActivate>();
+		activate.activate = objects;
+		return activate;
 	}
 
 	// a CommonAnimate that plays one clip of the given length when triggered

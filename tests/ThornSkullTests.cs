@@ -1,58 +1,48 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
+using static SetPieceScenes;
 
 public class ThornSkullTests : GameTest {
 	[Fact]
 	public void ChaseStartsThornKillsOpenTheSkullAndItsBeamFollowsTheShip() {
-		LevelController level = SetPieceScenes.Level();
+		LevelController level = Level();
 		GameObject chase = Child(level.gameObject, "chaseRig");
 		chase.tag = "Special";
-		SetPieceScenes.Animate(chase, "chase", 3f);
+		Animate(chase, "chase", 3f);
 		LevelBossThornSkullStartChase startChase = Child<LevelBossThornSkullStartChase>(level.gameObject, "startChase");
-
-		// the skull only takes damage once its weak spot (its sphere) is open; each thorn's death is a hit on it
+		// the skull takes damage only once its weak spot (its sphere) is open; each thorn's death is a hit on it
 		GameObject skull = Child(level.gameObject, "skull");
-		skull.transform.position = new Vector3(0f, 30f, 400f);
-		EnemyController skullEnemy = SetPieceScenes.Enemy(skull, "core", 20f);
-		SphereCollider weakSpot = Add<SphereCollider>(skull);
+		EnemyController core = Enemy(skull, "core", 20f);
+		SphereCollider weakSpot = core.checkSphereColliderBeforeDamage = Add<SphereCollider>(skull);
 		weakSpot.enabled = false;
-		skullEnemy.checkSphereColliderBeforeDamage = weakSpot;
 		LevelBossThornSkullDamage thornHits = Add<LevelBossThornSkullDamage>(skull);
 		thornHits.screamSound = Sound(skull, "scream");
-		GameObject eyes = Child(skull, "eyes");
-		eyes.SetActive(false);
+		GameObject eyes = Off(skull, "eyes");
 		thornHits.activateObjects = new GameObject[] { eyes };
 		EnemyDamage[] shots = new EnemyDamage[4];
-		for (int i = 0; i < 4; i++) shots[i] = SetPieceScenes.Hit(SetPieceScenes.Enemy(skull, "thorn" + i, 5f, thornHits), 10f);
-		EnemyDamage skullShot = SetPieceScenes.Hit(skullEnemy, 5f);
-
-		LevelBossThornSkullBeamTracker target = Child<LevelBossThornSkullBeamTracker>(level.gameObject, "beamTarget");
-		target.transform.position = new Vector3(80f, 0f, 300f);
+		for (int i = 0; i < 4; i++) shots[i] = Hit(Enemy(skull, "thorn" + i, 5f, thornHits), 10f);
+		EnemyDamage coreShot = Hit(core, 5f);
+		LevelBossThornSkullBeamTracker target = At<LevelBossThornSkullBeamTracker>(level.gameObject, "beamTarget", 80f, 300f);
 		target.speed = 5f;
-		LevelBossThornSkullBeamTrack gun = Child<LevelBossThornSkullBeamTrack>(skull, "beamGun");
+		LevelBossThornSkullBeamTrack gun = At<LevelBossThornSkullBeamTrack>(skull, "beamGun", 0f, 400f);
 		gun.tracker = target.transform;
 		gun.beam = Child(gun.gameObject, "beam").transform;
-		SetPieceScenes.Fly(level);
+		Fly(level);
 
 		startChase.Trigger();
 		Host.Step();
 		Assert.True(chase.animation.IsPlaying("chase"));
-
 		for (int i = 0; i < 3; i++) shots[i].Trigger();
-		skullShot.Trigger();
+		coreShot.Trigger();
 		Host.Run(0.2f);
-		Assert.False(thornHits.screamSound.source.isPlaying);
-		Assert.False(eyes.activeSelf);
-		Assert.Equal(20f, skullEnemy.currentHealth);
-
+		Assert.False(thornHits.screamSound.source.isPlaying || eyes.activeSelf);
+		Assert.Equal(20f, core.currentHealth);
 		shots[3].Trigger();
 		Host.Run(0.2f);
-		Assert.True(thornHits.screamSound.source.isPlaying);
-		Assert.True(eyes.activeSelf);
-		Assert.True(weakSpot.enabled);
-		skullShot.Trigger();
-		Assert.Equal(15f, skullEnemy.currentHealth);
+		Assert.True(thornHits.screamSound.source.isPlaying && eyes.activeSelf && weakSpot.enabled);
+		coreShot.Trigger();
+		Assert.Equal(15f, core.currentHealth);
 
 		Host.Run(2f);
 		Vector3 ship = Global.playerShip.transform.position, aim = target.transform.position;

@@ -1,32 +1,27 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
+using static SetPieceScenes;
 
 public class TransformHelperTests : GameTest {
-	static T At<T>(GameObject parent, string name, Vector3 position) where T : Component {
-		T script = Child<T>(parent, name);
-		script.transform.position = position;
-		return script;
-	}
-
 	[Fact]
 	public void RotateTranslateScaleAndShakeHelpersMoveWhatTheySay() {
 		GameObject scene = Root("scene");
 		CommonRotate rotor = Child<CommonRotate>(scene, "rotor");
 		rotor.rotationVector = new Vector3(0f, 90f, 0f);
 		CommonStop stop = Add<CommonStop>(scene);
-		stop.stopScripts = new MonoBehaviour[] { rotor };
+		stop.stopScripts = On(rotor);
 		CommonRotateAdvanced fan = Child<CommonRotateAdvanced>(scene, "fan");
 		fan.rotationVector = new Vector3(0f, 0f, 60f);
 		fan.activationTransitionTime = 0.5f;
 		CommonLockEulerAngles locked = Add<CommonLockEulerAngles>(fan.gameObject);
 		locked.x = locked.y = true;
-		CommonTranslate local = At<CommonTranslate>(scene, "local", Vector3.zero), global = At<CommonTranslate>(scene, "global", Vector3.zero);
+		CommonTranslate local = Child<CommonTranslate>(scene, "local"), global = Child<CommonTranslate>(scene, "global");
 		local.transform.eulerAngles = global.transform.eulerAngles = new Vector3(0f, 90f, 0f);
 		local.translation = global.translation = new Vector3(0f, 0f, 10f);
 		global.useGlobalSettings = true;
 		global.alwaysActive = false;
-		CommonLerpTo lerp = At<CommonLerpTo>(scene, "lerp", new Vector3(1f, 0f, 0f));
+		CommonLerpTo lerp = At<CommonLerpTo>(scene, "lerp", 1f, 0f);
 		lerp.endPosition = Child(scene, "end").transform;
 		lerp.endPosition.position = new Vector3(0f, 0f, 50f);
 		lerp.transitionTime = 0.5f;
@@ -37,7 +32,7 @@ public class TransformHelperTests : GameTest {
 		swell.scaleVector = Vector3.one;
 		CommonPunchScale punch = Child<CommonPunchScale>(scene, "punch");
 		punch.punchCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.2f, 1f), new Keyframe(0.4f, 0f));
-		CommonCurveTransform curve = At<CommonCurveTransform>(scene, "curve", new Vector3(0f, 0f, 5f));
+		CommonCurveTransform curve = At<CommonCurveTransform>(scene, "curve", 0f, 5f);
 		curve.usePosition = curve.uniformPosition = true;
 		curve.posCurveX = AnimationCurve.Linear(0f, 0f, 0.5f, 10f);
 		curve.multi = new float[] { 1f, 1f, 1f };
@@ -46,7 +41,7 @@ public class TransformHelperTests : GameTest {
 		shaker.curveX = shaker.curveY = shaker.curveZ = AnimationCurve.Linear(0f, 1f, 10f, 1f);
 		CommonObjectShakeActivator shake = Add<CommonObjectShakeActivator>(scene);
 		shake.shaker = shaker;
-		CommonJitterPosition jitter = At<CommonJitterPosition>(scene, "jitter", new Vector3(0f, 0f, 20f));
+		CommonJitterPosition jitter = At<CommonJitterPosition>(scene, "jitter", 0f, 20f);
 		CommonJitterRotation wobble = Child<CommonJitterRotation>(scene, "wobble");
 		jitter.useX = wobble.useY = true;
 		jitter.amount = wobble.amount = 5f;
@@ -62,8 +57,7 @@ public class TransformHelperTests : GameTest {
 		trail.time = 2f;
 		Add<CommonTrailManage>(trail.gameObject).fadeOutTime = 0.5f;
 		trail.gameObject.SetActive(false);
-		CommonActivate shoot = Add<CommonActivate>(scene);
-		shoot.activate = new GameObject[] { trail.gameObject };
+		CommonActivate shoot = Activates(scene, trail.gameObject);
 		shoot.onStart = true;
 		shoot.startDelay = 0.02f;
 		Wake(scene);
@@ -108,12 +102,13 @@ public class TransformHelperTests : GameTest {
 
 	[Fact]
 	public void TrackingCopyAndFollowHelpersKeepToTheShip() {
-		LevelController level = SetPieceScenes.Level();
+		LevelController level = Level();
 		GameObject root = level.gameObject;
-		CommonTrackPlayer turret = At<CommonTrackPlayer>(root, "turret", new Vector3(60f, 0f, 300f));
+		CommonTrackPlayer turret = At<CommonTrackPlayer>(root, "turret", 60f, 300f);
 		turret.trackAmount = 5f;
 		CommonToggleTracking toggle = Add<CommonToggleTracking>(turret.gameObject);
-		CommonCopyTransform shadow = At<CommonCopyTransform>(root, "shadow", new Vector3(0f, -20f, 0f));
+		CommonCopyTransform shadow = Child<CommonCopyTransform>(root, "shadow");
+		shadow.transform.position = new Vector3(0f, -20f, 0f);
 		shadow.copyByName = "playerZone";
 		shadow.copyPosition = shadow.copyX = shadow.copyZ = true;
 		shadow.offsetPosition = new Vector3(0f, 0f, 50f);
@@ -130,7 +125,7 @@ public class TransformHelperTests : GameTest {
 		enemy.transform.position = new Vector3(10f, 0f, 140f);
 		ColliderFromGlideToWorld hitbox = Child<ColliderFromGlideToWorld>(enemy, "hitbox");
 		Add<SphereCollider>(hitbox.gameObject);
-		SetPieceScenes.Fly(level);
+		Fly(level);
 
 		Host.Touch(new Vector2(Screen.width * 0.6f, Screen.height * 0.5f), TouchPhase.Began);
 		Host.Run(2f);

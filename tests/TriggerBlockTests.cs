@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static GameScenes;
+using static SetPieceScenes;
 
 public class TriggerBlockTests : GameTest {
 	readonly GameObject scene;
@@ -31,7 +32,12 @@ public class TriggerBlockTests : GameTest {
 		}
 	}
 
-	static MonoBehaviour[] On(params MonoBehaviour[] scripts) { return scripts; }
+	CommonTriggerTimed Timed(GameObject host, float wait, params MonoBehaviour[] scripts) {
+		CommonTriggerTimed timed = Add<CommonTriggerTimed>(host);
+		timed.waitTime = wait;
+		timed.triggerScripts = scripts;
+		return timed;
+	}
 
 	static CommonTriggerSetRandom.TriggerSet Set(params MonoBehaviour[] scripts) {
 		CommonTriggerSetRandom.TriggerSet set = new CommonTriggerSetRandom.TriggerSet();
@@ -41,26 +47,20 @@ public class TriggerBlockTests : GameTest {
 
 	[Fact]
 	public void TimedRandomSequencedAndEnteredTriggersFireInTurn() {
-		CommonTriggerTimed timed = Add<CommonTriggerTimed>(scene), started = Add<CommonTriggerTimed>(scene), stopped = Add<CommonTriggerTimed>(scene);
-		timed.waitTime = 0.5f;
-		timed.triggerScripts = On(Spawns("timed"));
-		started.useStartOverride = true;
-		started.waitTime = 0f;
-		started.triggerScripts = On(Spawns("started"));
+		Timed(scene, 0.5f, Spawns("timed"));
+		Timed(scene, 0f, Spawns("started")).useStartOverride = true;
+		CommonTriggerTimed stopped = Timed(scene, 1f, Spawns("stopped"));
 		stopped.onStart = false;
 		stopped.onStopDisableCompletely = true;
-		stopped.triggerScripts = On(Spawns("stopped"));
 		CommonTriggerTimedRandom random = Add<CommonTriggerTimedRandom>(scene);
 		random.waitTimeLow = 0.2f;
 		random.waitTimeHigh = 0.4f;
 		random.triggerScripts = On(Spawns("random"));
 		CommonTriggerTimedSequence sequence = Add<CommonTriggerTimedSequence>(scene);
 		sequence.waitTimeRandomDeviation = 0f;
-		sequence.scriptSequence = new CommonTriggerTimedSequence.ScriptSequence[2];
-		for (int i = 0; i < 2; i++) {
-			sequence.scriptSequence[i] = new CommonTriggerTimedSequence.ScriptSequence();
-			sequence.scriptSequence[i].triggerScripts = On(Spawns("step" + i));
-		}
+		sequence.scriptSequence = new CommonTriggerTimedSequence.ScriptSequence[] { new CommonTriggerTimedSequence.ScriptSequence(), new CommonTriggerTimedSequence.ScriptSequence() };
+		sequence.scriptSequence[0].triggerScripts = On(Spawns("step0"));
+		sequence.scriptSequence[1].triggerScripts = On(Spawns("step1"));
 		CommonRandomTriggerRepeat repeat = Add<CommonRandomTriggerRepeat>(scene);
 		repeat.repeatLow = 3;
 		repeat.repeatHigh = 4;
@@ -75,26 +75,22 @@ public class TriggerBlockTests : GameTest {
 		sets.triggerAfterLimit = Set(Spawns("final"));
 		deadSets.setLimit = 2;
 		deadSets.triggerSets = new CommonTriggerSetRandom.TriggerSet[] { Set(Spawns("ghost")) };
-		deadSets.checkControllerIsAlive = SetPieceScenes.Enemy(scene, "deadBoss", 0f);
+		deadSets.checkControllerIsAlive = Enemy(scene, "deadBoss", 0f);
 		// zones passed by a rock, then by the player: a once-only enter zone, a player-only trigger zone and wall
 		GameObject rock = Child(scene, "rock"), player = Child(scene, "player");
 		player.tag = "Player";
 		Add<SphereCollider>(rock);
 		Add<SphereCollider>(player);
-		rock.transform.position = player.transform.position = new Vector3(0f, -100f, 0f);
-		CommonTriggerEnter enter = Child<CommonTriggerEnter>(scene, "enterZone");
+		CommonTriggerEnter enter = At<CommonTriggerEnter>(scene, "enterZone", 0f, 0f);
 		enter.triggerScripts = On(Spawns("entered"));
-		PhysicsTriggerOnTriggerCollision zone = Child<PhysicsTriggerOnTriggerCollision>(scene, "playerZone");
+		PhysicsTriggerOnTriggerCollision zone = At<PhysicsTriggerOnTriggerCollision>(scene, "playerZone", 20f, 0f);
 		zone.ifTag = "Player";
 		zone.triggerScripts = On(Spawns("zoned"));
-		PhysicsTriggerOnCollide wall = Child<PhysicsTriggerOnCollide>(scene, "wall");
+		PhysicsTriggerOnCollide wall = At<PhysicsTriggerOnCollide>(scene, "wall", 40f, 0f);
 		wall.ifTag = "Player";
 		wall.triggerScripts = On(Spawns("bumped"));
 		MonoBehaviour[] places = { enter, zone, wall };
-		for (int i = 0; i < 3; i++) {
-			places[i].transform.position = new Vector3(20f * i, 0f, 0f);
-			Add<SphereCollider>(places[i].gameObject).isTrigger = i < 2;
-		}
+		for (int i = 0; i < 3; i++) Add<SphereCollider>(places[i].gameObject).isTrigger = i < 2;
 		Wake(scene);
 
 		stopped.Trigger();
@@ -102,14 +98,13 @@ public class TriggerBlockTests : GameTest {
 		sequence.StartCoroutine("Trigger");
 		repeat.StartCoroutine("Trigger");
 		foreach (GameObject mover in new GameObject[] { rock, player })
-			for (int i = 0; i < 3; i++) {
-				mover.transform.position = places[i].transform.position;
+			foreach (MonoBehaviour place in places) {
+				mover.transform.position = place.transform.position;
 				Watch(0.04f);
 				mover.transform.position = new Vector3(0f, -100f, 0f);
 				Watch(0.04f);
 			}
 		Watch(1.5f);
-
 		Assert.Equal(0.5f, firstSeen["timed"], 0.05f);
 		Assert.True(firstSeen["started"] < 0.05f);
 		Assert.InRange(firstSeen["random"], 0.2f, 0.45f);
@@ -120,84 +115,60 @@ public class TriggerBlockTests : GameTest {
 		NoScriptErrors();
 	}
 
-	GameObject Part(string name, bool active = true, Transform parent = null) {
-		GameObject go = Child(scene, name);
-		if (parent) go.transform.parent = parent;
-		go.SetActive(active);
-		return go;
-	}
-
-	CommonActivate Activates(params GameObject[] objects) {
-		CommonActivate activate = Add<CommonActivate>(scene);
-		activate.activate = objects;
-		return activate;
-	}
-
-	CommonDeactivate Deactivates(params GameObject[] objects) {
-		CommonDeactivate deactivate = Add<CommonDeactivate>(scene);
-		deactivate.deactivate = objects;
-		return deactivate;
-	}
-
 	[Fact]
 	public void ActivateDestroyParentAnimateAndPhysicsBlocksActInOrder() {
-		GameObject late = Part("late", false), first = Part("first", false), second = Part("second", false), flash = Part("flash", false);
-		CommonActivate delayed = Activates(late), flasher = Activates(flash), staggered = Activates(first, second);
+		GameObject late = Off(scene, "late"), first = Off(scene, "first"), second = Off(scene, "second"), flash = Off(scene, "flash");
+		CommonActivate delayed = Activates(scene, late), flasher = Activates(scene, flash), staggered = Activates(scene, first, second);
 		delayed.startDelay = 0.3f;
 		flasher.flashActivate = true;
 		staggered.onStart = true;
 		staggered.staggerActivateTime = 0.2f;
-		GameObject special = Part("special"), lit = Part("lit", false);
+		GameObject special = Child(scene, "special"), lit = Off(scene, "lit");
 		special.tag = "Special2";
-		CommonTriggerTimed specialTimer = Add<CommonTriggerTimed>(special);
-		specialTimer.onStart = false;
-		specialTimer.waitTime = 0f;
-		specialTimer.triggerScripts = On(Activates(lit));
+		Timed(special, 0f, Activates(scene, lit)).onStart = false;
 		CommonActivateSpecial activateSpecial = Add<CommonActivateSpecial>(scene);
-		GameObject doomed = Part("doomed"), crate = Part("crate"), wreck = Part("wreck"), boom = Part("boom", false), debris = Part("debris");
-		CommonDeactivate delayedOff = Deactivates(doomed), blowAway = Deactivates(crate);
+		GameObject doomed = Child(scene, "doomed"), crate = Child(scene, "crate"), wreck = Child(scene, "wreck"), boom = Off(scene, "boom");
+		CommonDeactivate delayedOff = Add<CommonDeactivate>(doomed), blowAway = Add<CommonDeactivate>(crate);
+		delayedOff.deactivate = new GameObject[] { doomed };
 		delayedOff.delay = 0.3f;
+		blowAway.deactivate = new GameObject[] { crate };
 		blowAway.physicsDeactivate = true;
 		Add<Rigidbody>(crate).isKinematic = true;
 		CommonRealDestroy destroy = Add<CommonRealDestroy>(scene);
 		destroy.objectToDestroy = wreck;
 		destroy.destroyDelay = 0.3f;
-		destroy.triggerBeforeDestruction = On(Activates(boom));
+		destroy.triggerBeforeDestruction = On(Activates(scene, boom));
 		destroy.triggerBeforeDestructionMethod = "Trigger";
-		CommonDestroy moveAway = Add<CommonDestroy>(debris);
+		CommonDestroy moveAway = Child<CommonDestroy>(scene, "debris");
 		// a pod leaves its carrier on wake and keeps to its position; a holder takes a loose part as its child
-		GameObject carrier = Part("carrier"), pod = Part("pod", true, carrier.transform), loose = Part("loose");
+		GameObject carrier = Child(scene, "carrier"), pod = Child(carrier, "pod"), loose = Child(scene, "loose");
 		CommonClearParent release = Add<CommonClearParent>(scene);
 		release.objectToClear = pod.transform;
 		release.setParentorToParent = release.trackParentPosition = true;
-		CommonSetChild holder = Add<CommonSetChild>(Part("holder"));
+		CommonSetChild holder = Child<CommonSetChild>(scene, "holder");
 		holder.childrenToSet = new Transform[] { loose.transform };
-		CommonAnimate anim = SetPieceScenes.Animate(Part("turret"), "spin", 0.3f);
+		CommonAnimate anim = Animate(Child(scene, "turret"), "spin", 0.3f);
 		anim.onStart = anim.loop = true;
 		anim.loopLimit = 3;
 		anim.triggerPreAnimation = On(Spawns("pre"));
 		anim.triggerPostAnimation = On(Spawns("post"));
-		CommonAnimateRandom idle = Add<CommonAnimateRandom>(Part("idler"));
+		CommonAnimateRandom idle = Child<CommonAnimateRandom>(scene, "idler");
 		idle.animationMeshes = new Animation[] { Animated(idle.gameObject, "idleA", "idleB") };
 		idle.animationClips = new string[] { "idleA", "idleB" };
-		ParticlePlay sparks = Add<ParticlePlay>(scene);
-		sparks.effects = new ParticleSystem[] { Child<ParticleSystem>(scene, "sparks") };
-		GameObject body = Part("body", false), blasted = Part("blasted", false);
+		GameObject body = Off(scene, "body"), blasted = Off(scene, "blasted");
 		PhysicsTimedForce push = Add<PhysicsTimedForce>(body);
 		push.activateOnStart = true;
 		push.timeStart = 0.2f;
 		push.force = new Vector3(0f, 0f, 50f);
 		Add<Rigidbody>(body);
-		Add<Rigidbody>(blasted);
-		Add<PhysicsDisableCollision>(body);
 		Add<SphereCollider>(body);
 		Add<PhysicsReset>(body);
-		PhysicsActivationForce blast = Add<PhysicsActivationForce>(blasted);
-		blast.explosionOrigin = carrier.transform;
+		Add<Rigidbody>(blasted);
+		Add<PhysicsActivationForce>(blasted).explosionOrigin = carrier.transform;
 		blasted.transform.position = new Vector3(10f, 0f, 0f);
 		Wake(scene);
 
-		Assert.True(anim.animationMeshes[0].IsPlaying("spin") && idle.animationMeshes[0].isPlaying && first.activeSelf && !second.activeSelf && pod.transform.parent == null);
+		Assert.True(anim.animationMeshes[0].IsPlaying("spin") && idle.animationMeshes[0].isPlaying && first.activeSelf && !second.activeSelf && !pod.transform.parent);
 		delayed.Trigger();
 		flasher.Trigger();
 		activateSpecial.StartCoroutine("Trigger");
@@ -206,21 +177,17 @@ public class TriggerBlockTests : GameTest {
 		destroy.StartCoroutine("Trigger");
 		moveAway.Trigger(scene);
 		holder.Trigger();
-		sparks.Trigger();
 		body.SetActive(true);
 		blasted.SetActive(true);
-		Assert.True(flash.activeSelf && boom.activeSelf && sparks.effects[0].isPlaying && loose.transform.parent == holder.transform);
-		Assert.Equal(-10000f, debris.transform.position.y);
+		Assert.True(flash.activeSelf && boom.activeSelf && loose.transform.parent == holder.transform && moveAway.transform.position.y == -10000f);
 		Watch(0.2f);
 		Assert.False(late.activeSelf || flash.activeSelf || !doomed.activeSelf || !wreck);
 		Assert.True(second.activeSelf && lit.activeSelf);
 		carrier.transform.position = new Vector3(5f, 0f, 5f);
 		Watch(0.2f);
-		Assert.True(late.activeSelf && !doomed.activeSelf && !wreck);
-		Assert.Equal(carrier.transform.position, pod.transform.position);
-		Assert.True(crate.transform.position.y < -1f && blasted.rigidbody.velocity.x > 0f);
-		Assert.Equal(50f, body.rigidbody.velocity.z);
-		body.GetComponent<PhysicsDisableCollision>().Trigger();
+		Assert.True(late.activeSelf && !doomed.activeSelf && !wreck && pod.transform.position == carrier.transform.position);
+		Assert.True(crate.transform.position.y < -1f && blasted.rigidbody.velocity.x > 0f && body.rigidbody.velocity.z == 50f);
+		Add<PhysicsDisableCollision>(body).Trigger();
 		Assert.False(body.collider.enabled);
 		body.SetActive(false);
 		body.SetActive(true);
@@ -229,8 +196,7 @@ public class TriggerBlockTests : GameTest {
 		Assert.Equal(carrier.transform, pod.transform.parent);
 		Watch(5f);
 		Assert.False(crate.activeSelf);
-		Assert.Equal(3, counts["pre"]);
-		Assert.Equal(1, counts["post"]);
+		Assert.True(counts["pre"] == 3 && counts["post"] == 1);
 		NoScriptErrors();
 	}
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static GameScenes;
+using static SetPieceScenes;
 
 public class UShipTests : GameTest {
 	LevelBossUShip boss;
@@ -33,65 +34,58 @@ public class UShipTests : GameTest {
 	}
 
 	// every clip ran its whole length before the next one started
-	void EachRanItsLength(int from, Dictionary<string, float> lengths) {
+	void EachRanItsLength(int from) {
 		for (int i = from + 1; i < started.Count; i++) {
-			float ran = startTimes[i] - startTimes[i - 1];
-			Assert.True(ran > lengths[started[i - 1]] - 0.01f && ran < lengths[started[i - 1]] + 0.2f, started[i - 1] + " ran " + ran);
+			float ran = startTimes[i] - startTimes[i - 1], length = boss.animationMesh[started[i - 1]].length;
+			Assert.True(ran > length - 0.01f && ran < length + 0.2f, started[i - 1] + " ran " + ran);
 		}
 	}
 
 	[Fact]
 	public void ActionsHonourTheHandsRunTheirClipsAndHurtInterruptsUntilStopped() {
-		LevelController level = SetPieceScenes.Level();
+		LevelController level = Level();
 		GameObject ship = Child(level.gameObject, "uShip");
 		boss = Add<LevelBossUShip>(ship);
 		boss.animationMesh = Child<Animation>(ship, "mesh");
 		boss.audioController = Sound(ship, "voice");
 		boss.leftHand = Child(ship, "leftHand");
 		boss.rightHand = Child(ship, "rightHand");
-		GameObject laser = Child(ship, "laser");
-		laser.SetActive(false);
-		CommonActivate fireLaser = Add<CommonActivate>(ship);
-		fireLaser.activate = new GameObject[] { laser };
+		GameObject laser = Off(ship, "laser");
 		boss.bossActions = new LevelBossUShip.BossAction[] {
-			Action("leftSwipe", 0.6f), Action("rightSwipe", 0.8f, fireLaser), Action("slam", 0.7f), Action("roar", 1f) };
+			Action("leftSwipe", 0.6f), Action("rightSwipe", 0.8f, Activates(ship, laser)), Action("slam", 0.7f), Action("roar", 1f) };
 		boss.bossActions[0].leftHandTriggerOnly = true;
 		boss.bossActions[1].rightHandTriggerOnly = true;
 		boss.bossActions[2].useOnlyIfLeftHandDestroyed = true;
 		boss.hurtClip = Host.Clip("hurt", 1.5f);
-		Dictionary<string, float> lengths = new Dictionary<string, float> { { "leftSwipe", 0.6f }, { "rightSwipe", 0.8f }, { "slam", 0.7f }, { "roar", 1f }, { "hurt", 1.5f } };
 
 		// the boss's hull: losing half its health hurts the boss; its entrance starts the actions
-		EnemyController hull = SetPieceScenes.Enemy(ship, "hull", 100f);
+		EnemyController hull = Enemy(ship, "hull", 100f);
 		EnemyController.HealthPointTriggerEvent halfHealth = new EnemyController.HealthPointTriggerEvent();
 		halfHealth.healthThreshold = 50f;
-		halfHealth.triggerScripts = new MonoBehaviour[] { boss };
+		halfHealth.triggerScripts = On(boss);
 		halfHealth.triggerScriptsMethod = "Hurt";
 		hull.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { halfHealth };
 		CommonTriggerTimed entrance = Add<CommonTriggerTimed>(ship);
-		entrance.triggerScripts = new MonoBehaviour[] { boss };
+		entrance.triggerScripts = On(boss);
 		entrance.waitTime = 0.5f;
-		SetPieceScenes.Fly(level);
+		Fly(level);
 
 		Watch(5f);
-		Assert.True(started.Count >= 5);
-		Assert.DoesNotContain("slam", started);
-		Assert.Contains("rightSwipe", started);
-		Assert.True(laser.activeSelf);
-		Assert.Equal(started[started.Count - 1] + "Sound", boss.audioController.source.clip.name);
-		Assert.True(boss.audioController.source.isPlaying);
-		Assert.True(System.Array.Find(boss.bossActions, a => a.animationClip.name == started[started.Count - 1]).particlesToPlay[0].isPlaying);
-		EachRanItsLength(0, lengths);
+		string last = started[started.Count - 1];
+		Assert.True(started.Count >= 5 && started.Contains("rightSwipe") && !started.Contains("slam") && laser.activeSelf);
+		Assert.True(boss.audioController.source.isPlaying && boss.audioController.source.clip.name == last + "Sound");
+		Assert.True(System.Array.Find(boss.bossActions, a => a.animationClip.name == last).particlesToPlay[0].isPlaying);
+		EachRanItsLength(0);
 
 		Host.Run(0.2f);
-		SetPieceScenes.Hit(hull, 60f).Trigger();
+		Hit(hull, 60f).Trigger();
 		Assert.Equal("hurt", boss.animationMesh.clip.name);
 		Assert.DoesNotContain(boss.GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying);
 		int hurtAt = started.Count;
 		boss.leftHand.SetActive(false);
 		Watch(6f);
 		Assert.Equal("hurt", started[hurtAt]);
-		EachRanItsLength(hurtAt, lengths);
+		EachRanItsLength(hurtAt);
 		Assert.DoesNotContain("leftSwipe", started.GetRange(hurtAt, started.Count - hurtAt));
 		Assert.Contains("slam", started);
 
