@@ -219,7 +219,7 @@ namespace PathologicalGames
 			Despawn(instance);
 		}
 
-		// Registers a PrefabPool and preloads its instances inactive (they get no Awake/OnEnable until spawned).
+		// Registers a PrefabPool and preloads its instances: made live (Awake, OnEnable), then despawned inactive.
 		// A second PrefabPool for a prefab this pool already holds is ignored and the existing one returned.
 		public PrefabPool CreatePrefabPool(PrefabPool prefabPool)
 		{
@@ -234,23 +234,15 @@ namespace PathologicalGames
 			if (count <= 0)
 				return prefabPool;
 			Transform prefab = prefabPool.prefab;
-			bool wasActive = prefab.gameObject.activeSelf;
-			prefab.gameObject.SetActive(false);
-			try
+			for (int i = 0; i < count; i++)
 			{
-				for (int i = 0; i < count; i++)
-				{
-					Transform inst = Object.Instantiate(prefab, prefab.position, prefab.rotation) as Transform;
-					if (inst == null)
-						break;
-					inst.parent = transform;
-					prefabPool.despawned.Add(inst);
-					items[inst] = new Item { pool = prefabPool, spawned = false };
-				}
-			}
-			finally
-			{
-				prefab.gameObject.SetActive(wasActive);
+				Transform inst = Object.Instantiate(prefab, prefab.position, prefab.rotation) as Transform;
+				if (inst == null)
+					break;
+				inst.parent = transform;
+				prefabPool.despawned.Add(inst);
+				items[inst] = new Item { pool = prefabPool, spawned = false };
+				inst.gameObject.SetActive(false);
 			}
 			return prefabPool;
 		}
