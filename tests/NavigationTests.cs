@@ -25,7 +25,8 @@ public class NavigationTests : GameTest {
 			GameScenes.SpawnPoint(l, flyer, new Vector3(0f, 0f, 401f)).setPathGoal = first;
 		});
 		Assert.True(Host.RunUntil(() => level.totalEnemies == 2, 10f));
-		Transform flying = Global.lastEnemySpawn.transform, walking = Global.lastEnemySpawn.chainChild.transform;
+		Transform walking = (Object.FindObjectOfType(typeof(EnemyNavigate)) as EnemyNavigate).transform;
+		Transform flying = (Object.FindObjectOfType(typeof(NavigationBasicPath)) as NavigationBasicPath).transform;
 		Assert.True(Host.RunUntil(() => Vector3.Distance(flying.position, first.position) < 16f, 3f));
 		Assert.Equal(1f, walking.GetComponent<Animation>()["walk"].speed);
 		Host.Run(6f);
