@@ -442,6 +442,8 @@ namespace UnityEngine {
 				World.coroutines.Remove(this);
 				return;
 			}
+			// resumed in the order they yielded, as Unity does: a coroutine started inside this step comes first
+			if (World.coroutines.Remove(this)) World.coroutines.Add(this);
 			object current = routine.Current;
 			waitFor = current as Coroutine;
 			resumeFrame = World.frame + 1;
