@@ -1,0 +1,118 @@
+using UnityEngine;
+using Xunit;
+
+public class EnemyDeathTests : GameTest {
+	static string Digits() {
+		string shown = "";
+		foreach (Transform d in Global.hudScoreCounter.digits) shown = d.GetComponent<MeshFilter>().mesh.name + shown;
+		return shown;
+	}
+
+	[Fact]
+	public void ShotDownFighterScoresDropsScrapTheShipCollectsAndGoesBackToItsPool() {
+		Transform fighter = GameScenes.Enemy(8f, 100, 25);
+		Transform scrap = Host.Prefab("scrap", typeof(InventoryController), typeof(SphereCollider), typeof(LevelAddScore)).transform;
+		scrap.tag = "Inventory";
+		scrap.GetComponent<SphereCollider>().isTrigger = true;
+		LevelAddScore scrapCredits = scrap.GetComponent<LevelAddScore>();
+		scrapCredits.triggerOnly = scrapCredits.credits = true;
+		scrapCredits.amount = 5;
+		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = new MonoBehaviour[] { scrapCredits };
+		PlayerScrapShoot wreck = Host.Prefab("wreck", typeof(PlayerScrapShoot)).GetComponent<PlayerScrapShoot>();
+		wreck.scrap = new Transform[] { scrap };
+		wreck.scrapScatter = 2f;
+		PoolSpawnBasic explode = GameScenes.Add<PoolSpawnBasic>(fighter.gameObject);
+		explode.spawnObjects = new Transform[] { wreck.transform };
+		EnemyController enemy = fighter.GetComponent<EnemyController>();
+		enemy.triggerOnDeath = new MonoBehaviour[] { enemy.triggerOnDeath[0], enemy.triggerOnDeath[1], explode };
+		LevelController level = EnemyScenes.Play(l => {
+			GameScenes.SpawnPoint(l, fighter, new Vector3(0f, 0f, 400f));
+			l.GetComponent<LevelComboController>().enemiesRemaining = new int[] { 0, 1 };
+		});
+		Assert.Equal("000000", Digits());
+		Assert.True(Host.RunUntil(() => level.destroyedEnemies == 1, 10f));
+		Vector3 deathSpot = Global.lastEnemySpawn.transform.position;
+		Host.Run(0.1f);
+		Assert.Empty(EnemyScenes.Spawned("Enemies"));
+		Assert.Equal(100, level.levelScore);
+		Assert.Equal("000100", Digits());
+		Assert.Equal(25, level.levelCredits);
+		// the wreck (pooled by its request) and, as the last of combo 1 died, the combo effect
+		Transform[] effects = EnemyScenes.Spawned("Effects");
+		Assert.Equal(new string[] { "wreck(Clone)", "comboFx(Clone)" }, System.Array.ConvertAll(effects, t => t.name));
+		Assert.Equal(deathSpot, effects[1].position);
+		Transform dropped = Assert.Single(EnemyScenes.Spawned("Inventory"));
+
+		Assert.True(Host.RunUntil(() => !dropped.gameObject.activeSelf, 3f));
+		Assert.Same(PathologicalGames.PoolManager.Pools["Inventory"].transform, dropped.parent);
+		Host.Step();
+		Assert.Equal(30, level.levelCredits);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void OnlyDamagePastHealthKillsHealthPointsTriggerAndExcludedKillsAreNotTallied() {
+		Transform brute = GameScenes.Enemy(10f, 100, 25);
+		EnemyController prefab = brute.GetComponent<EnemyController>();
+		prefab.excludeFromEnemyTally = true;
+		LevelAddScore bonus = GameScenes.Add<LevelAddScore>(brute.gameObject);
+		bonus.triggerOnly = bonus.credits = true;
+		bonus.amount = 7;
+		prefab.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { new EnemyController.HealthPointTriggerEvent() };
+		prefab.healthPointTriggerEvents[0].healthThreshold = 5f;
+		prefab.healthPointTriggerEvents[0].triggerScripts = new MonoBehaviour[] { bonus };
+		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, brute, new Vector3(60f, 0f, 400f)));
+		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
+		EnemyController enemy = Global.lastEnemySpawn;
+		enemy.Damage(5f, null);
+		Host.Run(0.2f);
+		Assert.Equal(0, level.levelCredits);
+		// down to 0: the trigger below 5 fires, but it lives on
+		enemy.Damage(5f, null);
+		Host.Run(0.2f);
+		Assert.Equal(7, level.levelCredits);
+		Assert.True(enemy.gameObject.activeSelf);
+		enemy.Damage(1f, null);
+		Host.Run(0.2f);
+		Assert.False(enemy.gameObject.activeSelf);
+		Assert.Equal(32, level.levelCredits);
+		Assert.Equal(0, level.destroyedEnemies);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void ScorpionsUnreleasedKillsReachTheTallyAndAKamikazeHurtsTheShipAsItDies() {
+		Transform drone = GameScenes.Enemy(100000f, 10, 0);
+		Transform scorpion = GameScenes.Enemy(100000f, 100, 25);
+		EnemyScorpionRelease release = GameScenes.Add<EnemyScorpionRelease>(scorpion.gameObject);
+		release.releasePoints = new GameObject[] { GameScenes.Child(scorpion.gameObject, "a"), GameScenes.Child(scorpion.gameObject, "b") };
+		release.spawnEnemy = new Transform[] { drone, drone };
+		release.animationClip = new string[] { "releaseA", "releaseB" };
+		release.animationMesh = GameScenes.Animated(scorpion.gameObject, release.animationClip);
+		release.addToKillTally = true;
+		release.delayStart = 0.5f;
+		EnemyController prefab = scorpion.GetComponent<EnemyController>();
+		prefab.triggerOnDeath = new MonoBehaviour[] { prefab.triggerOnDeath[0], release };
+		Transform kamikaze = GameScenes.Enemy(100000f, 100, 25);
+		kamikaze.GetComponent<EnemyController>().collisionDamage = 0f;
+		GameScenes.Add<EnemySelfDestruct>(kamikaze.gameObject).damage = 40f;
+		LevelController level = EnemyScenes.Play(l => {
+			GameScenes.SpawnPoint(l, scorpion, new Vector3(60f, 0f, 400f));
+			GameScenes.SpawnPoint(l, kamikaze, new Vector3(0f, 0f, 600f));
+		});
+		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
+		EnemyController stinger = Global.lastEnemySpawn;
+		Assert.True(Host.RunUntil(() => EnemyScenes.Spawned("Enemies").Length == 3, 2f));
+		// 12 kills in all: the scorpion and the 2 released drones leave 10 to tally at its death
+		stinger.InstantKill();
+		Host.Step();
+		Assert.Equal(11, level.destroyedEnemies);
+		Assert.Equal(11, level.totalEnemies);
+
+		Assert.True(Host.RunUntil(() => level.destroyedEnemies == 12, 10f));
+		Assert.True(Global.playerShip.currentHealth < 100f);
+		Host.Run(0.2f);
+		Assert.Equal(2, EnemyScenes.Spawned("Enemies").Length);
+		NoScriptErrors();
+	}
+}
