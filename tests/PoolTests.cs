@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+using PathologicalGames;
+
+public class PoolTests : GameTest {
+	static PoolLevelCache.PoolRequest Request(Transform prefab, int amount) {
+		PoolLevelCache.PoolRequest request = new PoolLevelCache.PoolRequest();
+		request.objectToPool = prefab;
+		request.amount = amount;
+		return request;
+	}
+
+	[Fact]
+	public void LevelCacheBuildsPreloadedPoolsFromSpawnersAndRequestsAndAFullEffectsPoolRecyclesTheOldest() {
+		Transform fighter = GameScenes.Enemy(8f, 100, 25), local = GameScenes.Enemy(8f, 100, 25);
+		Transform blast = Host.Prefab("blast", typeof(PoolDespawnAfterTime)).transform, spark = Host.Prefab("spark").transform;
+		blast.GetComponent<PoolDespawnAfterTime>().despawnFromPool = "Effects";
+		PoolSpawn launcher = null;
+		EnemyScenes.Play(l => {
+			for (int i = 0; i < 5; i++) GameScenes.SpawnPoint(l, fighter, new Vector3(0f, 0f, 3000f + i));
+			GameScenes.SpawnPoint(l, local, new Vector3(0f, 0f, 3100f)).pool = "EnemiesLocal";
+			GameMasterObjectLookup.Instance().effectsPoolRequest = new PoolLevelCache.PoolRequest[] { Request(spark, 1) };
+			for (int i = 0; i < 3; i++) (launcher = GameScenes.Child<PoolSpawn>(l.gameObject, "launcher")).spawnObjects = new Transform[] { blast };
+		});
+		// four fighters at most from five spawn points; two blasts at most from three requests
+		Assert.Equal(4, EnemyScenes.Pooled("Enemies"));
+		Assert.Equal(1, EnemyScenes.Pooled("EnemiesLocal"));
+		Assert.Equal(3, EnemyScenes.Pooled("Effects"));
+		Assert.Empty(EnemyScenes.Spawned("Enemies"));
+		Assert.Empty(EnemyScenes.Spawned("Effects"));
+		Assert.Same(Global.playerZone, PoolManager.Pools["EnemiesLocal"].transform.parent);
+
+		for (int i = 1; i <= 3; i++) {
+			launcher.transform.position = new Vector3(10f * i, 0f, 0f);
+			launcher.StartCoroutine("Trigger");
+			Host.Run(0.1f);
+		}
+		Transform[] live = EnemyScenes.Spawned("Effects");
+		Assert.Equal(2, live.Length);
+		Assert.Equal(new float[] { 20f, 30f }, System.Linq.Enumerable.OrderBy(new float[] { live[0].position.x, live[1].position.x }, x => x));
+		Host.Run(1f);
+		Assert.Empty(EnemyScenes.Spawned("Effects"));
+		Assert.Equal(3, EnemyScenes.Pooled("Effects"));
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void ManualPoolsAndPoolScriptsSpawnTrackMatchAndDespawn() {
+		Transform fighter = GameScenes.Enemy(100000f, 100, 25);
+		fighter.GetComponent<EnemyController>().collisionDamage = 0f;
+		GameScenes.Add<PoolDespawnAfterDistance>(fighter.gameObject).distance = 50f;
+		Transform glow = Host.Prefab("glow", typeof(PoolTrackOnSpawn)).transform, spark = Host.Prefab("spark", typeof(PoolDespawn)).transform;
+		PoolSpawnBasic emitter = null;
+		PoolSpawnMatch matcher = null;
+		LevelController level = EnemyScenes.Play(l => {
+			PoolLevelCache cache = l.GetComponentsInChildren<PoolLevelCache>(true)[0];
+			cache.manualPooling = true;
+			cache.poolEnemies = new PoolLevelCache.PoolRequest[] { Request(fighter, 2) };
+			cache.poolEnemiesLocal = new PoolLevelCache.PoolRequest[] { Request(GameScenes.Enemy(8f, 1, 1), 1) };
+			GameScenes.SpawnPoint(l, fighter, new Vector3(60f, 0f, 400f));
+			emitter = GameScenes.Child<PoolSpawnBasic>(l.gameObject, "emitter");
+			emitter.spawnObjects = new Transform[] { glow };
+			emitter.setTrackerOnSpawn = true;
+			matcher = GameScenes.Child<PoolSpawnMatch>(l.gameObject, "matcher");
+			matcher.spawnObjects = new Transform[] { spark, spark };
+			matcher.matchPoint = new Transform[] { GameScenes.Child(l.gameObject, "a").transform, GameScenes.Child(l.gameObject, "b").transform };
+			matcher.matchPoint[1].position = new Vector3(5f, 0f, 5f);
+		});
+		Assert.Equal(2, EnemyScenes.Pooled("Enemies"));
+		Assert.Same(Global.playerZone, PoolManager.Pools["EnemiesLocal"].transform.parent);
+
+		emitter.StartCoroutine("Trigger");
+		matcher.StartCoroutine("Trigger");
+		Host.Step();
+		Transform[] live = EnemyScenes.Spawned("Effects");
+		Assert.Equal(new string[] { "glow(Clone)", "spark(Clone)", "spark(Clone)" }, System.Array.ConvertAll(live, t => t.name));
+		Assert.Equal(new Vector3(5f, 0f, 5f), live[2].position);
+		emitter.transform.position = new Vector3(-20f, 0f, 30f);
+		Host.Step();
+		Assert.Equal(emitter.transform.position, live[0].position);
+		live[1].GetComponent<PoolDespawn>().Trigger();
+		Assert.False(live[1].gameObject.activeSelf);
+
+		// the fighter goes back to its pool once 50 behind the zone
+		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
+		Transform passed = Global.lastEnemySpawn.transform;
+		Assert.True(Host.RunUntil(() => !passed.gameObject.activeSelf, 8f));
+		Assert.InRange(Global.playerZone.position.z, 450f, 452f);
+		NoScriptErrors();
+	}
+}
