@@ -10,20 +10,17 @@ public class EnemyDeathTests : GameTest {
 
 	[Fact]
 	public void ShotDownFighterScoresDropsScrapTheShipCollectsAndGoesBackToItsPool() {
-		Transform fighter = GameScenes.Enemy(8f, 100, 25);
-		Transform scrap = Host.Prefab("scrap", typeof(InventoryController), typeof(SphereCollider), typeof(LevelAddScore)).transform;
+		Transform scrap = Host.Prefab("scrap", typeof(InventoryController), typeof(SphereCollider)).transform;
 		scrap.tag = "Inventory";
 		scrap.GetComponent<SphereCollider>().isTrigger = true;
-		LevelAddScore scrapCredits = scrap.GetComponent<LevelAddScore>();
-		scrapCredits.triggerOnly = scrapCredits.credits = true;
-		scrapCredits.amount = 5;
-		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = new MonoBehaviour[] { scrapCredits };
+		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = new MonoBehaviour[] { EnemyScenes.Credits(scrap.gameObject, 5) };
 		PlayerScrapShoot wreck = Host.Prefab("wreck", typeof(PlayerScrapShoot)).GetComponent<PlayerScrapShoot>();
 		wreck.scrap = new Transform[] { scrap };
 		wreck.scrapScatter = 2f;
-		PoolSpawnBasic explode = GameScenes.Add<PoolSpawnBasic>(fighter.gameObject);
-		explode.spawnObjects = new Transform[] { wreck.transform };
+		Transform fighter = GameScenes.Enemy(8f, 100, 25);
 		EnemyController enemy = fighter.GetComponent<EnemyController>();
+		PoolSpawnBasic explode = fighter.gameObject.AddComponent<PoolSpawnBasic>();
+		explode.spawnObjects = new Transform[] { wreck.transform };
 		enemy.triggerOnDeath = new MonoBehaviour[] { enemy.triggerOnDeath[0], enemy.triggerOnDeath[1], explode };
 		LevelController level = EnemyScenes.Play(l => {
 			GameScenes.SpawnPoint(l, fighter, new Vector3(0f, 0f, 400f));
@@ -39,31 +36,25 @@ public class EnemyDeathTests : GameTest {
 		Assert.Equal(25, level.levelCredits);
 		// the wreck (pooled by its request) and, as the last of combo 1 died, the combo effect
 		Transform[] effects = EnemyScenes.Spawned("Effects");
-		Assert.Equal(new string[] { "wreck(Clone)", "comboFx(Clone)" }, System.Array.ConvertAll(effects, t => t.name));
+		Assert.Equal(new string[] { "wreck(Clone)", "comboFx(Clone)" }, EnemyScenes.Names(effects));
 		Assert.Equal(deathSpot, effects[1].position);
 		Transform dropped = Assert.Single(EnemyScenes.Spawned("Inventory"));
-
+		// the ship flies over it: collected, its credits counted, back in its own pool
 		Assert.True(Host.RunUntil(() => !dropped.gameObject.activeSelf, 3f));
 		Assert.Same(PathologicalGames.PoolManager.Pools["Inventory"].transform, dropped.parent);
-		Host.Step();
 		Assert.Equal(30, level.levelCredits);
 		NoScriptErrors();
 	}
 
 	[Fact]
 	public void OnlyDamagePastHealthKillsHealthPointsTriggerAndExcludedKillsAreNotTallied() {
-		Transform brute = GameScenes.Enemy(10f, 100, 25);
+		Transform brute = EnemyScenes.Foe(10f);
 		EnemyController prefab = brute.GetComponent<EnemyController>();
 		prefab.excludeFromEnemyTally = true;
-		LevelAddScore bonus = GameScenes.Add<LevelAddScore>(brute.gameObject);
-		bonus.triggerOnly = bonus.credits = true;
-		bonus.amount = 7;
-		prefab.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { new EnemyController.HealthPointTriggerEvent() };
-		prefab.healthPointTriggerEvents[0].healthThreshold = 5f;
-		prefab.healthPointTriggerEvents[0].triggerScripts = new MonoBehaviour[] { bonus };
+		prefab.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { new EnemyController.HealthPointTriggerEvent {
+			healthThreshold = 5f, triggerScripts = new MonoBehaviour[] { EnemyScenes.Credits(brute.gameObject, 7) } } };
 		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, brute, new Vector3(60f, 0f, 400f)));
-		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
-		EnemyController enemy = Global.lastEnemySpawn;
+		EnemyController enemy = EnemyScenes.Next(level, 1);
 		enemy.Damage(5f, null);
 		Host.Run(0.2f);
 		Assert.Equal(0, level.levelCredits);
@@ -82,9 +73,8 @@ public class EnemyDeathTests : GameTest {
 
 	[Fact]
 	public void ScorpionsUnreleasedKillsReachTheTallyAndAKamikazeHurtsTheShipAsItDies() {
-		Transform drone = GameScenes.Enemy(100000f, 10, 0);
-		Transform scorpion = GameScenes.Enemy(100000f, 100, 25);
-		EnemyScorpionRelease release = GameScenes.Add<EnemyScorpionRelease>(scorpion.gameObject);
+		Transform drone = EnemyScenes.Foe(100000f), scorpion = EnemyScenes.Foe(100000f, typeof(EnemyScorpionRelease));
+		EnemyScorpionRelease release = scorpion.GetComponent<EnemyScorpionRelease>();
 		release.releasePoints = new GameObject[] { GameScenes.Child(scorpion.gameObject, "a"), GameScenes.Child(scorpion.gameObject, "b") };
 		release.spawnEnemy = new Transform[] { drone, drone };
 		release.animationClip = new string[] { "releaseA", "releaseB" };
@@ -93,15 +83,13 @@ public class EnemyDeathTests : GameTest {
 		release.delayStart = 0.5f;
 		EnemyController prefab = scorpion.GetComponent<EnemyController>();
 		prefab.triggerOnDeath = new MonoBehaviour[] { prefab.triggerOnDeath[0], release };
-		Transform kamikaze = GameScenes.Enemy(100000f, 100, 25);
-		kamikaze.GetComponent<EnemyController>().collisionDamage = 0f;
-		GameScenes.Add<EnemySelfDestruct>(kamikaze.gameObject).damage = 40f;
+		Transform kamikaze = EnemyScenes.Foe(100000f, typeof(EnemySelfDestruct));
+		kamikaze.GetComponent<EnemySelfDestruct>().damage = 40f;
 		LevelController level = EnemyScenes.Play(l => {
 			GameScenes.SpawnPoint(l, scorpion, new Vector3(60f, 0f, 400f));
 			GameScenes.SpawnPoint(l, kamikaze, new Vector3(0f, 0f, 600f));
 		});
-		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
-		EnemyController stinger = Global.lastEnemySpawn;
+		EnemyController stinger = EnemyScenes.Next(level, 1);
 		Assert.True(Host.RunUntil(() => EnemyScenes.Spawned("Enemies").Length == 3, 2f));
 		// 12 kills in all: the scorpion and the 2 released drones leave 10 to tally at its death
 		stinger.InstantKill();

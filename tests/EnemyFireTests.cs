@@ -2,30 +2,16 @@ using UnityEngine;
 using Xunit;
 
 public class EnemyFireTests : GameTest {
-	static Transform Bullet(float speed) {
-		GameObject go = Host.Prefab("bulletEnemy", typeof(ProjectileEnemyController), typeof(SphereCollider));
-		go.tag = "ProjectileEnemy";
-		go.GetComponent<SphereCollider>().isTrigger = true;
-		go.GetComponent<ProjectileEnemyController>().damage = 40f;
-		go.GetComponent<ProjectileEnemyController>().speed = speed;
-		return go.transform;
-	}
-
 	[Fact]
 	public void GunnerFiresPooledBulletsAtItsRateUpToItsLimitAndTheyHurtTheShip() {
-		Transform gunner = GameScenes.Enemy(100000f, 100, 25);
-		gunner.GetComponent<EnemyController>().collisionDamage = 0f;
-		EnemyFire fire = GameScenes.Add<EnemyFire>(gunner.gameObject);
+		Transform gunner = EnemyScenes.Foe(100000f, typeof(EnemyFire));
+		EnemyFire fire = gunner.GetComponent<EnemyFire>();
 		fire.fireLimit = 2;
-		fire.delayBetweenShots = 0.5f;
-		EnemyFire.ProjectileSpawn spot = new EnemyFire.ProjectileSpawn();
-		spot.projectile = Bullet(150f);
-		spot.spawnSpotAngle = 180f;
-		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { spot };
+		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { new EnemyFire.ProjectileSpawn { projectile = EnemyScenes.Bullet(150f), spawnSpotAngle = 180f } };
 		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, gunner, new Vector3(0f, 0f, 700f)));
 		// the pool holds one bullet per request: one gunner, one spot
 		Assert.Equal(1, EnemyScenes.Pooled("ProjectilesEnemy"));
-		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
+		EnemyScenes.Next(level, 1);
 		Host.Run(0.4f);
 		Assert.Empty(EnemyScenes.Spawned("ProjectilesEnemy"));
 		Host.Run(0.2f);
@@ -48,32 +34,26 @@ public class EnemyFireTests : GameTest {
 
 	[Fact]
 	public void SimpleAndInterpolatedFirersSpawnTheirBulletsAtTheirAngles() {
-		Transform turret = GameScenes.Enemy(100000f, 100, 25);
-		Transform still = Bullet(0f);
-		CommonSimpleFireProjectile simple = GameScenes.Add<CommonSimpleFireProjectile>(turret.gameObject);
+		Transform turret = EnemyScenes.Foe(100000f, typeof(CommonSimpleFireProjectile)), still = EnemyScenes.Bullet(0f);
+		CommonSimpleFireProjectile simple = turret.GetComponent<CommonSimpleFireProjectile>();
 		simple.fireOnStart = true;
 		simple.repeatFireTimes = 2;
 		simple.delayBetweenFires = 0f;
-		simple.spawns = new CommonSimpleFireProjectile.ProjectileSpawn[] { new CommonSimpleFireProjectile.ProjectileSpawn(), new CommonSimpleFireProjectile.ProjectileSpawn() };
-		simple.spawns[0].projectile = simple.spawns[1].projectile = still;
-		simple.spawns[0].spawnOffset = new Vector3(-5f, 0f, 0f);
-		simple.spawns[0].spawnAngle = 170f;
-		simple.spawns[1].spawnAngle = 190f;
+		simple.spawns = new CommonSimpleFireProjectile.ProjectileSpawn[] {
+			new CommonSimpleFireProjectile.ProjectileSpawn { projectile = still, spawnOffset = new Vector3(-5f, 0f, 0f), spawnAngle = 170f },
+			new CommonSimpleFireProjectile.ProjectileSpawn { projectile = still, spawnAngle = 190f } };
 		CommonFireProjectileInterped sweep = GameScenes.Child<CommonFireProjectileInterped>(turret.gameObject, "sweep");
 		sweep.fireOnStart = true;
 		sweep.delayBetweenFires = 0.3f;
 		sweep.angleStart = 90f;
 		sweep.angleEnd = 270f;
-		sweep.spawns = new CommonFireProjectileInterped.ProjectileSpawn[] { new CommonFireProjectileInterped.ProjectileSpawn() };
-		sweep.spawns[0].projectile = Bullet(0f);
+		sweep.spawns = new CommonFireProjectileInterped.ProjectileSpawn[] { new CommonFireProjectileInterped.ProjectileSpawn { projectile = EnemyScenes.Bullet(0f) } };
 		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, turret, new Vector3(0f, 0f, 400f)));
-		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
+		EnemyScenes.Next(level, 1);
 		Host.Run(1.5f);
 		// two shots of both spots, then the sweep every 0.3 of its curve: at 0.32, 0.64, 0.96 of 90..270
-		Transform[] bullets = EnemyScenes.Spawned("ProjectilesEnemy");
-		System.Collections.Generic.List<string> seen = new System.Collections.Generic.List<string>();
-		foreach (Transform b in bullets) seen.Add(b.position.x + "@" + Mathf.Round(b.eulerAngles.y));
-		Assert.Equal(new string[] { "-5@170", "0@190", "-5@170", "0@190", "0@148", "0@205", "0@263" }, seen.ToArray());
+		string[] seen = System.Array.ConvertAll(EnemyScenes.Spawned("ProjectilesEnemy"), b => b.position.x + "@" + Mathf.Round(b.eulerAngles.y));
+		Assert.Equal(new string[] { "-5@170", "0@190", "-5@170", "0@190", "0@148", "0@205", "0@263" }, seen);
 		NoScriptErrors();
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -61,12 +62,12 @@ public class LevelEndTests : GameTest {
 		Assert.Equal(0f, music.volume);
 
 		// the rows count up on their text meshes, then the doors close on the garage
-		System.Collections.Generic.HashSet<string> shown = new System.Collections.Generic.HashSet<string>();
+		HashSet<string> shown = new HashSet<string>();
 		Assert.True(Host.RunUntil(() => {
 			foreach (HudLevelEndTally row in Object.FindObjectsOfType(typeof(HudLevelEndTally))) shown.Add(row.name + " " + row.contents.text);
 			return Global.hudBlastDoors.butler.activeSelf;
 		}, 20f));
-		Assert.Subset(shown, new System.Collections.Generic.HashSet<string> { "score 100", "kills 1/1", "bonus +500", "bonus +1000", "score 1100", "bux 25", "bux 0" });
+		Assert.Subset(shown, new HashSet<string> { "score 100", "kills 1/1", "bonus +500", "bonus +1000", "score 1100", "bux 25", "bux 0" });
 		Assert.True(Global.hudBlastDoors.GetComponent<Animation>().IsPlaying("closeButler"));
 		Assert.True(Global.hudBlastDoors.unlockChecker.visualRenderer.enabled);
 		Assert.Equal(25, Global.hudCreditsDisplay.targetCredits);

@@ -3,26 +3,23 @@ using Xunit;
 using PathologicalGames;
 
 public class PoolTests : GameTest {
-	static PoolLevelCache.PoolRequest Request(Transform prefab, int amount) {
-		PoolLevelCache.PoolRequest request = new PoolLevelCache.PoolRequest();
-		request.objectToPool = prefab;
-		request.amount = amount;
-		return request;
+	static PoolLevelCache.PoolRequest[] Request(Transform prefab, int amount) {
+		return new PoolLevelCache.PoolRequest[] { new PoolLevelCache.PoolRequest { objectToPool = prefab, amount = amount } };
 	}
 
 	[Fact]
 	public void LevelCacheBuildsPreloadedPoolsFromSpawnersAndRequestsAndAFullEffectsPoolRecyclesTheOldest() {
-		Transform fighter = GameScenes.Enemy(8f, 100, 25), local = GameScenes.Enemy(8f, 100, 25);
+		Transform fighter = EnemyScenes.Foe(8f), local = EnemyScenes.Foe(8f);
 		Transform blast = Host.Prefab("blast", typeof(PoolDespawnAfterTime)).transform, spark = Host.Prefab("spark").transform;
 		blast.GetComponent<PoolDespawnAfterTime>().despawnFromPool = "Effects";
 		PoolSpawn launcher = null;
 		EnemyScenes.Play(l => {
 			for (int i = 0; i < 5; i++) GameScenes.SpawnPoint(l, fighter, new Vector3(0f, 0f, 3000f + i));
 			GameScenes.SpawnPoint(l, local, new Vector3(0f, 0f, 3100f)).pool = "EnemiesLocal";
-			GameMasterObjectLookup.Instance().effectsPoolRequest = new PoolLevelCache.PoolRequest[] { Request(spark, 1) };
-			for (int i = 0; i < 3; i++) (launcher = GameScenes.Child<PoolSpawn>(l.gameObject, "launcher")).spawnObjects = new Transform[] { blast };
+			GameMasterObjectLookup.Instance().effectsPoolRequest = Request(spark, 1);
+			for (int i = 0; i < 3; i++) (launcher = EnemyScenes.Place<PoolSpawn>(l, Vector3.zero)).spawnObjects = new Transform[] { blast };
 		});
-		// four fighters at most from five spawn points; two blasts at most from three requests
+		// four fighters at most from five spawn points; two blasts at most from three requests; all inactive
 		Assert.Equal(4, EnemyScenes.Pooled("Enemies"));
 		Assert.Equal(1, EnemyScenes.Pooled("EnemiesLocal"));
 		Assert.Equal(3, EnemyScenes.Pooled("Effects"));
@@ -35,9 +32,9 @@ public class PoolTests : GameTest {
 			launcher.StartCoroutine("Trigger");
 			Host.Run(0.1f);
 		}
-		Transform[] live = EnemyScenes.Spawned("Effects");
-		Assert.Equal(2, live.Length);
-		Assert.Equal(new float[] { 20f, 30f }, System.Linq.Enumerable.OrderBy(new float[] { live[0].position.x, live[1].position.x }, x => x));
+		float[] xs = System.Array.ConvertAll(EnemyScenes.Spawned("Effects"), t => t.position.x);
+		System.Array.Sort(xs);
+		Assert.Equal(new float[] { 20f, 30f }, xs);
 		Host.Run(1f);
 		Assert.Empty(EnemyScenes.Spawned("Effects"));
 		Assert.Equal(3, EnemyScenes.Pooled("Effects"));
@@ -46,25 +43,23 @@ public class PoolTests : GameTest {
 
 	[Fact]
 	public void ManualPoolsAndPoolScriptsSpawnTrackMatchAndDespawn() {
-		Transform fighter = GameScenes.Enemy(100000f, 100, 25);
-		fighter.GetComponent<EnemyController>().collisionDamage = 0f;
-		GameScenes.Add<PoolDespawnAfterDistance>(fighter.gameObject).distance = 50f;
+		Transform fighter = EnemyScenes.Foe(100000f, typeof(PoolDespawnAfterDistance));
+		fighter.GetComponent<PoolDespawnAfterDistance>().distance = 50f;
 		Transform glow = Host.Prefab("glow", typeof(PoolTrackOnSpawn)).transform, spark = Host.Prefab("spark", typeof(PoolDespawn)).transform;
 		PoolSpawnBasic emitter = null;
 		PoolSpawnMatch matcher = null;
 		LevelController level = EnemyScenes.Play(l => {
 			PoolLevelCache cache = l.GetComponentsInChildren<PoolLevelCache>(true)[0];
 			cache.manualPooling = true;
-			cache.poolEnemies = new PoolLevelCache.PoolRequest[] { Request(fighter, 2) };
-			cache.poolEnemiesLocal = new PoolLevelCache.PoolRequest[] { Request(GameScenes.Enemy(8f, 1, 1), 1) };
+			cache.poolEnemies = Request(fighter, 2);
+			cache.poolEnemiesLocal = Request(EnemyScenes.Foe(8f), 1);
 			GameScenes.SpawnPoint(l, fighter, new Vector3(60f, 0f, 400f));
-			emitter = GameScenes.Child<PoolSpawnBasic>(l.gameObject, "emitter");
+			emitter = EnemyScenes.Place<PoolSpawnBasic>(l, Vector3.zero);
 			emitter.spawnObjects = new Transform[] { glow };
 			emitter.setTrackerOnSpawn = true;
-			matcher = GameScenes.Child<PoolSpawnMatch>(l.gameObject, "matcher");
+			matcher = EnemyScenes.Place<PoolSpawnMatch>(l, Vector3.zero);
 			matcher.spawnObjects = new Transform[] { spark, spark };
-			matcher.matchPoint = new Transform[] { GameScenes.Child(l.gameObject, "a").transform, GameScenes.Child(l.gameObject, "b").transform };
-			matcher.matchPoint[1].position = new Vector3(5f, 0f, 5f);
+			matcher.matchPoint = new Transform[] { EnemyScenes.Point(l, Vector3.zero), EnemyScenes.Point(l, new Vector3(5f, 0f, 5f)) };
 		});
 		Assert.Equal(2, EnemyScenes.Pooled("Enemies"));
 		Assert.Same(Global.playerZone, PoolManager.Pools["EnemiesLocal"].transform.parent);
@@ -73,7 +68,7 @@ public class PoolTests : GameTest {
 		matcher.StartCoroutine("Trigger");
 		Host.Step();
 		Transform[] live = EnemyScenes.Spawned("Effects");
-		Assert.Equal(new string[] { "glow(Clone)", "spark(Clone)", "spark(Clone)" }, System.Array.ConvertAll(live, t => t.name));
+		Assert.Equal(new string[] { "glow(Clone)", "spark(Clone)", "spark(Clone)" }, EnemyScenes.Names(live));
 		Assert.Equal(new Vector3(5f, 0f, 5f), live[2].position);
 		emitter.transform.position = new Vector3(-20f, 0f, 30f);
 		Host.Step();
@@ -82,8 +77,7 @@ public class PoolTests : GameTest {
 		Assert.False(live[1].gameObject.activeSelf);
 
 		// the fighter goes back to its pool once 50 behind the zone
-		Assert.True(Host.RunUntil(() => level.totalEnemies == 1, 10f));
-		Transform passed = Global.lastEnemySpawn.transform;
+		Transform passed = EnemyScenes.Next(level, 1).transform;
 		Assert.True(Host.RunUntil(() => !passed.gameObject.activeSelf, 8f));
 		Assert.InRange(Global.playerZone.position.z, 450f, 452f);
 		NoScriptErrors();
