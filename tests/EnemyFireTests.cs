@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+public class EnemyFireTests : GameTest {
+	[Fact]
+	public void GunnerFiresPooledBulletsAtItsRateUpToItsLimitAndTheyHurtTheShip() {
+		Transform gunner = EnemyScenes.Foe(100000f, typeof(EnemyFire));
+		EnemyFire fire = gunner.GetComponent<EnemyFire>();
+		fire.fireLimit = 2;
+		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { new EnemyFire.ProjectileSpawn { projectile = EnemyScenes.Bullet(150f), spawnSpotAngle = 180f } };
+		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, gunner, new Vector3(0f, 0f, 700f)));
+		// the pool holds one bullet per request: one gunner, one spot
+		Assert.Equal(1, EnemyScenes.Pooled("ProjectilesEnemy"));
+		EnemyScenes.Next(level, 1);
+		Host.Run(0.4f);
+		Assert.Empty(EnemyScenes.Spawned("ProjectilesEnemy"));
+		Host.Run(0.2f);
+		Transform bullet = Assert.Single(EnemyScenes.Spawned("ProjectilesEnemy"));
+		Assert.InRange(bullet.position.z, 680f, 700f);
+
+		VehicleShipController ship = Global.playerShip;
+		Assert.True(Host.RunUntil(() => ship.currentHealth < 100f, 3f));
+		Assert.Equal(95f, ship.currentHealth);
+		Host.Step();
+		Assert.False(bullet.gameObject.activeSelf);
+		// the one pooled bullet comes again for the second and last shot
+		Assert.True(Host.RunUntil(() => ship.currentHealth < 95f, 3f));
+		Host.Run(2f);
+		Assert.Equal(90f, ship.currentHealth);
+		Assert.Empty(EnemyScenes.Spawned("ProjectilesEnemy"));
+		Assert.Equal(1, EnemyScenes.Pooled("ProjectilesEnemy"));
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void SimpleAndInterpolatedFirersSpawnTheirBulletsAtTheirAngles() {
+		Transform turret = EnemyScenes.Foe(100000f, typeof(CommonSimpleFireProjectile)), still = EnemyScenes.Bullet(0f);
+		CommonSimpleFireProjectile simple = turret.GetComponent<CommonSimpleFireProjectile>();
+		simple.fireOnStart = true;
+		simple.repeatFireTimes = 2;
+		simple.delayBetweenFires = 0f;
+		simple.spawns = new CommonSimpleFireProjectile.ProjectileSpawn[] {
+			new CommonSimpleFireProjectile.ProjectileSpawn { projectile = still, spawnOffset = new Vector3(-5f, 0f, 0f), spawnAngle = 170f },
+			new CommonSimpleFireProjectile.ProjectileSpawn { projectile = still, spawnAngle = 190f } };
+		CommonFireProjectileInterped sweep = GameScenes.Child<CommonFireProjectileInterped>(turret.gameObject, "sweep");
+		sweep.fireOnStart = true;
+		sweep.delayBetweenFires = 0.3f;
+		sweep.angleStart = 90f;
+		sweep.angleEnd = 270f;
+		sweep.spawns = new CommonFireProjectileInterped.ProjectileSpawn[] { new CommonFireProjectileInterped.ProjectileSpawn { projectile = EnemyScenes.Bullet(0f) } };
+		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, turret, new Vector3(0f, 0f, 400f)));
+		EnemyScenes.Next(level, 1);
+		Host.Run(1.5f);
+		// two shots of both spots, then the sweep every 0.3 of its curve: at 0.32, 0.64, 0.96 of 90..270
+		string[] seen = System.Array.ConvertAll(EnemyScenes.Spawned("ProjectilesEnemy"), b => b.position.x + "@" + Mathf.Round(b.eulerAngles.y));
+		Assert.Equal(new string[] { "-5@170", "0@190", "-5@170", "0@190", "0@148", "0@205", "0@263" }, seen);
+		NoScriptErrors();
+	}
+}
