@@ -221,8 +221,10 @@ public static class GameScenes {
 		HudGenerate generate = Add<HudGenerate>(hud);
 		generate.weaponsControllers = new Transform[] { HudWeaponsPanel() };
 		generate.scoreCounter = ScoreCounter();
-		Add<MeshRenderer>(Child(hud, "whiteFlash")).gameObject.AddComponent<HudWhiteFlash>();
-		Add<MeshRenderer>(Child(hud, "redHaze")).gameObject.AddComponent<HudSetRedHaze>();
+		MeshRenderer flash = Add<MeshRenderer>(Child(hud, "whiteFlash")), haze = Add<MeshRenderer>(Child(hud, "redHaze"));
+		flash.enabled = haze.enabled = false; // shown only while they play
+		Add<HudWhiteFlash>(flash.gameObject);
+		Add<HudSetRedHaze>(haze.gameObject);
 		Add<GUITexture>(Child(hud, "vignette")).gameObject.AddComponent<HudVignette>();
 		HudPauseButton pause = Child<HudPauseButton>(hud, "pauseButtons");
 		pause.pauseButton = Child(pause.gameObject, "pause");
@@ -256,6 +258,13 @@ public static class GameScenes {
 		blastDoors.bossWarningRedOverlay = Child<MeshRenderer>(doors, "bossWarningRed");
 		blastDoors.bossWarningAudio = Sound(doors, "bossWarningAudio");
 		blastDoors.bossWarningObject.SetActive(false);
+
+		// the camera over the HUD: touches go through it while the HUD camera is off or the butler is up
+		GameObject top = Child(root, "topCamera");
+		top.tag = "TopCamera";
+		top.transform.position = new Vector3(-10000f, 0f, 0f);
+		Add<Camera>(top).orthographic = true;
+		Add<HudSetTopCamera>(top);
 
 		GameObject zone = Child(root, "playerZone");
 		Add<PlayerSetZone>(zone);

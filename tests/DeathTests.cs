@@ -25,7 +25,6 @@ public class DeathTests : GameTest {
 			level.GetComponent<LevelStart>().setVelocity = 0f;
 			level.levelUsesLives = lives;
 		});
-		Global.whiteFlash.renderer.enabled = Global.redHaze.enabled = false; // hidden, as the HUD holds them
 		ShipScenes.ArmWeapons();
 		return Global.playerShip;
 	}

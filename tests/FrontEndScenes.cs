@@ -10,18 +10,6 @@ public static class FrontEndScenes {
 		return go.AddComponent<T>();
 	}
 
-	// the camera over the HUD that the butler's screens use
-	public static Camera TopCamera() {
-		GameObject top = GameScenes.Root("topCamera");
-		top.tag = "TopCamera";
-		top.transform.position = new Vector3(3000f, 0f, 0f);
-		Camera camera = GameScenes.Add<Camera>(top);
-		camera.orthographic = true;
-		GameScenes.Add<HudSetTopCamera>(top);
-		GameScenes.Wake(top);
-		return camera;
-	}
-
 	// the first level, loaded and played until the ship is the player's to steer
 	public static void PlayFirstLevel() {
 		GameScenes.StandardGlobal();

@@ -7,7 +7,7 @@ public class HudTests : GameTest {
 	[Fact]
 	public void TheHudCameraLaysOutThePanelsAndPlacedObjects() {
 		GameScenes.StandardGlobal();
-		Camera topCamera = FrontEndScenes.TopCamera();
+		Camera topCamera = GameObject.FindGameObjectWithTag("TopCamera").camera;
 		GameObject level = GameScenes.Root("levelHud");
 		HudPlace corner = GameScenes.Child<HudPlace>(level, "corner");
 		corner.offset = new Vector2(0.9f, 0.8f);
@@ -44,7 +44,6 @@ public class HudTests : GameTest {
 		HudWhiteFlashActivate plain = GameScenes.Child<HudWhiteFlashActivate>(go, "plain");
 		GameScenes.Wake(go);
 		Renderer flash = Global.whiteFlash.renderer;
-		flash.enabled = false;
 		Host.Step();
 
 		// the timed flash peaks at half its time, the plain one after a quarter second

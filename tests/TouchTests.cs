@@ -90,7 +90,7 @@ public class TouchTests : GameTest {
 		GameScenes.StandardGlobal();
 		GameObject hud = Global.hudCamera.gameObject;
 		Button("hudButton", left, Spawner(hud, "Hud"));
-		Button("topButton", left, Spawner(hud, "Top"), FrontEndScenes.TopCamera());
+		Button("topButton", left, Spawner(hud, "Top"), Global.topCamera);
 		Host.Step();
 		Host.Touch(left, TouchPhase.Began);
 		Host.Step();
