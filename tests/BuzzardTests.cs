@@ -58,10 +58,10 @@ public class BuzzardTests : GameTest {
 
 		Host.Run(0.5f);
 		Assert.Equal(1, level.levelSpecials[0].specialValue);
-		Assert.Equal(new Vector3(0f, 0f, 110f), LevelScenes.LineEnd(beam.lineRenderer, 1));
+		Assert.Equal(new Vector3(0f, 0f, 110f), beam.lineRenderer.GetPosition(1));
 		beam.hitPoints[1].gameObject.SetActive(true);
 		Host.Run(0.5f);
-		Assert.Equal(new Vector3(0f, 0f, 160f), LevelScenes.LineEnd(beam.lineRenderer, 1));
+		Assert.Equal(new Vector3(0f, 0f, 160f), beam.lineRenderer.GetPosition(1));
 		Assert.Equal(1, level.levelSpecials[0].specialValue);
 		Assert.Equal(25, level.levelSpecials[1].specialValue);
 		NoScriptErrors();

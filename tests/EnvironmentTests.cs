@@ -96,7 +96,7 @@ public class EnvironmentTests : GameTest {
 		Assert.InRange(water.renderer.material.GetFloat("_InputTime"), 0.2f, 0.26f);
 		tether.target.position = new Vector3(30f, 0f, 90f);
 		Host.Step();
-		Assert.Equal(tether.target.position, LevelScenes.LineEnd(tether.lr, 1));
+		Assert.Equal(tether.target.position, tether.lr.GetPosition(1));
 		Host.Run(1f);
 		Assert.Equal(1f, glow.renderer.material.GetFloat("_Glow"));
 		Assert.False(flash.renderer.enabled);

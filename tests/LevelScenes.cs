@@ -1,7 +1,5 @@
 // Builders shared by the level-scripting, environment and boss tests: a level in flight (the _Global
 // object, the level with the player ship, which scrolls the zone once it starts) and its pieces.
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static class LevelScenes {
@@ -57,10 +55,4 @@ public static class LevelScenes {
 	}
 
 	public static float Zone { get { return Global.playerZone.position.z; } }
-
-	// where a line is drawn to: the engine keeps it, Unity 4 has no getter
-	public static Vector3 LineEnd(LineRenderer line, int index) {
-		FieldInfo positions = typeof(LineRenderer).GetField("positions", BindingFlags.NonPublic | BindingFlags.Instance);
-		return ((List<Vector3>)positions.GetValue(line))[index];
-	}
 }

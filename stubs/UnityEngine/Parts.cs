@@ -101,6 +101,8 @@ namespace UnityEngine {
 			if (index < 0 || index >= positions.Count) Debug.LogError("LineRenderer.SetPosition index out of bounds!");
 			else positions[index] = position;
 		}
+
+		public Vector3 GetPosition(int index) { return positions[index]; }
 	}
 
 	public class TrailRenderer : Renderer {
