@@ -125,6 +125,8 @@ public class TransformHelperTests : GameTest {
 		enemy.transform.position = new Vector3(10f, 0f, 140f);
 		ColliderFromGlideToWorld hitbox = Child<ColliderFromGlideToWorld>(enemy, "hitbox");
 		Add<SphereCollider>(hitbox.gameObject);
+		CommonLineRendererAttachToPlayer tether = At<CommonLineRendererAttachToPlayer>(root, "tether", 0f, 200f);
+		tether.lren = Add<LineRenderer>(tether.gameObject);
 		Fly(level);
 
 		Host.Touch(new Vector2(Screen.width * 0.6f, Screen.height * 0.5f), TouchPhase.Began);
@@ -135,6 +137,8 @@ public class TransformHelperTests : GameTest {
 		Assert.True(Vector3.Distance(new Vector3(zone.x, -20f, zone.z + 50f), shadow.transform.position) < 1.5f);
 		Assert.InRange(escort.transform.position.z, zone.z + 60f, zone.z + 80f);
 		Assert.True(Vector3.Distance(enemy.transform.position, hitbox.transform.position) < 0.1f && hitbox.collider.enabled);
+		// the line runs from its holder to the ship (at most a frame of the ship's move behind)
+		Assert.True(tether.lren.GetPosition(0) == tether.transform.position && Vector3.Distance(ship, tether.lren.GetPosition(1)) < 1.5f);
 		enemy.transform.position = new Vector3(2000f, 0f, 60f);
 		toggle.Trigger();
 		Host.Run(1f);
