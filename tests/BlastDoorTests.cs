@@ -1,5 +1,7 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class BlastDoorTests : GameTest {
 	static bool Playing(string clip) { return Global.hudBlastDoors.animation.IsPlaying(clip); }
@@ -8,8 +10,8 @@ public class BlastDoorTests : GameTest {
 
 	[Fact]
 	public void SwitchingLevelClosesTheDoorsLoadsTheSceneAndReopens() {
-		GameScenes.StandardGlobal();
-		Host.Scene(GameScenes.SecondLevel, () => GameScenes.Wake(GameScenes.Root("cityBlock")));
+		StandardGlobal();
+		Host.Scene(SecondLevel, () => Wake(Root("cityBlock")));
 		Host.Step();
 		GameAdController ads = GameAdController.Instance();
 		ads.CreateBannerAd(GameAdController.AdType.Ingame);
@@ -18,13 +20,13 @@ public class BlastDoorTests : GameTest {
 		Global.redHaze.enabled = true;
 		Global.playerIsAlive = false;
 
-		Global.hudBlastDoors.RequestSwitchLevel(GameScenes.SecondLevel, 0, 0.5f, 0.6f);
+		Global.hudBlastDoors.RequestSwitchLevel(SecondLevel, 0, 0.5f, 0.6f);
 		Host.Step();
 		Assert.True(Playing("close"));
 		Assert.True(Global.hudBlastDoors.closeSound.source.isPlaying);
 		Host.Run(0.4f);
 		Assert.True(ads.bannerShown);
-		Assert.True(Loads(GameScenes.SecondLevel, 0.2f));
+		Assert.True(Loads(SecondLevel, 0.2f));
 		Assert.NotNull(GameObject.Find("cityBlock"));
 		Assert.False(ads.bannerExists);
 		Assert.False(Global.redHaze.enabled);
@@ -38,14 +40,14 @@ public class BlastDoorTests : GameTest {
 
 	[Fact]
 	public void RetryGoesThroughTheButlerDoorsToTheLevelLastStarted() {
-		PlayerPrefs.SetString("NEXT_LEVEL", GameScenes.FirstLevel);
-		GameScenes.StandardGlobal();
-		GameObject go = GameScenes.Root("retryButton");
-		CommonBlastDoorsGotoLevel retry = GameScenes.Add<CommonBlastDoorsGotoLevel>(go);
+		PlayerPrefs.SetString("NEXT_LEVEL", FirstLevel);
+		StandardGlobal();
+		GameObject go = Root("retryButton");
+		CommonBlastDoorsGotoLevel retry = Add<CommonBlastDoorsGotoLevel>(go);
 		retry.loadNextLevel = true;
 		retry.withButlerDoors = true;
 		retry.setGarageFlag = true;
-		GameScenes.Wake(go);
+		Wake(go);
 		Host.Step();
 		GameAdController.Instance().CreateBannerAd(GameAdController.AdType.Intermission);
 
@@ -54,17 +56,17 @@ public class BlastDoorTests : GameTest {
 		Assert.True(Playing("exitButler"));
 		Assert.False(GameAdController.Instance().bannerExists);
 		Assert.True(Global.transitionGotoGarage);
-		Assert.True(Loads(GameScenes.FirstLevel, 1f));
+		Assert.True(Loads(FirstLevel, 1f));
 		NoScriptErrors();
 	}
 
 	// the tally's end shows the butler and his prompt; its buttons leave through the quiet change
 	static MenuGotoGarageOrNextLevel ButlerOffer(bool gotoGarage) {
-		GameScenes.StandardGlobal();
-		GameObject go = GameScenes.Root("garagePromptButton");
-		MenuGotoGarageOrNextLevel button = GameScenes.Add<MenuGotoGarageOrNextLevel>(go);
+		StandardGlobal();
+		GameObject go = Root("garagePromptButton");
+		MenuGotoGarageOrNextLevel button = Add<MenuGotoGarageOrNextLevel>(go);
 		button.gotoGarage = gotoGarage;
-		GameScenes.Wake(go);
+		Wake(go);
 		Host.Step();
 		Global.hudBlastDoors.CloseGarage(0);
 		Host.Step();
@@ -73,7 +75,7 @@ public class BlastDoorTests : GameTest {
 
 	[Fact]
 	public void TheButlerOffersTheGarageAndSendsThePlayerOnQuietly() {
-		PlayerPrefs.SetString("GRAGE_USET_NextLevel", GameScenes.SecondLevel);
+		PlayerPrefs.SetString("GRAGE_USET_NextLevel", SecondLevel);
 		MenuGotoGarageOrNextLevel nextLevel = ButlerOffer(false);
 		HudBlastDoors doors = Global.hudBlastDoors;
 		Assert.True(Playing("closeButler"));
@@ -91,7 +93,7 @@ public class BlastDoorTests : GameTest {
 		Assert.True(Playing("exitButler"));
 		Host.Run(1.8f);
 		Assert.Equal("", Application.loadedLevelName);
-		Assert.True(Loads(GameScenes.SecondLevel, 0.3f));
+		Assert.True(Loads(SecondLevel, 0.3f));
 		Assert.False(doors.butler.activeSelf);
 		Assert.False(doors.backer.activeSelf);
 		Assert.False(InputTouchLog.Instance().useTopCamera);

@@ -1,10 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
 
 public class BootTests : GameTest {
 	[Fact]
 	public void SaveStateSurvivesARestartAndRefusesOverspending() {
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		Host.Step();
 		GameUserState state = GameUserState.Instance();
 		Assert.True(state.SettingsLoaded);
@@ -13,15 +14,15 @@ public class BootTests : GameTest {
 		Assert.False(state.SpendCredits(1000));
 		Transform pulse = GameMasterObjectLookup.Instance().SupportWeapons[0];
 		state.AddUnlockGeneric(pulse);
-		state.SetLevelScore(2500, GameScenes.FirstLevel);
+		state.SetLevelScore(2500, FirstLevel);
 
 		Restart();
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		Host.Step();
 		state = GameUserState.Instance();
 		Assert.Equal(180, state.SavedCredits);
 		Assert.True(state.ItemIsUnlocked(pulse));
-		Assert.Equal(2500, state.GetLevelScore(GameScenes.FirstLevel));
+		Assert.Equal(2500, state.GetLevelScore(FirstLevel));
 		Assert.Equal(2500, state.GetLevelScore("total"));
 		NoScriptErrors();
 	}

@@ -1,26 +1,28 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class BuzzardTests : GameTest {
 	static EnemyFire Gun(GameObject boss, string name, int credits) {
-		EnemyFire fire = GameScenes.Child<EnemyFire>(boss, name);
+		EnemyFire fire = Child<EnemyFire>(boss, name);
 		fire.forceEnemyController = boss.GetComponent<EnemyController>();
 		fire.fireOnEnable = false;
 		EnemyFire.ProjectileSpawn spot = new EnemyFire.ProjectileSpawn();
 		spot.projectile = Host.Prefab(name + "Shot", typeof(ProjectileEnemyController)).transform;
 		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { spot };
-		fire.triggerOnFire = new MonoBehaviour[] { LevelScenes.Credits(fire.gameObject, credits) }; // counts its shots
+		fire.triggerOnFire = new MonoBehaviour[] { Credits(fire.gameObject, credits) }; // counts its shots
 		return fire;
 	}
 
 	[Fact]
 	public void TheBuzzardFiresOneOfItsGunsAtRandomEveryFewSeconds() {
-		LevelController level = LevelScenes.Flying();
-		GameObject boss = LevelScenes.Place(level, "buzzard", 400f);
+		LevelController level = Level();
+		GameObject boss = At(level.gameObject, 0f, 400f);
 		boss.AddComponent<EnemyController>();
 		LevelBossBuzzard buzzard = boss.AddComponent<LevelBossBuzzard>();
 		buzzard.fireScripts = new EnemyFire[] { Gun(boss, "left", 1), Gun(boss, "right", 100) };
-		GameScenes.Wake(level.gameObject);
+		Wake(level.gameObject);
 
 		Host.Run(2.9f);
 		Assert.Equal(0, level.levelCredits);
@@ -36,25 +38,25 @@ public class BuzzardTests : GameTest {
 	}
 
 	static LevelBossBuzzardBeamHit HitPoint(LevelController level, float z, bool once, int special) {
-		LevelBossBuzzardBeamHit hit = LevelScenes.Piece<LevelBossBuzzardBeamHit>(level, "hit", z);
+		LevelBossBuzzardBeamHit hit = At<LevelBossBuzzardBeamHit>(level, 0f, z);
 		hit.gameObject.layer = 12;
 		hit.gameObject.AddComponent<SphereCollider>().radius = 10f;
 		hit.triggerOnce = once;
-		hit.triggerScripts = new MonoBehaviour[] { LevelScenes.Modify(hit.gameObject, "hits" + special, 1) };
+		hit.triggerScripts = new MonoBehaviour[] { Modify(hit.gameObject, "hits" + special, 1) };
 		return hit;
 	}
 
 	[Fact]
 	public void TheBeamRunsTheScriptsOfTheHitPointItHitsOnceWhenAsked() {
-		LevelController level = LevelScenes.Flying();
-		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("hits0", -1), LevelScenes.Special("hits1", -1) };
-		LevelBossBuzzardBeam beam = LevelScenes.Piece<LevelBossBuzzardBeam>(level, "beam", 200f);
+		LevelController level = Level();
+		level.levelSpecials = new LevelController.LevelSpecial[] { Special("hits0", -1), Special("hits1", -1) };
+		LevelBossBuzzardBeam beam = At<LevelBossBuzzardBeam>(level, 0f, 200f);
 		beam.lineRenderer = beam.gameObject.AddComponent<LineRenderer>();
 		beam.ignoreCollisions = 1 << 12; // the mask it hits: the hit points' layer
 		// it aims at the player's glide-space point, the origin here (the level has no glide camera)
 		beam.hitPoints = new LevelBossBuzzardBeamHit[] { HitPoint(level, 100f, true, 0), HitPoint(level, 150f, false, 1) };
 		beam.hitPoints[1].gameObject.SetActive(false);
-		GameScenes.Wake(level.gameObject);
+		Wake(level.gameObject);
 
 		Host.Run(0.5f);
 		Assert.Equal(1, level.levelSpecials[0].specialValue);

@@ -1,5 +1,7 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class DeathTests : GameTest {
 	Transform enemyShot;
@@ -19,19 +21,14 @@ public class DeathTests : GameTest {
 		Assert.True(Host.RunUntil(() => !shot.isActive, 0.5f));
 	}
 
-	static VehicleShipController ArmedAtRest(int skill, bool lives = false) {
+	static VehicleShipController AtRest(int skill, bool lives = false) {
 		PlayerPrefs.SetInt("PLAYER_SKILL", skill);
-		ShipScenes.Load(level => {
-			level.GetComponent<LevelStart>().setVelocity = 0f;
-			level.levelUsesLives = lives;
-		});
-		ShipScenes.ArmWeapons();
-		return Global.playerShip;
+		return ArmedAtRest(level => level.levelUsesLives = lives);
 	}
 
 	[Fact]
 	public void DeathWithoutLivesHalvesTheCreditsAndRespawnsTheShipInvulnerable() {
-		VehicleShipController ship = ArmedAtRest(1);
+		VehicleShipController ship = AtRest(1);
 		Global.levelController.levelCredits = 100;
 		Shoot(400f); // 400 x 0.25 on normal
 		Assert.True(Global.hudDeniedText.activeSelf);
@@ -57,7 +54,7 @@ public class DeathTests : GameTest {
 
 	[Fact]
 	public void DamageScalesWithTheDifficulty() {
-		VehicleShipController ship = ArmedAtRest(0);
+		VehicleShipController ship = AtRest(0);
 		Shoot(40f); // 40 x 0.25 x 0.5 on easy
 		Assert.Equal(95f, ship.currentHealth);
 		Global.skill = 1;
@@ -70,25 +67,24 @@ public class DeathTests : GameTest {
 	}
 
 	static void DamageZone(LevelController level, float z, bool damagePlayer) {
-		BoxCollider box = GameScenes.Child<BoxCollider>(level.gameObject, "damageZone");
+		BoxCollider box = At<BoxCollider>(level, 0f, z);
 		box.tag = "WorldHit";
 		box.isTrigger = true;
 		box.size = new Vector3(40f, 20f, 40f);
-		box.transform.position = new Vector3(0f, 0f, z);
-		WorldDamage damage = GameScenes.Add<WorldDamage>(box.gameObject);
+		WorldDamage damage = Add<WorldDamage>(box.gameObject);
 		damage.collisionDamage = 4f;
 		damage.damagePlayer = damagePlayer;
 	}
 
 	[Fact]
 	public void DamageZonesAndEnemiesHurtTheShipWhileTheyOverlapIt() {
-		ShipScenes.GlobalWith(new Transform[] { GameScenes.Weapon("Blaster", null, 0.15f) }); // fires nothing
-		ShipScenes.Load(level => {
+		GlobalWith(new Transform[] { Weapon("Blaster", null, 0.15f) }); // fires nothing
+		Play(level => {
 			DamageZone(level, 300f, true);
 			DamageZone(level, 380f, false);
-			GameScenes.SpawnPoint(level, GameScenes.Enemy(8f, 100, 25), new Vector3(0f, 0f, 460f));
+			SpawnPoint(level, Enemy(8f, 100, 25), new Vector3(0f, 0f, 460f));
 		});
-		ShipScenes.ArmWeapons();
+		ArmWeapons();
 		VehicleShipController ship = Global.playerShip;
 		Transform zone = Global.playerZone;
 		Assert.True(Host.RunUntil(() => zone.position.z > 300f, 3f));
@@ -107,7 +103,7 @@ public class DeathTests : GameTest {
 
 	[Fact]
 	public void OnANewSaveTheFirstDeathInALevelWithLivesLeavesFour() {
-		ArmedAtRest(1, true);
+		AtRest(1, true);
 		Global.levelController.levelCredits = 100;
 		Shoot(400f);
 		Assert.Equal("4 LIVES LEFT!", DeniedText());
@@ -120,11 +116,11 @@ public class DeathTests : GameTest {
 	[Fact]
 	public void TheLastLifeLostSaysBadLuckAndTheBlastDoorsGoToIntermission() {
 		PlayerPrefs.SetInt("GRAGE_USET_LivesLeft", 2);
-		Host.Scene("intermission", () => GameScenes.Root("intermissionHub"));
-		ArmedAtRest(1, true);
+		Host.Scene("intermission", () => Root("intermissionHub"));
+		AtRest(1, true);
 		Shoot(400f);
 		Assert.Equal("1 LIFE LEFT!", DeniedText());
-		ShipScenes.ArmWeapons();
+		ArmWeapons();
 		Shoot(400f);
 		Assert.Equal("BAD LUCK...", DeniedText());
 		Assert.Equal(0, PlayerPrefs.GetInt("GRAGE_USET_LivesLeft"));

@@ -1,5 +1,7 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class EnemyDeathTests : GameTest {
 	static string Digits() {
@@ -13,32 +15,32 @@ public class EnemyDeathTests : GameTest {
 		Transform scrap = Host.Prefab("scrap", typeof(InventoryController), typeof(SphereCollider)).transform;
 		scrap.tag = "Inventory";
 		scrap.GetComponent<SphereCollider>().isTrigger = true;
-		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = new MonoBehaviour[] { EnemyScenes.Credits(scrap.gameObject, 5) };
+		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = new MonoBehaviour[] { Credits(scrap.gameObject, 5) };
 		PlayerScrapShoot wreck = Host.Prefab("wreck", typeof(PlayerScrapShoot)).GetComponent<PlayerScrapShoot>();
 		wreck.scrap = new Transform[] { scrap };
 		wreck.scrapScatter = 2f;
-		Transform fighter = GameScenes.Enemy(8f, 100, 25);
+		Transform fighter = Enemy(8f, 100, 25);
 		EnemyController enemy = fighter.GetComponent<EnemyController>();
 		PoolSpawnBasic explode = fighter.gameObject.AddComponent<PoolSpawnBasic>();
 		explode.spawnObjects = new Transform[] { wreck.transform };
 		enemy.triggerOnDeath = new MonoBehaviour[] { enemy.triggerOnDeath[0], enemy.triggerOnDeath[1], explode };
-		LevelController level = EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, fighter, new Vector3(0f, 0f, 400f));
+		LevelController level = Play(l => {
+			SpawnPoint(l, fighter, new Vector3(0f, 0f, 400f));
 			l.GetComponent<LevelComboController>().enemiesRemaining = new int[] { 0, 1 };
 		});
 		Assert.Equal("000000", Digits());
 		Assert.True(Host.RunUntil(() => level.destroyedEnemies == 1, 10f));
 		Vector3 deathSpot = Global.lastEnemySpawn.transform.position;
 		Host.Run(0.1f);
-		Assert.Empty(EnemyScenes.Spawned("Enemies"));
+		Assert.Empty(Spawned("Enemies"));
 		Assert.Equal(100, level.levelScore);
 		Assert.Equal("000100", Digits());
 		Assert.Equal(25, level.levelCredits);
 		// the wreck (pooled by its request) and, as the last of combo 1 died, the combo effect
-		Transform[] effects = EnemyScenes.Spawned("Effects");
-		Assert.Equal(new string[] { "wreck(Clone)", "comboFx(Clone)" }, EnemyScenes.Names(effects));
+		Transform[] effects = Spawned("Effects");
+		Assert.Equal(new string[] { "wreck(Clone)", "comboFx(Clone)" }, Names(effects));
 		Assert.Equal(deathSpot, effects[1].position);
-		Transform dropped = Assert.Single(EnemyScenes.Spawned("Inventory"));
+		Transform dropped = Assert.Single(Spawned("Inventory"));
 		// the ship flies over it: collected, its credits counted, back in its own pool
 		Assert.True(Host.RunUntil(() => !dropped.gameObject.activeSelf, 3f));
 		Assert.Same(PathologicalGames.PoolManager.Pools["Inventory"].transform, dropped.parent);
@@ -48,13 +50,13 @@ public class EnemyDeathTests : GameTest {
 
 	[Fact]
 	public void OnlyDamagePastHealthKillsHealthPointsTriggerAndExcludedKillsAreNotTallied() {
-		Transform brute = EnemyScenes.Foe(10f);
+		Transform brute = Foe(10f);
 		EnemyController prefab = brute.GetComponent<EnemyController>();
 		prefab.excludeFromEnemyTally = true;
 		prefab.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { new EnemyController.HealthPointTriggerEvent {
-			healthThreshold = 5f, triggerScripts = new MonoBehaviour[] { EnemyScenes.Credits(brute.gameObject, 7) } } };
-		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, brute, new Vector3(60f, 0f, 400f)));
-		EnemyController enemy = EnemyScenes.Next(level, 1);
+			healthThreshold = 5f, triggerScripts = new MonoBehaviour[] { Credits(brute.gameObject, 7) } } };
+		LevelController level = Play(l => SpawnPoint(l, brute, new Vector3(60f, 0f, 400f)));
+		EnemyController enemy = Next(level, 1);
 		enemy.Damage(5f, null);
 		Host.Run(0.2f);
 		Assert.Equal(0, level.levelCredits);
@@ -73,24 +75,24 @@ public class EnemyDeathTests : GameTest {
 
 	[Fact]
 	public void ScorpionsUnreleasedKillsReachTheTallyAndAKamikazeHurtsTheShipAsItDies() {
-		Transform drone = EnemyScenes.Foe(100000f), scorpion = EnemyScenes.Foe(100000f, typeof(EnemyScorpionRelease));
+		Transform drone = Foe(100000f), scorpion = Foe(100000f, typeof(EnemyScorpionRelease));
 		EnemyScorpionRelease release = scorpion.GetComponent<EnemyScorpionRelease>();
-		release.releasePoints = new GameObject[] { GameScenes.Child(scorpion.gameObject, "a"), GameScenes.Child(scorpion.gameObject, "b") };
+		release.releasePoints = new GameObject[] { Child(scorpion.gameObject, "a"), Child(scorpion.gameObject, "b") };
 		release.spawnEnemy = new Transform[] { drone, drone };
 		release.animationClip = new string[] { "releaseA", "releaseB" };
-		release.animationMesh = GameScenes.Animated(scorpion.gameObject, release.animationClip);
+		release.animationMesh = Animated(scorpion.gameObject, release.animationClip);
 		release.addToKillTally = true;
 		release.delayStart = 0.5f;
 		EnemyController prefab = scorpion.GetComponent<EnemyController>();
 		prefab.triggerOnDeath = new MonoBehaviour[] { prefab.triggerOnDeath[0], release };
-		Transform kamikaze = EnemyScenes.Foe(100000f, typeof(EnemySelfDestruct));
+		Transform kamikaze = Foe(100000f, typeof(EnemySelfDestruct));
 		kamikaze.GetComponent<EnemySelfDestruct>().damage = 40f;
-		LevelController level = EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, scorpion, new Vector3(60f, 0f, 400f));
-			GameScenes.SpawnPoint(l, kamikaze, new Vector3(0f, 0f, 600f));
+		LevelController level = Play(l => {
+			SpawnPoint(l, scorpion, new Vector3(60f, 0f, 400f));
+			SpawnPoint(l, kamikaze, new Vector3(0f, 0f, 600f));
 		});
-		EnemyController stinger = EnemyScenes.Next(level, 1);
-		Assert.True(Host.RunUntil(() => EnemyScenes.Spawned("Enemies").Length == 3, 2f));
+		EnemyController stinger = Next(level, 1);
+		Assert.True(Host.RunUntil(() => Spawned("Enemies").Length == 3, 2f));
 		// 12 kills in all: the scorpion and the 2 released drones leave 10 to tally at its death
 		stinger.InstantKill();
 		Host.Step();
@@ -100,7 +102,7 @@ public class EnemyDeathTests : GameTest {
 		Assert.True(Host.RunUntil(() => level.destroyedEnemies == 12, 10f));
 		Assert.True(Global.playerShip.currentHealth < 100f);
 		Host.Run(0.2f);
-		Assert.Equal(2, EnemyScenes.Spawned("Enemies").Length);
+		Assert.Equal(2, Spawned("Enemies").Length);
 		NoScriptErrors();
 	}
 }

@@ -1,21 +1,23 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class EnemyFireTests : GameTest {
 	[Fact]
 	public void GunnerFiresPooledBulletsAtItsRateUpToItsLimitAndTheyHurtTheShip() {
-		Transform gunner = EnemyScenes.Foe(100000f, typeof(EnemyFire));
+		Transform gunner = Foe(100000f, typeof(EnemyFire));
 		EnemyFire fire = gunner.GetComponent<EnemyFire>();
 		fire.fireLimit = 2;
-		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { new EnemyFire.ProjectileSpawn { projectile = EnemyScenes.Bullet(150f), spawnSpotAngle = 180f } };
-		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, gunner, new Vector3(0f, 0f, 700f)));
+		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { new EnemyFire.ProjectileSpawn { projectile = Bullet(150f), spawnSpotAngle = 180f } };
+		LevelController level = Play(l => SpawnPoint(l, gunner, new Vector3(0f, 0f, 700f)));
 		// the pool holds one bullet per request: one gunner, one spot
-		Assert.Equal(1, EnemyScenes.Pooled("ProjectilesEnemy"));
-		EnemyScenes.Next(level, 1);
+		Assert.Equal(1, Pooled("ProjectilesEnemy"));
+		Next(level, 1);
 		Host.Run(0.4f);
-		Assert.Empty(EnemyScenes.Spawned("ProjectilesEnemy"));
+		Assert.Empty(Spawned("ProjectilesEnemy"));
 		Host.Run(0.2f);
-		Transform bullet = Assert.Single(EnemyScenes.Spawned("ProjectilesEnemy"));
+		Transform bullet = Assert.Single(Spawned("ProjectilesEnemy"));
 		Assert.InRange(bullet.position.z, 680f, 700f);
 
 		VehicleShipController ship = Global.playerShip;
@@ -27,14 +29,14 @@ public class EnemyFireTests : GameTest {
 		Assert.True(Host.RunUntil(() => ship.currentHealth < 95f, 3f));
 		Host.Run(2f);
 		Assert.Equal(90f, ship.currentHealth);
-		Assert.Empty(EnemyScenes.Spawned("ProjectilesEnemy"));
-		Assert.Equal(1, EnemyScenes.Pooled("ProjectilesEnemy"));
+		Assert.Empty(Spawned("ProjectilesEnemy"));
+		Assert.Equal(1, Pooled("ProjectilesEnemy"));
 		NoScriptErrors();
 	}
 
 	[Fact]
 	public void SimpleAndInterpolatedFirersSpawnTheirBulletsAtTheirAngles() {
-		Transform turret = EnemyScenes.Foe(100000f, typeof(CommonSimpleFireProjectile)), still = EnemyScenes.Bullet(0f);
+		Transform turret = Foe(100000f, typeof(CommonSimpleFireProjectile)), still = Bullet(0f);
 		CommonSimpleFireProjectile simple = turret.GetComponent<CommonSimpleFireProjectile>();
 		simple.fireOnStart = true;
 		simple.repeatFireTimes = 2;
@@ -42,17 +44,17 @@ public class EnemyFireTests : GameTest {
 		simple.spawns = new CommonSimpleFireProjectile.ProjectileSpawn[] {
 			new CommonSimpleFireProjectile.ProjectileSpawn { projectile = still, spawnOffset = new Vector3(-5f, 0f, 0f), spawnAngle = 170f },
 			new CommonSimpleFireProjectile.ProjectileSpawn { projectile = still, spawnAngle = 190f } };
-		CommonFireProjectileInterped sweep = GameScenes.Child<CommonFireProjectileInterped>(turret.gameObject, "sweep");
+		CommonFireProjectileInterped sweep = Child<CommonFireProjectileInterped>(turret.gameObject, "sweep");
 		sweep.fireOnStart = true;
 		sweep.delayBetweenFires = 0.3f;
 		sweep.angleStart = 90f;
 		sweep.angleEnd = 270f;
-		sweep.spawns = new CommonFireProjectileInterped.ProjectileSpawn[] { new CommonFireProjectileInterped.ProjectileSpawn { projectile = EnemyScenes.Bullet(0f) } };
-		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, turret, new Vector3(0f, 0f, 400f)));
-		EnemyScenes.Next(level, 1);
+		sweep.spawns = new CommonFireProjectileInterped.ProjectileSpawn[] { new CommonFireProjectileInterped.ProjectileSpawn { projectile = Bullet(0f) } };
+		LevelController level = Play(l => SpawnPoint(l, turret, new Vector3(0f, 0f, 400f)));
+		Next(level, 1);
 		Host.Run(1.5f);
 		// two shots of both spots, then the sweep every 0.3 of its curve: at 0.32, 0.64, 0.96 of 90..270
-		string[] seen = System.Array.ConvertAll(EnemyScenes.Spawned("ProjectilesEnemy"), b => b.position.x + "@" + Mathf.Round(b.eulerAngles.y));
+		string[] seen = System.Array.ConvertAll(Spawned("ProjectilesEnemy"), b => b.position.x + "@" + Mathf.Round(b.eulerAngles.y));
 		Assert.Equal(new string[] { "-5@170", "0@190", "-5@170", "0@190", "0@148", "0@205", "0@263" }, seen);
 		NoScriptErrors();
 	}

@@ -1,29 +1,31 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class EnvironmentTests : GameTest {
 	[Fact]
 	public void TheSunLightsEnemiesAndTerrainTheFogClosesInAndLightningFlashes() {
-		LevelController level = LevelScenes.Flying();
-		Renderer terrain = LevelScenes.Drawn<RendererSetEnvironment>(level, "terrain", 0f).renderer;
-		LevelFxSun sun = LevelScenes.Piece<LevelFxSun>(level, "sun", 0f);
+		LevelController level = Level();
+		Renderer terrain = Drawn<RendererSetEnvironment>(level, 0f).renderer;
+		LevelFxSun sun = At<LevelFxSun>(level, 0f, 0f);
 		sun.lightAngle = new Vector3(0.3f, -1f, 0.2f);
 		sun.lightTint = new Color(1f, 0.8f, 0.6f, 1f);
 		sun.reflectionMap = new Texture2D(8, 8);
-		Transform fighter = GameScenes.Enemy(8f, 100, 25);
-		MeshRenderer hull = GameScenes.Child<MeshRenderer>(fighter.gameObject, "hull");
+		Transform fighter = Enemy(8f, 100, 25);
+		MeshRenderer hull = Child<MeshRenderer>(fighter.gameObject, "hull");
 		fighter.GetComponent<EnemyController>().validRenderers = new Renderer[] { hull };
 		Material paint = hull.sharedMaterial; // the prefab's material, shared by its pooled copies
-		GameScenes.SpawnPoint(level, fighter, new Vector3(0f, 0f, 350f));
-		LevelFxSetFog fog = LevelScenes.Piece<LevelFxSetFog>(level, "fog", 700f);
+		SpawnPoint(level, fighter, new Vector3(0f, 0f, 350f));
+		LevelFxSetFog fog = At<LevelFxSetFog>(level, 0f, 700f);
 		fog.fogEndDistanceCurve = AnimationCurve.Linear(0f, 300f, 1f, 120f);
-		LevelLightning lightning = LevelScenes.Piece<LevelLightning>(level, "lightning", 0f);
-		MeshRenderer sky = GameScenes.Child<MeshRenderer>(lightning.gameObject, "sky");
+		LevelLightning lightning = At<LevelLightning>(level, 0f, 0f);
+		MeshRenderer sky = Child<MeshRenderer>(lightning.gameObject, "sky");
 		lightning.tweakMaterials = new Renderer[] { sky };
-		lightning.thunderAudio = GameScenes.Sound(lightning.gameObject, "thunder");
-		lightning.thunderObjects = new GameObject[] { GameScenes.Child(lightning.gameObject, "bolt") };
+		lightning.thunderAudio = Sound(lightning.gameObject, "thunder");
+		lightning.thunderObjects = new GameObject[] { Child(lightning.gameObject, "bolt") };
 		lightning.thunderObjects[0].SetActive(false);
-		GameScenes.Wake(level.gameObject);
+		Wake(level.gameObject);
 
 		Host.Step();
 		Assert.Equal((Vector4)sun.lightAngle, terrain.sharedMaterial.GetVector("_LightDir"));
@@ -42,7 +44,7 @@ public class EnvironmentTests : GameTest {
 		Assert.True(Host.RunUntil(() => sky.material.GetFloat("_Lightning") == 1f, 1f));
 
 		Assert.True(Host.RunUntil(() => RenderSettings.fogEndDistance < 300f, 5f));
-		Assert.InRange(LevelScenes.Zone, 400f, 470f);
+		Assert.InRange(Zone, 400f, 470f);
 		Host.Run(1.2f);
 		Assert.InRange(RenderSettings.fogEndDistance, 120f, 125f);
 		NoScriptErrors();
@@ -50,26 +52,26 @@ public class EnvironmentTests : GameTest {
 
 	[Fact]
 	public void RendererScriptsSetAndAnimateTheirMaterialsWhenTriggered() {
-		LevelController level = LevelScenes.Flying();
-		RendererSetTexture paint = LevelScenes.Drawn<RendererSetTexture>(level, "sign", 0f);
+		LevelController level = Level();
+		RendererSetTexture paint = Drawn<RendererSetTexture>(level, 0f);
 		paint.setTo = new Texture2D(16, 16);
 		paint.renderer.sharedMaterials = new Material[2];
 		paint.setToRenderers = new Renderer[] { paint.renderer, paint.renderer };
 		paint.materialIndex = new int[] { 0, 1 };
-		RendererSetVisible show = LevelScenes.Drawn<RendererSetVisible>(level, "beacon", 0f);
+		RendererSetVisible show = Drawn<RendererSetVisible>(level, 0f);
 		show.setTo = true;
 		show.renderers = new Renderer[] { show.renderer };
 		show.renderer.enabled = false;
-		RendererLerpMaterial glow = LevelScenes.Drawn<RendererLerpMaterial>(level, "glow", 0f);
+		RendererLerpMaterial glow = Drawn<RendererLerpMaterial>(level, 0f);
 		glow.valueName = "_Glow";
 		glow.transitionTime = 1f;
 		glow.renderers = new Renderer[] { glow.renderer };
-		RendererAnimateMaterial dissolve = LevelScenes.Drawn<RendererAnimateMaterial>(level, "dissolve", 0f);
+		RendererAnimateMaterial dissolve = Drawn<RendererAnimateMaterial>(level, 0f);
 		dissolve.startEnabled = false;
 		dissolve.valueName = "_Dissolve";
 		dissolve.valueEnd = 2f;
 		dissolve.transitionTime = 2f;
-		RendererAnimateMaterialCurve flash = LevelScenes.Drawn<RendererAnimateMaterialCurve>(level, "flash", 0f);
+		RendererAnimateMaterialCurve flash = Drawn<RendererAnimateMaterialCurve>(level, 0f);
 		flash.valueName = "_Flash";
 		flash.curve = AnimationCurve.Linear(0f, 0f, 1f, 4f);
 		flash.curveLength = 1f;
@@ -77,14 +79,14 @@ public class EnvironmentTests : GameTest {
 		flash.gameObject.SetActive(false);
 		CommonActivate flashOn = level.gameObject.AddComponent<CommonActivate>();
 		flashOn.activate = new GameObject[] { flash.gameObject };
-		RendererIncreaseTime water = LevelScenes.Drawn<RendererIncreaseTime>(level, "water", 0f);
+		RendererIncreaseTime water = Drawn<RendererIncreaseTime>(level, 0f);
 		water.OverrideUse = true;
 		water.speedMultiplier = 0.4f;
-		RendererAttachLine tether = LevelScenes.Piece<RendererAttachLine>(level, "tether", 0f);
+		RendererAttachLine tether = At<RendererAttachLine>(level, 0f, 0f);
 		tether.lr = tether.gameObject.AddComponent<LineRenderer>();
-		tether.target = GameScenes.Child(level.gameObject, "anchor").transform;
-		LevelScenes.TriggerAt(level, 250f, paint, show, glow, dissolve, flashOn);
-		GameScenes.Wake(level.gameObject);
+		tether.target = Child(level.gameObject, "anchor").transform;
+		TriggerAt(level, 250f, paint, show, glow, dissolve, flashOn);
+		Wake(level.gameObject);
 
 		Host.Run(0.6f);
 		Assert.Same(paint.setTo, paint.renderer.sharedMaterials[0].GetTexture("_MainTex"));

@@ -1,18 +1,14 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class FlightTests : GameTest {
-	static T Marker<T>(LevelController level, float z) where T : Component {
-		T marker = GameScenes.Child<T>(level.gameObject, typeof(T).Name);
-		marker.transform.position = new Vector3(0f, 0f, z);
-		return marker;
-	}
-
 	[Fact]
 	public void TheShipFliesWithTheZoneAndTheCameraFollowsThroughMarkers() {
-		ShipScenes.Load(level => {
-			Marker<LevelSetPlayerSpeed>(level, 500f).goal = new Vector3(0f, 0f, 120f);
-			Marker<LevelSetCameraGoal>(level, 400f).goal = new Vector3(0f, -40f, 0f);
+		Play(level => {
+			At<LevelSetPlayerSpeed>(level, 0f, 500f).goal = new Vector3(0f, 0f, 120f);
+			At<LevelSetCameraGoal>(level, 0f, 400f).goal = new Vector3(0f, -40f, 0f);
 		});
 		Transform ship = Global.playerShip.transform, zone = Global.playerZone, cam = Camera.main.transform;
 		Host.Run(2f);
@@ -40,11 +36,11 @@ public class FlightTests : GameTest {
 
 	[Fact]
 	public void AnInstantSpeedMarkerActsOnceAndLaterMarkersStillCount() {
-		ShipScenes.Load(level => {
-			LevelSetPlayerSpeed instant = Marker<LevelSetPlayerSpeed>(level, 350f);
+		Play(level => {
+			LevelSetPlayerSpeed instant = At<LevelSetPlayerSpeed>(level, 0f, 350f);
 			instant.goal = new Vector3(0f, 0f, 90f);
 			instant.instant = true;
-			LevelSetPlayerSpeed later = Marker<LevelSetPlayerSpeed>(level, 600f);
+			LevelSetPlayerSpeed later = At<LevelSetPlayerSpeed>(level, 0f, 600f);
 			later.goal = new Vector3(0f, 0f, 40f);
 			later.transitionSpeed = 0.5f;
 		});
@@ -63,11 +59,11 @@ public class FlightTests : GameTest {
 
 	[Fact]
 	public void ALevelStartedWithoutTheGlobalObjectLoadsInit() {
-		Host.Scene("init", () => GameScenes.Root("initMarker"));
-		GameObject level = GameScenes.Root("level");
-		GameScenes.Add<LevelController>(level);
-		GameScenes.Add<LevelStart>(level).generatePlayer = GameScenes.Ship();
-		GameScenes.Wake(level);
+		Host.Scene("init", () => Root("initMarker"));
+		GameObject level = Root("level");
+		Add<LevelController>(level);
+		Add<LevelStart>(level).generatePlayer = Ship();
+		Wake(level);
 		Host.Run(0.1f);
 		Assert.Equal("init", Application.loadedLevelName);
 		Assert.Null(Global.playerShip);

@@ -1,6 +1,8 @@
 using UnityEngine;
 using Xunit;
 using static IntermissionScenes;
+using static GameScenes;
+using static TestScenes;
 
 public class GarageTests : GameTest {
 	GameUserState state;

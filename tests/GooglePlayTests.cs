@@ -1,17 +1,19 @@
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class GooglePlayTests : GameTest {
 	// the level select as the hub shows it, its leaderboard button not yet pressed
 	static MenuLevelSelectController LevelSelect() {
-		GameObject go = GameScenes.Root("levelSelect");
-		MenuLevelSelectController select = GameScenes.Add<MenuLevelSelectController>(go);
+		GameObject go = Root("levelSelect");
+		MenuLevelSelectController select = Add<MenuLevelSelectController>(go);
 		select.menuLevelSelect = Host.Prefab("levelSelectMenu").transform;
-		select.levelSlider = GameScenes.Child(go, "levelSlider").transform;
-		select.intelButton = GameScenes.Child(go, "intelButton");
-		select.fadeBackgroundIn = GameScenes.Child<RendererLerpMaterial>(go, "fadeIn");
-		select.fadeBackgroundOut = GameScenes.Child<RendererLerpMaterial>(go, "fadeOut");
+		select.levelSlider = Child(go, "levelSlider").transform;
+		select.intelButton = Child(go, "intelButton");
+		select.fadeBackgroundIn = Child<RendererLerpMaterial>(go, "fadeIn");
+		select.fadeBackgroundOut = Child<RendererLerpMaterial>(go, "fadeOut");
 		select.rowTitle = Row(go, "rowTitle");
 		select.rowScore = Row(go, "rowScore");
 		// the sign-in prompt logs in as it opens and closes itself on either answer
@@ -20,20 +22,13 @@ public class GooglePlayTests : GameTest {
 		login.loginOnStart = true;
 		login.triggerOnSuccess = login.triggerOnFailure = new MonoBehaviour[] { prompt.GetComponent<CommonRealDestroy>() };
 		select.promptGooglePlayLogin = prompt.transform;
-		GameScenes.Wake(go);
+		Wake(go);
 		return select;
 	}
 
-	static MenuRowInfo Row(GameObject parent, string name) {
-		MenuRowInfo row = GameScenes.Child<MenuRowInfo>(parent, name);
-		row.face = GameScenes.Child<TextMesh>(row.gameObject, "face");
-		row.animationMesh = GameScenes.Add<Animation>(row.gameObject);
-		return row;
-	}
-
 	static PlayGamesPlatform OpenLeaderboardAfterSignIn() {
-		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + GameScenes.FirstLevel, 1300);
-		GameScenes.StandardGlobal();
+		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + FirstLevel, 1300);
+		StandardGlobal();
 		MenuLevelSelectController select = LevelSelect();
 		Host.Step();
 		select.StartCoroutine("LoadLevelLeaderboard");
@@ -50,8 +45,8 @@ public class GooglePlayTests : GameTest {
 		PlayGamesPlatform platform = OpenLeaderboardAfterSignIn();
 		Assert.True(GooglePlayController.Instance().loggedIn);
 		Assert.Equal(1, PlayerPrefs.GetInt("PLAYER_DEFAULT_LOGIN"));
-		Assert.Equal(1300, platform.reportedScores["board_" + GameScenes.FirstLevel]);
-		Assert.Equal("board_" + GameScenes.FirstLevel, platform.lastLeaderboardShown);
+		Assert.Equal(1300, platform.reportedScores["board_" + FirstLevel]);
+		Assert.Equal("board_" + FirstLevel, platform.lastLeaderboardShown);
 		NoScriptErrors();
 	}
 

@@ -1,23 +1,25 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class HudTests : GameTest {
 	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected.x + "," + expected.y + "," + expected.z + " != " + actual.x + "," + actual.y + "," + actual.z); }
 
 	[Fact]
 	public void TheHudCameraLaysOutThePanelsAndPlacedObjects() {
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		Camera topCamera = GameObject.FindGameObjectWithTag("TopCamera").camera;
-		GameObject level = GameScenes.Root("levelHud");
-		HudPlace corner = GameScenes.Child<HudPlace>(level, "corner");
+		GameObject level = Root("levelHud");
+		HudPlace corner = Child<HudPlace>(level, "corner");
 		corner.offset = new Vector2(0.9f, 0.8f);
-		HudPlace onTop = GameScenes.Child<HudPlace>(level, "onTop");
+		HudPlace onTop = Child<HudPlace>(level, "onTop");
 		onTop.offset = new Vector2(0.25f, 0.5f);
 		onTop.setZPos = 8f;
 		onTop.useTopCamera = true;
-		LevelSetVignette vignette = GameScenes.Add<LevelSetVignette>(level);
+		LevelSetVignette vignette = Add<LevelSetVignette>(level);
 		vignette.vignette = new Texture2D(16, 16);
-		GameScenes.Wake(level);
+		Wake(level);
 		Host.Step();
 
 		Camera hud = Global.hudCamera;
@@ -37,12 +39,12 @@ public class HudTests : GameTest {
 
 	[Fact]
 	public void WhiteFlashesRiseFallAndHide() {
-		GameScenes.StandardGlobal();
-		GameObject go = GameScenes.Root("flashes");
-		HudWhiteFlashActivate timed = GameScenes.Add<HudWhiteFlashActivate>(go);
+		StandardGlobal();
+		GameObject go = Root("flashes");
+		HudWhiteFlashActivate timed = Add<HudWhiteFlashActivate>(go);
 		timed.timedFlash = 0.4f;
-		HudWhiteFlashActivate plain = GameScenes.Child<HudWhiteFlashActivate>(go, "plain");
-		GameScenes.Wake(go);
+		HudWhiteFlashActivate plain = Child<HudWhiteFlashActivate>(go, "plain");
+		Wake(go);
 		Renderer flash = Global.whiteFlash.renderer;
 		Host.Step();
 
@@ -64,12 +66,13 @@ public class HudTests : GameTest {
 
 	[Fact]
 	public void AHitShrinksTheHealthBarAndShakesTheHud() {
-		FrontEndScenes.PlayFirstLevel();
-		HudSetHealthBar bar = FrontEndScenes.HudPiece<HudSetHealthBar>("healthBar");
-		HudOffsetByShakeVector panel = FrontEndScenes.HudPiece<HudOffsetByShakeVector>("shakenPanel");
+		Play();
+		ArmWeapons();
+		HudSetHealthBar bar = HudPiece<HudSetHealthBar>("healthBar");
+		HudOffsetByShakeVector panel = HudPiece<HudOffsetByShakeVector>("shakenPanel");
 		Vector3 start = new Vector3(1f, 2f, 3f);
 		panel.transform.localPosition = start;
-		GameScenes.Wake(bar.gameObject, panel.gameObject);
+		Wake(bar.gameObject, panel.gameObject);
 		Host.Run(2.1f);
 		Assert.Equal(1f, bar.transform.localScale.x);
 		Near(start, panel.transform.localPosition);

@@ -2,6 +2,7 @@
 // item window, player ship), and the _Global object with more garage items, intel textures and pause buttons.
 using UnityEngine;
 using static GameScenes;
+using static TestScenes;
 
 public static class IntermissionScenes {
 	public static GameObject Global() {
@@ -131,13 +132,13 @@ public static class IntermissionScenes {
 		for (int i = 0; i < functions.Length; i++) Button<MenuIntermissionActivator>(main, 0.1f + 0.1f * i, 0.05f).useFunction = functions[i];
 		hub.menuIntermissionMain = main.transform;
 		hub.menuWindow = Window();
-		hub.menuWeaponStatsSimple = Stats(false);
+		hub.menuWeaponStatsSimple = Stats(Host.Prefab("menuWeaponStats"), false).transform;
 
 		MenuFirepowerController garage = Child<MenuFirepowerController>(root, "firepower");
 		GameObject firepower = Host.Prefab("menuFirepower");
 		Button<MenuFirepowerActivator>(firepower, 0.1f, 0.25f).useFunction = "LoadPrimaryLeft";
 		garage.menuFirepower = firepower.transform;
-		garage.menuWeaponStats = Stats(true);
+		garage.menuWeaponStats = Stats(Host.Prefab("menuWeaponStats"), true).transform;
 		garage.menuWeaponStatsSimple = hub.menuWeaponStatsSimple;
 		garage.menuWindow = hub.menuWindow;
 		garage.audioBuyWeapon = Sound(root, "audioBuyWeapon");
@@ -171,19 +172,6 @@ public static class IntermissionScenes {
 		prompts.subText = Child<TextMesh>(go, "subText");
 		prompts.backgroundGlow = Child(go, "glow");
 		prompts.destroyCommand = go.GetComponent<CommonRealDestroy>();
-		return go.transform;
-	}
-
-	static Transform Stats(bool bars) {
-		GameObject go = Host.Prefab("menuWeaponStats", typeof(HudWeaponStats));
-		HudWeaponStats stats = go.GetComponent<HudWeaponStats>();
-		stats.displayIcon = Child<MeshRenderer>(go, "icon");
-		stats.displayName = Child<TextMesh>(go, "name");
-		stats.displayDescription = Child<TextMesh>(go, "description");
-		if (bars) {
-			stats.displayDamageBar = Child(go, "damageBar").transform;
-			stats.displayFirerateBar = Child(go, "firerateBar").transform;
-		}
 		return go.transform;
 	}
 
@@ -248,13 +236,5 @@ public static class IntermissionScenes {
 		select.intelButton = Child(root, "intelButton");
 		select.intelButton.SetActive(false);
 		select.fadeBackgroundOut = select.fadeBackgroundIn = Child<RendererLerpMaterial>(root, "fade");
-	}
-
-	static MenuRowInfo Row(GameObject root, string name) {
-		MenuRowInfo row = Child<MenuRowInfo>(root, name);
-		row.face = Child<TextMesh>(row.gameObject, "face");
-		row.animationMesh = Add<Animation>(row.gameObject);
-		row.startDisabled = true;
-		return row;
 	}
 }

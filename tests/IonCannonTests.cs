@@ -1,58 +1,52 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class IonCannonTests : GameTest {
-	static EnemyController Enemy(GameObject go, float health, params MonoBehaviour[] onDeath) {
-		EnemyController enemy = go.AddComponent<EnemyController>();
-		enemy.startHealth = health;
-		enemy.despawnOnDeath = false;
-		enemy.triggerOnDeath = onDeath;
-		return enemy;
-	}
-
 	// the boss as its level holds it, with its guns, sections, effects and the camera moves of its fall
 	static LevelBossIonCannon Boss(LevelController level, int guns) {
-		GameScenes.End(level, 100000f);
-		GameObject bossGo = LevelScenes.Place(level, "enemyIonCannon", 600f);
+		End(level, 100000f);
+		GameObject bossGo = At(level.gameObject, 0f, 600f, "enemyIonCannon");
 		LevelBossIonCannon boss = bossGo.AddComponent<LevelBossIonCannon>();
 		Enemy(bossGo, 100f, boss, bossGo.AddComponent<EnemyIonCannonExit>());
 		bossGo.AddComponent<SphereCollider>().enabled = false;
 		boss.frontGuns = new EnemyIonCannonGun[guns];
 		for (int i = 0; i < guns; i++) {
-			GameObject gunGo = GameScenes.Child(bossGo, "gun" + i);
+			GameObject gunGo = Child(bossGo, "gun" + i);
 			gunGo.AddComponent<BoxCollider>();
 			gunGo.AddComponent<CommonRotate>();
 			EnemyIonCannonGun gun = boss.frontGuns[i] = gunGo.AddComponent<EnemyIonCannonGun>();
-			gun.animationMeshes = new Animation[] { GameScenes.Animated(gunGo, "fire") };
+			gun.animationMeshes = new Animation[] { Animated(gunGo, "fire") };
 			gun.muzzleFlash = gunGo.AddComponent<CommonActivate>();
-			gun.activateAudio = GameScenes.Sound(gunGo, "activate");
+			gun.activateAudio = Sound(gunGo, "activate");
 			Enemy(gunGo, 10f, gun);
 		}
-		boss.frontSection = boss.zGoalPosition1 = GameScenes.Child(bossGo, "front").transform;
-		boss.cylinder = GameScenes.Child(bossGo, "cylinder");
-		boss.ionBlast = GameScenes.Child(bossGo, "ionBlast");
-		boss.firstCylinderFire = GameScenes.Child<ParticleSystem>(bossGo, "cylinderFire");
-		boss.audioCylinder = GameScenes.Sound(bossGo, "cylinderAudio");
-		boss.glideCamera = GameScenes.Animated(GameScenes.Child(level.gameObject, "glideCamera"), "bossDefeat");
-		boss.cameraTrigger = GameScenes.Child<LevelSetCameraGoal>(level.gameObject, "cameraGoal");
+		boss.frontSection = boss.zGoalPosition1 = Child(bossGo, "front").transform;
+		boss.cylinder = Child(bossGo, "cylinder");
+		boss.ionBlast = Child(bossGo, "ionBlast");
+		boss.firstCylinderFire = Child<ParticleSystem>(bossGo, "cylinderFire");
+		boss.audioCylinder = Sound(bossGo, "cylinderAudio");
+		boss.glideCamera = Animated(Child(level.gameObject, "glideCamera"), "bossDefeat");
+		boss.cameraTrigger = Child<LevelSetCameraGoal>(level.gameObject, "cameraGoal");
 		boss.cameraTrigger.triggerOnly = true;
 		boss.cameraTrigger.goal = new Vector3(0f, 0f, 200f);
-		boss.endExplosionGeo = GameScenes.Child(bossGo, "explosion");
+		boss.endExplosionGeo = Child(bossGo, "explosion");
 		boss.endExplosionGeo.SetActive(false);
 		return boss;
 	}
 
 	[Fact]
 	public void ShotGunsShrinkTheBossBarAndTheFallenBossFlashesFadesTheMusicAndLeaves() {
-		LevelController level = LevelScenes.Flying();
+		LevelController level = Level();
 		LevelBossIonCannon boss = Boss(level, 2);
 		GameObject bossGo = boss.gameObject;
 		EnemyController hull = bossGo.GetComponent<EnemyController>();
-		EnemyBossBar bar = GameScenes.Child<EnemyBossBar>(level.gameObject, "bossBar");
+		EnemyBossBar bar = Child<EnemyBossBar>(level.gameObject, "bossBar");
 		bar.startHealth = 2f;
-		bar.healthJoint = GameScenes.Child(bar.gameObject, "health").transform;
-		LevelScenes.TriggerAt(level, 300f, boss, bar);
-		GameScenes.Wake(level.gameObject);
+		bar.healthJoint = Child(bar.gameObject, "health").transform;
+		TriggerAt(level, 300f, boss, bar);
+		Wake(level.gameObject);
 
 		Host.Run(2f);
 		Global.currentMusic.Play();
@@ -84,27 +78,27 @@ public class IonCannonTests : GameTest {
 
 	[Fact]
 	public void TheCylinderFiresItsLiveWeaponsInTurnAndFallsWhenFewerThanFourAreLeft() {
-		LevelController level = LevelScenes.Flying();
+		LevelController level = Level();
 		LevelBossIonCannon boss = Boss(level, 0);
 		boss.currentState = LevelBossIonCannon.BossStates.FirstCylinder; // the fight has come to the cylinder
 		EnemyIonCannonCylinderRotator rotator = boss.cylinder.AddComponent<EnemyIonCannonCylinderRotator>();
 		rotator.audio.error = boss.cylinder.AddComponent<AudioSource>();
 		EnemyIonCannonCylinderWeapon[] weapons = boss.frontCylinderWeapons = rotator.attachedWeapons = new EnemyIonCannonCylinderWeapon[5];
 		for (int i = 0; i < weapons.Length; i++) {
-			GameObject go = GameScenes.Child(boss.cylinder, "weapon");
+			GameObject go = Child(boss.cylinder, "weapon");
 			go.transform.localEulerAngles = new Vector3(0f, 0f, 72f * i);
 			weapons[i] = go.AddComponent<EnemyIonCannonCylinderWeapon>();
-			weapons[i].beamAnimator = GameScenes.Animated(GameScenes.Child(go, "beam"), "fire");
+			weapons[i].beamAnimator = Animated(Child(go, "beam"), "fire");
 			weapons[i].beamAnimator.gameObject.SetActive(false);
 			Enemy(go, 10f, weapons[i]);
 		}
-		MeshRenderer shield = GameScenes.Child<MeshRenderer>(boss.gameObject, "shield"), wreck = GameScenes.Child<MeshRenderer>(boss.gameObject, "wreck");
+		MeshRenderer shield = Child<MeshRenderer>(boss.gameObject, "shield"), wreck = Child<MeshRenderer>(boss.gameObject, "wreck");
 		wreck.enabled = false;
 		boss.firstCylinderDectivateOnDeath = new Renderer[] { shield };
 		boss.firstCylinderActivateOnDeath = new Renderer[] { wreck };
 		boss.cylinder.SetActive(false);
-		LevelScenes.TriggerAt(level, 300f, boss);
-		GameScenes.Wake(level.gameObject);
+		TriggerAt(level, 300f, boss);
+		Wake(level.gameObject);
 
 		EnemyIonCannonCylinderWeapon last = null;
 		for (int k = 0; k < 2; k++) {

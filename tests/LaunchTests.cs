@@ -1,21 +1,23 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class LaunchTests : GameTest {
 	// the boot scene's router; it outlives the load, as the intermission waits on its allowPassage
 	static GameSwitchIfGameStarted GameSwitch() {
-		GameObject go = GameScenes.Root("gameSwitch");
-		GameScenes.Add<CommonDontDestroyOnLoad>(go);
-		GameSwitchIfGameStarted gameSwitch = GameScenes.Add<GameSwitchIfGameStarted>(go);
-		gameSwitch.blackFader = GameScenes.Add<MeshRenderer>(go);
+		GameObject go = Root("gameSwitch");
+		Add<CommonDontDestroyOnLoad>(go);
+		GameSwitchIfGameStarted gameSwitch = Add<GameSwitchIfGameStarted>(go);
+		gameSwitch.blackFader = Add<MeshRenderer>(go);
 		gameSwitch.loginPrompt = Host.Prefab("loginPrompt").transform;
-		GameScenes.Wake(go);
+		Wake(go);
 		return gameSwitch;
 	}
 
 	[Fact]
 	public void FirstLaunchSavesFullVolumesAndANewSaveGoesToTheTitle() {
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		GameSwitchIfGameStarted gameSwitch = GameSwitch();
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "gameStart", 1f));
 		Assert.True(gameSwitch.allowPassage);
@@ -37,19 +39,19 @@ public class LaunchTests : GameTest {
 		PlayerPrefs.SetString("GRAGE_USET_PrimaryWeapon", "Laser");
 		PlayerPrefs.SetString("GRAGE_USET_SupportWeapon", "Sold Off");
 		PlayerPrefs.SetString("GRAGE_USET_ShipSkin", "Chrome");
-		PlayerPrefs.SetInt("GRAGE_USET_CasualLevelsUnlocked_" + GameScenes.SecondLevel, 1);
-		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + GameScenes.FirstLevel, 1300);
-		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + GameScenes.SecondLevel, 700);
+		PlayerPrefs.SetInt("GRAGE_USET_CasualLevelsUnlocked_" + SecondLevel, 1);
+		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + FirstLevel, 1300);
+		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + SecondLevel, 700);
 		PlayerPrefs.SetInt("GRAGE_USET_SavedCredits", 250);
 		PlayerPrefs.SetInt("GRAGE_USET_UnlockedPrimaryWeapons_Laser", 1);
 		PlayerPrefs.SetInt("GRAGE_USET_PendingUnlocks_Chrome", 1);
-		PlayerPrefs.SetString("GRAGE_USET_NextLevel", GameScenes.SecondLevel);
-		Transform blaster = GameScenes.Weapon("Blaster", GameScenes.Projectile(4f), 0.15f);
-		Transform laser = GameScenes.Weapon("Laser", GameScenes.Projectile(6f), 0.1f);
-		Transform pulse = GameScenes.Weapon("Pulse", GameScenes.Projectile(2f), 0.3f);
-		Transform chrome = GameScenes.Skin("Chrome");
+		PlayerPrefs.SetString("GRAGE_USET_NextLevel", SecondLevel);
+		Transform blaster = Weapon("Blaster", Projectile(4f), 0.15f);
+		Transform laser = Weapon("Laser", Projectile(6f), 0.1f);
+		Transform pulse = Weapon("Pulse", Projectile(2f), 0.3f);
+		Transform chrome = Skin("Chrome");
 		GameScenes.Global(new Transform[] { blaster, laser }, new Transform[] { pulse },
-			new Transform[] { GameScenes.SecondaryWeapon("Missile") }, new Transform[] { GameScenes.Skin("Factory Paint"), chrome });
+			new Transform[] { SecondaryWeapon("Missile") }, new Transform[] { Skin("Factory Paint"), chrome });
 		Host.Step();
 
 		Assert.Equal(25, Global.settingsSoundVolume);
@@ -63,7 +65,7 @@ public class LaunchTests : GameTest {
 		Assert.Equal(new int[] { 1300, 700, 2000 }, state.LevelScores);
 		Assert.Equal(new Transform[] { laser }, state.UnlockedPrimaryWeapons);
 		Assert.Equal(new Transform[] { chrome }, state.PendingUnlocks);
-		Assert.Equal(GameScenes.SecondLevel, state.NextLevel);
+		Assert.Equal(SecondLevel, state.NextLevel);
 		Assert.False(state.SpendCredits(251));
 		Assert.True(state.SpendCredits(250));
 		Assert.Equal(0, PlayerPrefs.GetInt("GRAGE_USET_SavedCredits"));
@@ -72,9 +74,9 @@ public class LaunchTests : GameTest {
 
 	[Fact]
 	public void AnUnlockedSecondLevelGoesThroughTheDoorsAndWaitsForTheLoginPrompt() {
-		PlayerPrefs.SetInt("GRAGE_USET_CasualLevelsUnlocked_" + GameScenes.SecondLevel, 1);
+		PlayerPrefs.SetInt("GRAGE_USET_CasualLevelsUnlocked_" + SecondLevel, 1);
 		PlayerPrefs.SetInt("PLAYER_DEFAULT_LOGIN", 1);
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		GameSwitchIfGameStarted gameSwitch = GameSwitch();
 		Host.Run(0.1f);
 		Assert.False(gameSwitch.blackFader.enabled);

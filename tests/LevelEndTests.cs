@@ -1,20 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class LevelEndTests : GameTest {
 	static HudLevelEndTally Row(GameObject tally, string name, GameObject next) {
-		GameObject go = GameScenes.Child(tally, name);
-		HudLevelEndTally row = go.AddComponent<HudLevelEndTally>();
-		row.upper = GameScenes.Child(go, "upper");
-		row.lower = GameScenes.Child(go, "lower");
-		row.contents = GameScenes.Child<TextMesh>(go, "contents");
-		row.animationMesh = row.scoreAnimationMesh = GameScenes.Add<Animation>(go);
-		row.audioTallyUp = row.audioTallyFinal = row.audioScoreBonus = row.audioMoneyFinal = GameScenes.Sound(go, "tallySound");
-		row.audioMoney = row.audioTallyUp.source;
-		row.coinParticles = GameScenes.Child<ParticleSystem>(go, "coins");
+		HudLevelEndTally row = TallyRow(Child(tally, name));
 		row.postActivate = next;
-		go.SetActive(false);
+		row.gameObject.SetActive(false);
 		return row;
 	}
 
@@ -26,9 +20,9 @@ public class LevelEndTests : GameTest {
 		score.gameObject.SetActive(true);
 		score.tallyLevelScore = kills.tallyKillCount = bonus.tallyBonus = bux.tallySpaceBux = true;
 		bonus.scoreTextMesh = score.contents;
-		bux.endTallyFunction = GameScenes.Add<HudScoreTallyEnd>(tally);
-		bux.endTallyFunction.deactivateSound = GameScenes.Sound(tally, "closeSound");
-		bux.endTallyFunction.backgroundFader = GameScenes.Add<RendererLerpMaterial>(tally);
+		bux.endTallyFunction = Add<HudScoreTallyEnd>(tally);
+		bux.endTallyFunction.deactivateSound = Sound(tally, "closeSound");
+		bux.endTallyFunction.backgroundFader = Add<RendererLerpMaterial>(tally);
 		return tally.transform;
 	}
 
@@ -36,13 +30,13 @@ public class LevelEndTests : GameTest {
 	public void EndSavesUnlocksScoreAndCreditsFadesTheMusicTalliesAndClosesTheDoorsOnTheGarage() {
 		PlayerPrefs.SetInt("GAME_HAS_BEEN_LAUNCHED", 1);
 		PlayerPrefs.SetInt("SETTINGS_MUSIC_VOLUME", 40);
-		LevelController level = EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, GameScenes.Enemy(8f, 100, 25), new Vector3(0f, 0f, 400f));
-			GameScenes.End(l, 700f).endTally = Tally();
+		LevelController level = Play(l => {
+			SpawnPoint(l, Enemy(8f, 100, 25), new Vector3(0f, 0f, 400f));
+			End(l, 700f).endTally = Tally();
 			l.UnlockOnCompletion = new Transform[] { GameMasterObjectLookup.Instance().SecondaryWeapons[0] };
-			LevelChangeMusic theme = GameScenes.Child<LevelChangeMusic>(l.gameObject, "theme");
+			LevelChangeMusic theme = Child<LevelChangeMusic>(l.gameObject, "theme");
 			theme.transitionTime = 0.1f;
-			GameScenes.Child<LevelTriggerScript>(l.gameObject, "musicCue").scripts = new MonoBehaviour[] { theme };
+			Child<LevelTriggerScript>(l.gameObject, "musicCue").scripts = new MonoBehaviour[] { theme };
 		});
 		AudioSource music = Global.currentMusic.source;
 		Host.Run(1f);
@@ -52,9 +46,9 @@ public class LevelEndTests : GameTest {
 		Assert.True(Host.RunUntil(() => level.levelHasEnded, 15f));
 		Assert.Equal(1, level.destroyedEnemies);
 		Assert.Equal(25, PlayerPrefs.GetInt("GRAGE_USET_SavedCredits"));
-		Assert.Equal(1100, PlayerPrefs.GetInt("GRAGE_USET_LevelScores_" + GameScenes.FirstLevel));
-		Assert.Equal(1, PlayerPrefs.GetInt("GRAGE_USET_CasualLevelsUnlocked_" + GameScenes.SecondLevel));
-		Assert.Equal(GameScenes.SecondLevel, PlayerPrefs.GetString("GRAGE_USET_NextLevel"));
+		Assert.Equal(1100, PlayerPrefs.GetInt("GRAGE_USET_LevelScores_" + FirstLevel));
+		Assert.Equal(1, PlayerPrefs.GetInt("GRAGE_USET_CasualLevelsUnlocked_" + SecondLevel));
+		Assert.Equal(SecondLevel, PlayerPrefs.GetString("GRAGE_USET_NextLevel"));
 		Assert.Equal(1, PlayerPrefs.GetInt("GRAGE_USET_PendingUnlocks_Missile"));
 		Host.Run(1.5f);
 		Assert.Equal(0.2f, music.volume, 1);
@@ -76,15 +70,15 @@ public class LevelEndTests : GameTest {
 
 	[Fact]
 	public void ALowerScoreLeavesTheBestAndCreditsAddToTheSaved() {
-		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + GameScenes.FirstLevel, 5000);
+		PlayerPrefs.SetInt("GRAGE_USET_LevelScores_" + FirstLevel, 5000);
 		PlayerPrefs.SetInt("GRAGE_USET_SavedCredits", 40);
-		LevelController level = EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, GameScenes.Enemy(8f, 100, 25), new Vector3(0f, 0f, 400f));
-			GameScenes.End(l, 700f);
+		LevelController level = Play(l => {
+			SpawnPoint(l, Enemy(8f, 100, 25), new Vector3(0f, 0f, 400f));
+			End(l, 700f);
 		});
 		Assert.True(Host.RunUntil(() => level.levelHasEnded, 15f));
 		Assert.Equal(100, level.levelScore);
-		Assert.Equal(5000, PlayerPrefs.GetInt("GRAGE_USET_LevelScores_" + GameScenes.FirstLevel));
+		Assert.Equal(5000, PlayerPrefs.GetInt("GRAGE_USET_LevelScores_" + FirstLevel));
 		Assert.Equal(65, PlayerPrefs.GetInt("GRAGE_USET_SavedCredits"));
 		NoScriptErrors();
 	}

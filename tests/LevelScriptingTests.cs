@@ -1,5 +1,7 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class LevelScriptingTests : GameTest {
 	static T Add<T>(LevelController level) where T : Component { return level.gameObject.AddComponent<T>(); }
@@ -8,7 +10,7 @@ public class LevelScriptingTests : GameTest {
 	public void TriggersCountASpecialThatChangesTheMusicFliesTheCameraAndSwitchesTheWeapons() {
 		PlayerPrefs.SetInt("GAME_HAS_BEEN_LAUNCHED", 1);
 		PlayerPrefs.SetInt("SETTINGS_MUSIC_VOLUME", 50);
-		LevelController level = LevelScenes.Flying();
+		LevelController level = Level();
 		AudioController music = Global.currentMusic;
 		LevelChangeMusic change = Add<LevelChangeMusic>(level);
 		change.changeTo = Host.Sound("bossTheme", 0f);
@@ -17,23 +19,22 @@ public class LevelScriptingTests : GameTest {
 		stop.fadeTime = 1f;
 		LevelSetWeaponsController weaponsOff = Add<LevelSetWeaponsController>(level);
 		// the animated rig sits under a mount placed in the level, as an animated object does
-		LevelAnimatedCamera flyby = GameScenes.Child<LevelAnimatedCamera>(LevelScenes.Place(level, "flybyMount", 900f), "flyby");
+		LevelAnimatedCamera flyby = Child<LevelAnimatedCamera>(At(level.gameObject, 0f, 900f), "flyby");
 		flyby.transform.localPosition = Vector3.zero;
-		flyby.animationComponent = flyby.gameObject.AddComponent<Animation>();
-		flyby.animationComponent.AddClip(Host.Clip("flyby", 4f), "flyby");
+		flyby.animationComponent = Clip(flyby.gameObject, "flyby", 4f);
 		flyby.animationClip = "flyby";
 		flyby.offset = new Vector3(0f, 80f, -40f);
 		flyby.revertOnEnd = true;
 		flyby.triggerOnEnd = new MonoBehaviour[] { stop };
-		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("gates", 1, change, flyby, weaponsOff) };
-		LevelScenes.TriggerAt(level, 700f, LevelScenes.Modify(level.gameObject, "gates", 1));
+		level.levelSpecials = new LevelController.LevelSpecial[] { Special("gates", 1, change, flyby, weaponsOff) };
+		TriggerAt(level, 700f, Modify(level.gameObject, "gates", 1));
 		LevelSetWeaponsController weaponsOn = Add<LevelSetWeaponsController>(level);
 		weaponsOn.setActivated = true;
-		LevelScenes.TriggerAt(level, 900f, weaponsOn);
+		TriggerAt(level, 900f, weaponsOn);
 		LevelTileReveal tile = Add<LevelTileReveal>(level);
-		tile.reveal = GameScenes.Child(level.gameObject, "tile");
+		tile.reveal = Child(level.gameObject, "tile");
 		tile.revealZSize = new Vector2(100f, 300f);
-		GameScenes.Wake(level.gameObject);
+		Wake(level.gameObject);
 
 		Host.Run(1f);
 		Assert.False(tile.reveal.activeSelf);
@@ -42,7 +43,7 @@ public class LevelScriptingTests : GameTest {
 		Transform shipView = Global.cameraAttach.attachTo;
 		music.Play();
 		Assert.True(Host.RunUntil(() => Global.cameraAttach.attachTo == flyby.transform, 10f));
-		Assert.InRange(LevelScenes.Zone, 400f, 470f);
+		Assert.InRange(Zone, 400f, 470f);
 		Assert.False(Global.currentWeaponsController.WeaponsControllerActive);
 		Assert.False(tile.reveal.activeSelf);
 		Host.Run(1f);
@@ -56,27 +57,27 @@ public class LevelScriptingTests : GameTest {
 		Assert.Equal(0f, music.source.volume);
 		Assert.Equal(shipView, Global.cameraAttach.attachTo);
 		Assert.True(Host.RunUntil(() => Global.currentWeaponsController.WeaponsControllerActive, 8f));
-		Assert.True(LevelScenes.Zone > 600f);
+		Assert.True(Zone > 600f);
 		NoScriptErrors();
 	}
 
 	[Fact]
 	public void ASpecialFiresItsTargetsOnceWhenItReachesItsValue() {
-		LevelController level = LevelScenes.Flying();
-		level.levelSpecials = new LevelController.LevelSpecial[] { LevelScenes.Special("reactors", 3, LevelScenes.Credits(level.gameObject, 50)) };
-		GameScenes.Wake(level.gameObject);
+		LevelController level = Level();
+		level.levelSpecials = new LevelController.LevelSpecial[] { Special("reactors", 3, Credits(level.gameObject, 50)) };
+		Wake(level.gameObject);
 		Host.Step();
 
 		GameObject go = level.gameObject;
-		LevelScenes.Modify(go, "reactors", 5, false, false, true).Trigger();
+		Modify(go, "reactors", 5, false, false, true).Trigger();
 		Host.Run(0.1f);
 		Assert.Equal(0, level.levelCredits);
-		LevelScenes.Modify(go, "reactors", 2, false, true).Trigger();
+		Modify(go, "reactors", 2, false, true).Trigger();
 		Host.Run(0.1f);
 		Assert.Equal(50, level.levelCredits);
-		LevelScenes.Modify(go, "reactors", 1).Trigger();
-		LevelScenes.Modify(go, "reactors", 1, false, true).Trigger();
-		LevelScenes.Modify(go, "shields", 1).Trigger();
+		Modify(go, "reactors", 1).Trigger();
+		Modify(go, "reactors", 1, false, true).Trigger();
+		Modify(go, "shields", 1).Trigger();
 		Host.Run(0.1f);
 		Assert.Equal(3, level.levelSpecials[0].specialValue);
 		Assert.Equal(50, level.levelCredits);

@@ -2,6 +2,7 @@ using UnityEngine;
 using Xunit;
 using static GameScenes;
 using static IntermissionScenes;
+using static TestScenes;
 
 public class LevelSelectTests : GameTest {
 	GameUserState state;
@@ -75,12 +76,7 @@ public class LevelSelectTests : GameTest {
 		LevelAddScore intel = carrier.gameObject.AddComponent<LevelAddScore>();
 		intel.triggerOnly = intel.saveIntelCollection = true;
 		carrier.GetComponent<EnemyController>().triggerOnDeath = new MonoBehaviour[] { intel };
-		Host.Scene(SecondLevel, () => {
-			LevelController level = Level(SecondLevel, "", Ship());
-			SpawnPoint(level, carrier, new Vector3(0f, 0f, 500f)).spawnObjectIfIntelCollected = Enemy(8f, 100, 25);
-			Wake(level.gameObject);
-		});
-		Application.LoadLevel(SecondLevel);
+		Play(l => SpawnPoint(l, carrier, new Vector3(0f, 0f, 500f)).spawnObjectIfIntelCollected = Enemy(8f, 100, 25), SecondLevel);
 		Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("INTEL_COLLECTED_" + SecondLevel) == 1, 30f));
 
 		OpenLevelSelect();

@@ -1,10 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class MovementTests : GameTest {
 	[Fact]
 	public void VelocityModifiersAreSummedIntoTheEnemysMove() {
-		Transform weaver = EnemyScenes.Foe(100000f, typeof(EnemyVelocityCurve), typeof(EnemyVelocityPingPong), typeof(EnemyVelocityPlayer));
+		Transform weaver = Foe(100000f, typeof(EnemyVelocityCurve), typeof(EnemyVelocityPingPong), typeof(EnemyVelocityPlayer));
 		EnemyVelocityCurve curve = weaver.GetComponent<EnemyVelocityCurve>();
 		curve.curveX = curve.curveY = AnimationCurve.Linear(0f, 0f, 10f, 0f);
 		curve.curveZ = AnimationCurve.Linear(0f, 1f, 10f, 1f);
@@ -12,8 +14,8 @@ public class MovementTests : GameTest {
 		curve.evalLength = 10f;
 		weaver.GetComponent<EnemyVelocityPingPong>().pingAmount = new Vector2(20f, 0f);
 		weaver.GetComponent<EnemyVelocityPingPong>().targetSpeed = new Vector2(2f, 0f);
-		LevelController level = EnemyScenes.Play(l => GameScenes.SpawnPoint(l, weaver, new Vector3(0f, 0f, 400f)));
-		Transform enemy = EnemyScenes.Next(level, 1).transform;
+		LevelController level = Play(l => SpawnPoint(l, weaver, new Vector3(0f, 0f, 400f)));
+		Transform enemy = Next(level, 1).transform;
 		float maxX = 0f;
 		for (int i = 0; i < 150; i++) {
 			Host.Step();
@@ -29,14 +31,14 @@ public class MovementTests : GameTest {
 	[Fact]
 	public void BezierFollowerTravelsItsSplineFromFirstToLastPointFiringItsTriggerPoint() {
 		EnemyFollowBezier snake = null;
-		LevelController level = EnemyScenes.Play(l => {
-			BezierSpline spline = EnemyScenes.Place<BezierSpline>(l, new Vector3(0f, 0f, 300f));
+		LevelController level = Play(l => {
+			BezierSpline spline = At<BezierSpline>(l, 0f, 300f);
 			spline.points = new Vector3[] { Vector3.zero, new Vector3(50f, 0f, 0f), new Vector3(50f, 0f, 50f), new Vector3(0f, 0f, 50f) };
-			snake = EnemyScenes.Place<EnemyFollowBezier>(l, Vector3.zero);
+			snake = At<EnemyFollowBezier>(l, 0f, 0f);
 			snake.spline = spline;
 			snake.duration = 2f;
 			snake.triggerPoints = new EnemyFollowBezier.TriggerPoint[] { new EnemyFollowBezier.TriggerPoint {
-				progressToTrigger = 0.5f, triggerScripts = new MonoBehaviour[] { EnemyScenes.Credits(snake.gameObject, 30) } } };
+				progressToTrigger = 0.5f, triggerScripts = new MonoBehaviour[] { Credits(snake.gameObject, 30) } } };
 		});
 		Assert.True(Host.RunUntil(() => level.levelCredits == 30, 2f));
 		// half way along: the curve's middle
@@ -49,18 +51,18 @@ public class MovementTests : GameTest {
 
 	[Fact]
 	public void LifterSettlesOnTheGroundAndLerperClosesOnTheNearbyShip() {
-		Transform lifter = EnemyScenes.Foe(100000f, typeof(EnemyLiftToZero)), lerper = EnemyScenes.Foe(100000f, typeof(EnemyLerpToPlayer));
-		LevelController level = EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, lifter, new Vector3(-30f, 40f, 400f));
-			GameScenes.SpawnPoint(l, lerper, new Vector3(30f, 0f, 600f)).triggerOffset = 40f;
+		Transform lifter = Foe(100000f, typeof(EnemyLiftToZero)), lerper = Foe(100000f, typeof(EnemyLerpToPlayer));
+		LevelController level = Play(l => {
+			SpawnPoint(l, lifter, new Vector3(-30f, 40f, 400f));
+			SpawnPoint(l, lerper, new Vector3(30f, 0f, 600f)).triggerOffset = 40f;
 		});
-		Transform lifted = EnemyScenes.Next(level, 1).transform;
+		Transform lifted = Next(level, 1).transform;
 		Host.Run(1.1f);
 		Assert.InRange(lifted.position.y, 0f, 1f);
 		Assert.InRange(lifted.eulerAngles.y, 179f, 181f);
 		Assert.Equal(new Vector2(-30f, 400f), new Vector2(lifted.position.x, lifted.position.z));
 		// spawned 50 from the ship: it closes in and keeps to the ship (a frame of its move behind)
-		Transform lerped = EnemyScenes.Next(level, 2).transform;
+		Transform lerped = Next(level, 2).transform;
 		Host.Run(2f);
 		Vector3 ship = Global.playerShip.transform.position;
 		Assert.InRange(Vector3.Distance(lerped.position, new Vector3(ship.x, 0f, ship.z)), 0f, 1.5f);

@@ -2,19 +2,14 @@ using UnityEngine;
 using Xunit;
 using static GameScenes;
 using static IntermissionScenes;
+using static TestScenes;
 
 public class PauseMenuTests : GameTest {
 	// the scene that pays out the credits of a level left early
 	static void CreditClaim() {
 		GameObject go = Root("creditClaim");
-		HudLevelEndTally tally = Add<HudLevelEndTally>(go);
+		HudLevelEndTally tally = TallyRow(go);
 		tally.tallySpaceBux = true;
-		tally.upper = Child(go, "upper");
-		tally.lower = Child(go, "lower");
-		tally.contents = Child<TextMesh>(go, "contents");
-		tally.coinParticles = Child<ParticleSystem>(go, "coins");
-		tally.audioMoney = Child<AudioSource>(go, "audioMoney");
-		tally.audioMoneyFinal = Sound(go, "audioMoneyFinal");
 		tally.endTallyMono = Add<CommonTriggerTimed>(go);
 		Wake(go);
 	}
@@ -22,12 +17,11 @@ public class PauseMenuTests : GameTest {
 	[Fact]
 	public void PauseFreezesTheLevelAndItsSoundUntilResumedAndLeavingEarlyBanksTheLevelCredits() {
 		IntermissionScenes.Global();
-		Host.Scene(SecondLevel, () => Wake(Level(SecondLevel, "", Ship()).gameObject));
 		Host.Scene("creditClaim", CreditClaim);
 		Host.Step();
 		GameUserState.Instance().AddCredits(100);
-		Application.LoadLevel(SecondLevel);
-		Host.Run(1f);
+		Play(null, SecondLevel);
+		Host.Run(0.9f);
 		Global.currentMusic.Play();
 		Press(0.95f, 0.95f);
 		Assert.Null(Find<MenuPausedIngame>());

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class ScrewerTests : GameTest {
 	static string[] phase1 = { "slam", "drillAttack", "spin" }, phase2 = { "rage", "dive" }, phase3 = { "final" };
@@ -41,7 +43,7 @@ public class ScrewerTests : GameTest {
 	}
 
 	static LevelScrewerReboundGeo Terrain(LevelController level, float z, float threshold) {
-		LevelScrewerReboundGeo terrain = LevelScenes.Drawn<LevelScrewerReboundGeo>(level, "terrain", z);
+		LevelScrewerReboundGeo terrain = Drawn<LevelScrewerReboundGeo>(level, z);
 		terrain.transform.localScale = new Vector3(200f, 1f, 100f); // bounds 100 long
 		terrain.threshold = threshold;
 		return terrain;
@@ -49,8 +51,8 @@ public class ScrewerTests : GameTest {
 
 	[Fact]
 	public void TheScrewerPlaysItsPhasesInTurnAndItsTerrainLoops() {
-		LevelController level = LevelScenes.Flying();
-		LevelBossScrewer screwer = LevelScenes.Piece<LevelBossScrewer>(level, "screwer", 500f);
+		LevelController level = Level();
+		LevelBossScrewer screwer = At<LevelBossScrewer>(level, 0f, 500f);
 		screwer.animationMesh = screwer.gameObject.AddComponent<Animation>();
 		screwer.phase1AudioClips = Voices(screwer.animationMesh, phase1);
 		screwer.phase2AudioClips = Voices(screwer.animationMesh, phase2);
@@ -58,19 +60,19 @@ public class ScrewerTests : GameTest {
 		screwer.phase1AnimationClips = phase1;
 		screwer.phase2AnimationClips = phase2;
 		screwer.phase3AnimationClips = phase3;
-		screwer.audioController = GameScenes.Sound(screwer.gameObject, "voice");
-		CommonTriggerTimed drill = GameScenes.Child<CommonTriggerTimed>(screwer.gameObject, "drill");
+		screwer.audioController = Sound(screwer.gameObject, "voice");
+		CommonTriggerTimed drill = Child<CommonTriggerTimed>(screwer.gameObject, "drill");
 		drill.onStart = false;
 		drill.waitTime = 0f;
-		drill.triggerScripts = new MonoBehaviour[] { LevelScenes.Credits(drill.gameObject, 1) };
+		drill.triggerScripts = new MonoBehaviour[] { Credits(drill.gameObject, 1) };
 		screwer.FireOnDrillAttack = new CommonTriggerTimed[] { drill };
 		GameObject[] plates = new GameObject[5];
-		for (int i = 0; i < plates.Length; i++) (plates[i] = GameScenes.Child(screwer.gameObject, "plate")).tag = "Special";
-		LevelScenes.TriggerAt(level, 300f, screwer);
-		LevelScenes.TriggerAt(level, 1000f, screwer);
+		for (int i = 0; i < plates.Length; i++) (plates[i] = Child(screwer.gameObject, "plate")).tag = "Special";
+		TriggerAt(level, 300f, screwer);
+		TriggerAt(level, 1000f, screwer);
 		LevelScrewerReboundGeo ground = Terrain(level, 0f, 150f), sky = Terrain(level, 1000f, 500f);
 		ground.terrainMovingDown = true;
-		GameScenes.Wake(level.gameObject);
+		Wake(level.gameObject);
 
 		List<string> played = Watch(screwer.animationMesh, 4f);
 		PlaysInTurnWithoutRepeats(played, phase1);
@@ -89,7 +91,7 @@ public class ScrewerTests : GameTest {
 		PlaysInTurnWithoutRepeats(Watch(screwer.animationMesh, 2.5f), phase3);
 
 		Assert.Equal(0f, ground.transform.position.z % 190f);
-		Assert.InRange(ground.transform.position.z - LevelScenes.Zone, -150f, 40f);
+		Assert.InRange(ground.transform.position.z - Zone, -150f, 40f);
 		Assert.True(ground.transform.position.z >= 380f);
 		Assert.Equal(415f, sky.transform.position.z);
 		NoScriptErrors();

@@ -1,13 +1,13 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static SetPieceScenes;
+using static TestScenes;
 
 public class SetPieceTests : GameTest {
 	[Fact]
 	public void CraneHalvesSwapModelsAsTheShipsShotsWearThemDown() {
 		LevelController level = Level();
-		LevelCrystalCrane crane = At<LevelCrystalCrane>(level.gameObject, "crane", 0f, 600f);
+		LevelCrystalCrane crane = At<LevelCrystalCrane>(level, 0f, 600f);
 		GameObject c = crane.gameObject;
 		crane.frontHealth = crane.backHealth = 40f;
 		crane.modelSwitchHealthThreshold = new float[] { 30f, 10f };
@@ -44,7 +44,7 @@ public class SetPieceTests : GameTest {
 	public void SquidyStrafesToTheShipOverlordSpawnerShakesAndTheNukeRotatorStops() {
 		LevelController level = Level();
 		GameObject root = level.gameObject;
-		EnemyBossSquidy[] squidies = { At<EnemyBossSquidy>(root, "squidyL", -60f, 200f), At<EnemyBossSquidy>(root, "squidyR", 60f, 200f) };
+		EnemyBossSquidy[] squidies = { At<EnemyBossSquidy>(root, -60f, 200f), At<EnemyBossSquidy>(root, 60f, 200f) };
 		CommonTriggerTimed strafe = Add<CommonTriggerTimed>(root);
 		strafe.triggerScripts = squidies;
 		strafe.triggerScriptsMethod = "Strafe";
@@ -53,7 +53,7 @@ public class SetPieceTests : GameTest {
 			squidy.animateLeft = Animate(Child(squidy.gameObject, "left"), "left", 3f);
 			squidy.animateRight = Animate(Child(squidy.gameObject, "right"), "right", 3f);
 		}
-		LevelBossOverlordShakeSpawner spawner = At<LevelBossOverlordShakeSpawner>(root, "spawner", 10f, 300f);
+		LevelBossOverlordShakeSpawner spawner = At<LevelBossOverlordShakeSpawner>(root, 10f, 300f);
 		CommonRotateAdvanced spin = Child<CommonRotateAdvanced>(root, "nuke");
 		spin.tag = "Special";
 		spin.transform.eulerAngles = new Vector3(0f, 30f, 0f);
@@ -87,7 +87,7 @@ public class SetPieceTests : GameTest {
 		LevelController level = Level();
 		GameObject root = level.gameObject;
 		// a cacoon: its ball grows and hides, then the cacoon fires one shot
-		EnemyController cacoon = Enemy(root, "cacoon", 10f);
+		EnemyController cacoon = Enemy(Child(root, "cacoon"), 10f);
 		EnemyFire fire = Add<EnemyFire>(cacoon.gameObject);
 		fire.fireOnEnable = false;
 		EnemyFire.ProjectileSpawn spot = new EnemyFire.ProjectileSpawn();
@@ -111,7 +111,7 @@ public class SetPieceTests : GameTest {
 		bar.healthJoint = bar.transform;
 		EnemyBossBarHide hideBar = Add<EnemyBossBarHide>(root), removeBar = Add<EnemyBossBarHide>(root);
 		removeBar.deactivateIt = true;
-		LevelTraffic car = At<LevelTraffic>(root, "car", -50f, 300f);
+		LevelTraffic car = At<LevelTraffic>(root, -50f, 300f);
 		car.onStart = true;
 		car.moveSpeed = new Vector3(0f, 0f, -100f);
 		car.moveTime = 1f;

@@ -1,24 +1,17 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class ShieldTests : GameTest {
 	static readonly Vector4 shieldMode = new Vector4(1f, 0f, 0f, 0f), firingMode = new Vector4(0f, 0f, 1f, 0f);
-
-	// a level whose zone holds still, the ship armed; an enemy beside the ship if asked
-	static VehicleShipController ArmedAtRest(bool enemyBeside = false) {
-		ShipScenes.Load(level => {
-			level.GetComponent<LevelStart>().setVelocity = 0f;
-			if (enemyBeside) GameScenes.SpawnPoint(level, GameScenes.Enemy(30f, 100, 25), new Vector3(60f, 0f, 60f));
-		});
-		ShipScenes.ArmWeapons();
-		return Global.playerShip;
-	}
 
 	static Vector4 StatusIcon() { return Global.currentWeaponsController.primaryWeaponStatusIcon.renderer.material.GetVector("_Vector"); }
 
 	[Fact]
 	public void ShieldsHealTheShipThenAShockwaveShakesTheCameraAndHitsEnemies() {
-		VehicleShipController ship = ArmedAtRest(true);
+		// an enemy beside the ship
+		VehicleShipController ship = ArmedAtRest(l => SpawnPoint(l, Enemy(30f, 100, 25), new Vector3(60f, 0f, 60f)));
 		AudioSource alarm = ship.audio.damageAlarmController.source;
 		Material panel = Global.currentWeaponsController.renderers[0].materials[0];
 		ship.DamageShip(640f); // easy: 640 x 0.25 x 0.5 = 80
@@ -63,11 +56,11 @@ public class ShieldTests : GameTest {
 
 	[Fact]
 	public void TheSecondaryWeaponSpendsItsLoadedShotsOnTheHudCounter() {
-		Transform missile = GameScenes.SecondaryWeapon("Missile");
+		Transform missile = SecondaryWeapon("Missile");
 		WeaponSecondaryController loader = missile.GetComponent<WeaponSecondaryController>();
-		loader.fireScripts = new MonoBehaviour[] { GameScenes.Sound(missile.gameObject, "launch") };
+		loader.fireScripts = new MonoBehaviour[] { Sound(missile.gameObject, "launch") };
 		loader.fireScriptsMethod = "Play";
-		ShipScenes.GlobalWith(new Transform[] { GameScenes.Weapon("Blaster", GameScenes.Projectile(4f), 0.15f) }, null, missile);
+		GlobalWith(new Transform[] { Weapon("Blaster", Projectile(4f), 0.15f) }, null, missile);
 		VehicleShipController ship = ArmedAtRest();
 		WeaponSecondaryController secondary = ship.weapons.secondaryWeapon;
 		AudioSource launch = secondary.GetComponentInChildren<AudioSource>();

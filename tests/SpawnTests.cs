@@ -1,27 +1,29 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class SpawnTests : GameTest {
 	[Fact]
 	public void SpawnPointsSpawnFromThePoolAsTheZoneNearsCountAndChainTheirEnemies() {
-		Transform fighter = EnemyScenes.Foe(1000f), ace = GameScenes.Enemy(1000f, 500, 50);
+		Transform fighter = Foe(1000f), ace = Enemy(1000f, 500, 50);
 		LevelSpawn behind = null;
-		LevelController level = EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, fighter, new Vector3(10f, 0f, 400f)).spawnObjectIfIntelCollected = ace;
-			GameScenes.SpawnPoint(l, fighter, new Vector3(-10f, 0f, 700f)).spawnObjectIfIntelCollected = ace;
-			behind = GameScenes.SpawnPoint(l, fighter, new Vector3(0f, 0f, -50f));
+		LevelController level = Play(l => {
+			SpawnPoint(l, fighter, new Vector3(10f, 0f, 400f)).spawnObjectIfIntelCollected = ace;
+			SpawnPoint(l, fighter, new Vector3(-10f, 0f, 700f)).spawnObjectIfIntelCollected = ace;
+			behind = SpawnPoint(l, fighter, new Vector3(0f, 0f, -50f));
 		});
 		Host.Run(0.5f);
 		Assert.True(behind == null);
-		Assert.Empty(EnemyScenes.Spawned("Enemies"));
-		EnemyController first = EnemyScenes.Next(level, 1);
+		Assert.Empty(Spawned("Enemies"));
+		EnemyController first = Next(level, 1);
 		Assert.InRange(Global.playerZone.position.z, 100f, 110f);
-		Assert.Same(first.transform, Assert.Single(EnemyScenes.Spawned("Enemies")));
+		Assert.Same(first.transform, Assert.Single(Spawned("Enemies")));
 		Assert.Equal(new Vector3(10f, 0f, 400f), first.transform.position);
 		Assert.Equal(100, first.GetComponent<LevelAddScore>().amount);
 		// intel of this level collected: the second point spawns its variant
-		PlayerPrefs.SetInt("INTEL_COLLECTED_" + GameScenes.FirstLevel, 1);
-		EnemyController second = EnemyScenes.Next(level, 2);
+		PlayerPrefs.SetInt("INTEL_COLLECTED_" + FirstLevel, 1);
+		EnemyController second = Next(level, 2);
 		Assert.Equal(500, second.GetComponent<LevelAddScore>().amount);
 		Assert.Equal(new Vector3(-10f, 0f, 700f), second.transform.position);
 		Assert.Same(first, second.chainChild);
@@ -31,63 +33,63 @@ public class SpawnTests : GameTest {
 
 	[Fact]
 	public void GroupSpawnersSpawnTheirWavesAndTheShipTriggersADetailSpawn() {
-		Transform fighter = EnemyScenes.Foe(1000f), drone = EnemyScenes.Foe(1000f);
-		LevelController level = EnemyScenes.Play(l => {
-			LevelSpawnMulti multi = EnemyScenes.Place<LevelSpawnMulti>(l, new Vector3(0f, 0f, 400f));
+		Transform fighter = Foe(1000f), drone = Foe(1000f);
+		LevelController level = Play(l => {
+			LevelSpawnMulti multi = At<LevelSpawnMulti>(l, 0f, 400f);
 			multi.spawnObject = fighter;
 			multi.spawnCount = 3;
-			LevelSpawnDetail detail = EnemyScenes.Place<LevelSpawnDetail>(l, new Vector3(30f, 0f, 700f));
+			LevelSpawnDetail detail = At<LevelSpawnDetail>(l, 30f, 700f);
 			detail.spawnObjects = new Transform[] { drone };
 			detail.waitForTrigger = true;
 			detail.spawnRepeat = 2;
-			LevelTriggerSpawnDetail trigger = EnemyScenes.Place<LevelTriggerSpawnDetail>(l, new Vector3(0f, 0f, 300f));
+			LevelTriggerSpawnDetail trigger = At<LevelTriggerSpawnDetail>(l, 0f, 300f);
 			trigger.triggerObjects = new LevelSpawnDetail[] { detail };
 			BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(400f, 10f, 10f);
 		});
-		EnemyScenes.Next(level, 3);
+		Next(level, 3);
 		// each spawned within 64 to the side, triggerOffset ahead of the zone as it moves on
-		Transform[] wave = EnemyScenes.Spawned("Enemies");
+		Transform[] wave = Spawned("Enemies");
 		Assert.InRange(wave[1].position.x, -64f, 64f);
 		Assert.Equal(Global.playerZone.position.z + 300f, wave[2].position.z, 2);
 		Host.Run(1f);
-		Assert.Equal(3, EnemyScenes.Spawned("Enemies").Length);
+		Assert.Equal(3, Spawned("Enemies").Length);
 		// the ship flies through the trigger: two drones at the detail point, not counted as level enemies
-		Assert.True(Host.RunUntil(() => EnemyScenes.Spawned("Enemies").Length == 5, 6f));
-		Assert.Equal(new Vector3(30f, 0f, 700f), EnemyScenes.Spawned("Enemies")[4].position);
+		Assert.True(Host.RunUntil(() => Spawned("Enemies").Length == 5, 6f));
+		Assert.Equal(new Vector3(30f, 0f, 700f), Spawned("Enemies")[4].position);
 		Assert.Equal(3, level.totalEnemies);
 		NoScriptErrors();
 	}
 
 	[Fact]
 	public void CarrierReleasesEnemiesAtItsPointsAndOnItsCurveAndItsDeathKillsItsChain() {
-		Transform fighter = EnemyScenes.Foe(1000f), drone = EnemyScenes.Foe(1000f, typeof(EnemyFollowBezier));
+		Transform fighter = Foe(1000f), drone = Foe(1000f, typeof(EnemyFollowBezier));
 		drone.GetComponent<EnemyFollowBezier>().activateOnStart = false;
-		Transform carrier = EnemyScenes.Foe(1000f, typeof(EnemyChainMaster), typeof(EnemyStrikerPlatform));
+		Transform carrier = Foe(1000f, typeof(EnemyChainMaster), typeof(EnemyStrikerPlatform));
 		EnemyController master = carrier.GetComponent<EnemyController>();
 		master.comboId = 2;
 		master.chainMaster = carrier.GetComponent<EnemyChainMaster>();
 		master.chainMasterKillOnDeath = true;
 		EnemyStrikerPlatform striker = carrier.GetComponent<EnemyStrikerPlatform>();
-		striker.releasePoints = new GameObject[] { GameScenes.Child(carrier.gameObject, "left"), GameScenes.Child(carrier.gameObject, "right") };
+		striker.releasePoints = new GameObject[] { Child(carrier.gameObject, "left"), Child(carrier.gameObject, "right") };
 		for (int i = 0; i < 2; i++) striker.releasePoints[i].transform.localPosition = new Vector3(40f * i - 20f, 0f, 0f);
 		striker.spawnOnRelease = new Transform[] { fighter, fighter };
-		EnemySpawnOnCurve onCurve = GameScenes.Child<EnemySpawnOnCurve>(carrier.gameObject, "curveSpawn");
+		EnemySpawnOnCurve onCurve = Child<EnemySpawnOnCurve>(carrier.gameObject, "curveSpawn");
 		onCurve.objectToSpawn = drone;
 		onCurve.onStart = onCurve.setForKillOnChainMaster = true;
-		onCurve.curve = GameScenes.Child<BezierSpline>(carrier.gameObject, "curve");
+		onCurve.curve = Child<BezierSpline>(carrier.gameObject, "curve");
 		onCurve.curve.points = new Vector3[] { Vector3.zero, new Vector3(0f, 0f, -10f), new Vector3(0f, 0f, -20f), new Vector3(0f, 0f, -30f) };
-		EnemyScenes.Play(l => {
-			GameScenes.SpawnPoint(l, carrier, new Vector3(0f, 0f, 400f));
+		Play(l => {
+			SpawnPoint(l, carrier, new Vector3(0f, 0f, 400f));
 			l.GetComponent<LevelComboController>().enemiesRemaining = new int[] { 0, 3, 3 };
 		});
 
-		Assert.True(Host.RunUntil(() => EnemyScenes.Spawned("Enemies").Length == 2, 5f));
+		Assert.True(Host.RunUntil(() => Spawned("Enemies").Length == 2, 5f));
 		EnemyController carried = Global.lastEnemySpawn;
-		Transform onTheCurve = EnemyScenes.Spawned("Enemies")[1];
-		Assert.True(Host.RunUntil(() => EnemyScenes.Spawned("Enemies").Length == 4, 5f));
-		Transform[] all = EnemyScenes.Spawned("Enemies");
+		Transform onTheCurve = Spawned("Enemies")[1];
+		Assert.True(Host.RunUntil(() => Spawned("Enemies").Length == 4, 5f));
+		Transform[] all = Spawned("Enemies");
 		Assert.Equal(new Vector3(-20f, 0f, 400f), all[2].position);
 		Assert.Equal(new Vector3(20f, 0f, 400f), all[3].position);
 		Assert.False(carried.GetComponent<EnemyStrikerPlatform>().releasePoints[0].activeSelf);
@@ -97,7 +99,7 @@ public class SpawnTests : GameTest {
 		carried.InstantKill();
 		Host.Run(0.2f);
 		Assert.False(onTheCurve.gameObject.activeSelf);
-		Assert.Equal(2, EnemyScenes.Spawned("Enemies").Length);
+		Assert.Equal(2, Spawned("Enemies").Length);
 		NoScriptErrors();
 	}
 }

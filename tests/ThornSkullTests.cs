@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static SetPieceScenes;
+using static TestScenes;
 
 public class ThornSkullTests : GameTest {
 	[Fact]
@@ -13,7 +13,7 @@ public class ThornSkullTests : GameTest {
 		LevelBossThornSkullStartChase startChase = Child<LevelBossThornSkullStartChase>(level.gameObject, "startChase");
 		// the skull takes damage only once its weak spot (its sphere) is open; each thorn's death is a hit on it
 		GameObject skull = Child(level.gameObject, "skull");
-		EnemyController core = Enemy(skull, "core", 20f);
+		EnemyController core = Enemy(Child(skull, "core"), 20f);
 		SphereCollider weakSpot = core.checkSphereColliderBeforeDamage = Add<SphereCollider>(skull);
 		weakSpot.enabled = false;
 		LevelBossThornSkullDamage thornHits = Add<LevelBossThornSkullDamage>(skull);
@@ -21,11 +21,11 @@ public class ThornSkullTests : GameTest {
 		GameObject eyes = Off(skull, "eyes");
 		thornHits.activateObjects = new GameObject[] { eyes };
 		EnemyDamage[] shots = new EnemyDamage[4];
-		for (int i = 0; i < 4; i++) shots[i] = Hit(Enemy(skull, "thorn" + i, 5f, thornHits), 10f);
+		for (int i = 0; i < 4; i++) shots[i] = Hit(Enemy(Child(skull, "thorn" + i), 5f, thornHits), 10f);
 		EnemyDamage coreShot = Hit(core, 5f);
-		LevelBossThornSkullBeamTracker target = At<LevelBossThornSkullBeamTracker>(level.gameObject, "beamTarget", 80f, 300f);
+		LevelBossThornSkullBeamTracker target = At<LevelBossThornSkullBeamTracker>(level, 80f, 300f);
 		target.speed = 5f;
-		LevelBossThornSkullBeamTrack gun = At<LevelBossThornSkullBeamTrack>(skull, "beamGun", 0f, 400f);
+		LevelBossThornSkullBeamTrack gun = At<LevelBossThornSkullBeamTrack>(skull, 0f, 400f);
 		gun.tracker = target.transform;
 		gun.beam = Child(gun.gameObject, "beam").transform;
 		Fly(level);

@@ -1,24 +1,26 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class TitleTests : GameTest {
 	static void Tap(TouchPhase phase) { Host.Touch(new Vector2(640f, 360f), phase); }
 
 	[Fact]
 	public void ATapAfterTheGooglePlayPromptStartsANewCasualGame() {
-		GameScenes.StandardGlobal();
-		GameObject title = GameScenes.Root("title");
-		MenuTapToContinue tap = GameScenes.Add<MenuTapToContinue>(title);
-		tap.textMesh = GameScenes.Child<TextMesh>(title, "tapToContinue");
-		MenuIntroGooglePlayCheck check = GameScenes.Child<MenuIntroGooglePlayCheck>(title, "googlePlayCheck");
+		StandardGlobal();
+		GameObject title = Root("title");
+		MenuTapToContinue tap = Add<MenuTapToContinue>(title);
+		tap.textMesh = Child<TextMesh>(title, "tapToContinue");
+		MenuIntroGooglePlayCheck check = Child<MenuIntroGooglePlayCheck>(title, "googlePlayCheck");
 		check.googlePlayPrompt = Host.Prefab("googlePlayPrompt").transform;
-		PlayerSkillSet easy = GameScenes.Child<PlayerSkillSet>(title, "easy");
-		CommonNewLevel newGame = GameScenes.Child<CommonNewLevel>(title, "newGame");
+		PlayerSkillSet easy = Child<PlayerSkillSet>(title, "easy");
+		CommonNewLevel newGame = Child<CommonNewLevel>(title, "newGame");
 		newGame.onStart = false;
-		newGame.levelName = GameScenes.FirstLevel;
+		newGame.levelName = FirstLevel;
 		check.triggerPostGooglePlay = new MonoBehaviour[] { easy, newGame };
 		tap.triggerOnTap = new MonoBehaviour[] { check };
-		GameScenes.Wake(title);
+		Wake(title);
 
 		Host.Run(0.5f);
 		Tap(TouchPhase.Ended);
@@ -38,7 +40,7 @@ public class TitleTests : GameTest {
 		Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_SKILL", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("GRAGE_USET_Gametype"));
 		Assert.True(Global.hudBlastDoors.animation.IsPlaying("close"));
-		Assert.True(Host.RunUntil(() => Application.loadedLevelName == GameScenes.FirstLevel, 1f));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == FirstLevel, 1f));
 		NoScriptErrors();
 	}
 
@@ -46,17 +48,17 @@ public class TitleTests : GameTest {
 	string InGameStartLands(bool secondLevelUnlocked, int skill, bool tutorialDone) {
 		Restart();
 		PlayerPrefs.DeleteAll();
-		if (secondLevelUnlocked) PlayerPrefs.SetInt("GRAGE_USET_CasualLevelsUnlocked_" + GameScenes.SecondLevel, 1);
+		if (secondLevelUnlocked) PlayerPrefs.SetInt("GRAGE_USET_CasualLevelsUnlocked_" + SecondLevel, 1);
 		PlayerPrefs.SetInt("INTERMISSION_TUTORIAL_COMPLETE", tutorialDone ? 1 : 0);
-		GameScenes.StandardGlobal();
-		GameObject go = GameScenes.Root("newGame");
-		CommonNewLevel newGame = GameScenes.Add<CommonNewLevel>(go);
+		StandardGlobal();
+		GameObject go = Root("newGame");
+		CommonNewLevel newGame = Add<CommonNewLevel>(go);
 		newGame.startInGameLevel = true;
-		newGame.levelName = GameScenes.FirstLevel;
+		newGame.levelName = FirstLevel;
 		newGame.useTriggerBeforehand = true;
-		newGame.triggerBeforehand = new MonoBehaviour[] { GameScenes.Add<PlayerSkillSet>(go) };
+		newGame.triggerBeforehand = new MonoBehaviour[] { Add<PlayerSkillSet>(go) };
 		go.GetComponent<PlayerSkillSet>().setSkill = skill;
-		GameScenes.Wake(go);
+		Wake(go);
 		Host.RunUntil(() => Application.loadedLevelName != "", 2f);
 		Assert.Empty(Host.exceptions);
 		return Application.loadedLevelName;
@@ -66,7 +68,7 @@ public class TitleTests : GameTest {
 	public void AnInGameStartGoesToTheHubTheTutorialOrTheLevel() {
 		Assert.Equal("intermission", InGameStartLands(true, 0, true));
 		Assert.Equal("buyzoneTutorial", InGameStartLands(true, 0, false));
-		Assert.Equal(GameScenes.FirstLevel, InGameStartLands(true, 1, true));
-		Assert.Equal(GameScenes.FirstLevel, InGameStartLands(false, 0, true));
+		Assert.Equal(FirstLevel, InGameStartLands(true, 1, true));
+		Assert.Equal(FirstLevel, InGameStartLands(false, 0, true));
 	}
 }

@@ -1,16 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class TouchTests : GameTest {
 	static readonly Vector2 right = new Vector2(900f, 300f), left = new Vector2(300f, 300f);
-
-	// a common trigger target whose effect can be counted: each Trigger makes one tagged copy appear
-	static CommonInstantiate Spawner(GameObject parent, string tag) {
-		CommonInstantiate spawner = GameScenes.Child<CommonInstantiate>(parent, "spawn" + tag);
-		spawner.instanceObject = Host.Prefab(tag).transform;
-		spawner.instanceObject.tag = tag;
-		return spawner;
-	}
 
 	static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
 
@@ -23,11 +17,11 @@ public class TouchTests : GameTest {
 
 	// a button on the HUD, seen by the HUD camera (or another) at the given screen point
 	static HudButton Button(string name, Vector2 screen, MonoBehaviour trigger, Camera camera = null) {
-		HudButton button = FrontEndScenes.HudPiece<HudButton>(name, camera);
+		HudButton button = HudPiece<HudButton>(name, camera);
 		button.transform.position = (camera ?? Global.hudCamera).ScreenToWorldPoint(new Vector3(screen.x, screen.y, 5f));
-		GameScenes.Add<BoxCollider>(button.gameObject).size = new Vector3(0.5f, 0.5f, 0.5f);
+		Add<BoxCollider>(button.gameObject).size = new Vector3(0.5f, 0.5f, 0.5f);
 		button.triggerOnTouch = new MonoBehaviour[] { trigger };
-		GameScenes.Wake(button.gameObject);
+		Wake(button.gameObject);
 		return button;
 	}
 
@@ -38,7 +32,8 @@ public class TouchTests : GameTest {
 
 	[Fact]
 	public void ATouchInPlaySteersTheShipToTheGroundUnderIt() {
-		FrontEndScenes.PlayFirstLevel();
+		Play();
+		ArmWeapons();
 		Ray ray = Camera.main.ScreenPointToRay(right);
 		Vector3 ground = ray.origin - ray.direction * (ray.origin.y / ray.direction.y);
 		Host.Touch(right, TouchPhase.Began);
@@ -56,11 +51,12 @@ public class TouchTests : GameTest {
 
 	[Fact]
 	public void AHudButtonTakesItsTouchHonouringCooldownActiveFlagAndRelease() {
-		FrontEndScenes.PlayFirstLevel();
+		Play();
+		ArmWeapons();
 		GameObject hud = Global.hudCamera.gameObject;
 		HudButton fire = Button("fireButton", new Vector2(1200f, 60f), Spawner(hud, "Shot"));
 		fire.timeCooldown = 0.5f;
-		HudButtonSetActive disable = GameScenes.Child<HudButtonSetActive>(hud, "disableFire");
+		HudButtonSetActive disable = Child<HudButtonSetActive>(hud, "disableFire");
 		disable.buttons = new HudButton[] { fire };
 		HudButton lockButton = Button("lockButton", new Vector2(80f, 60f), disable);
 		float goalX = Global.touchGoal.x;
@@ -87,7 +83,7 @@ public class TouchTests : GameTest {
 
 	[Fact]
 	public void WithTheHudCameraOffOrTheButlerUpTouchesGoThroughTheTopCamera() {
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		GameObject hud = Global.hudCamera.gameObject;
 		Button("hudButton", left, Spawner(hud, "Hud"));
 		Button("topButton", left, Spawner(hud, "Top"), Global.topCamera);
@@ -108,18 +104,18 @@ public class TouchTests : GameTest {
 
 	[Fact]
 	public void APauseMenuButtonGetsTheBeginningTouchAndStartsItsMastersMethod() {
-		GameScenes.StandardGlobal();
+		StandardGlobal();
 		// the pause menu, seen by its own camera
-		GameObject menu = GameScenes.Root("pauseMenu");
+		GameObject menu = Root("pauseMenu");
 		menu.transform.position = new Vector3(20000f, 0f, 0f);
-		GameScenes.Add<Camera>(menu).orthographic = true;
-		GameObject resume = GameScenes.Child(menu, "resume");
+		Add<Camera>(menu).orthographic = true;
+		GameObject resume = Child(menu, "resume");
 		resume.transform.localPosition = new Vector3(0f, 0f, 5f);
-		GameScenes.Add<BoxCollider>(resume);
-		MenuPauseButton button = GameScenes.Add<MenuPauseButton>(resume);
+		Add<BoxCollider>(resume);
+		MenuPauseButton button = Add<MenuPauseButton>(resume);
 		button.master = Spawner(menu, "Resumed");
 		button.triggerOnTouch = "Trigger";
-		GameScenes.Wake(menu);
+		Wake(menu);
 		Host.Step();
 
 		Host.Touch(new Vector2(640f, 360f), TouchPhase.Moved);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static SetPieceScenes;
+using static TestScenes;
 
 public class TransformHelperTests : GameTest {
 	[Fact]
@@ -21,7 +21,7 @@ public class TransformHelperTests : GameTest {
 		local.translation = global.translation = new Vector3(0f, 0f, 10f);
 		global.useGlobalSettings = true;
 		global.alwaysActive = false;
-		CommonLerpTo lerp = At<CommonLerpTo>(scene, "lerp", 1f, 0f);
+		CommonLerpTo lerp = At<CommonLerpTo>(scene, 1f, 0f);
 		lerp.endPosition = Child(scene, "end").transform;
 		lerp.endPosition.position = new Vector3(0f, 0f, 50f);
 		lerp.transitionTime = 0.5f;
@@ -32,7 +32,7 @@ public class TransformHelperTests : GameTest {
 		swell.scaleVector = Vector3.one;
 		CommonPunchScale punch = Child<CommonPunchScale>(scene, "punch");
 		punch.punchCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.2f, 1f), new Keyframe(0.4f, 0f));
-		CommonCurveTransform curve = At<CommonCurveTransform>(scene, "curve", 0f, 5f);
+		CommonCurveTransform curve = At<CommonCurveTransform>(scene, 0f, 5f);
 		curve.usePosition = curve.uniformPosition = true;
 		curve.posCurveX = AnimationCurve.Linear(0f, 0f, 0.5f, 10f);
 		curve.multi = new float[] { 1f, 1f, 1f };
@@ -41,7 +41,7 @@ public class TransformHelperTests : GameTest {
 		shaker.curveX = shaker.curveY = shaker.curveZ = AnimationCurve.Linear(0f, 1f, 10f, 1f);
 		CommonObjectShakeActivator shake = Add<CommonObjectShakeActivator>(scene);
 		shake.shaker = shaker;
-		CommonJitterPosition jitter = At<CommonJitterPosition>(scene, "jitter", 0f, 20f);
+		CommonJitterPosition jitter = At<CommonJitterPosition>(scene, 0f, 20f);
 		CommonJitterRotation wobble = Child<CommonJitterRotation>(scene, "wobble");
 		jitter.useX = wobble.useY = true;
 		jitter.amount = wobble.amount = 5f;
@@ -104,7 +104,7 @@ public class TransformHelperTests : GameTest {
 	public void TrackingCopyAndFollowHelpersKeepToTheShip() {
 		LevelController level = Level();
 		GameObject root = level.gameObject;
-		CommonTrackPlayer turret = At<CommonTrackPlayer>(root, "turret", 60f, 300f);
+		CommonTrackPlayer turret = At<CommonTrackPlayer>(root, 60f, 300f);
 		turret.trackAmount = 5f;
 		CommonToggleTracking toggle = Add<CommonToggleTracking>(turret.gameObject);
 		CommonCopyTransform shadow = Child<CommonCopyTransform>(root, "shadow");
@@ -125,7 +125,7 @@ public class TransformHelperTests : GameTest {
 		enemy.transform.position = new Vector3(10f, 0f, 140f);
 		ColliderFromGlideToWorld hitbox = Child<ColliderFromGlideToWorld>(enemy, "hitbox");
 		Add<SphereCollider>(hitbox.gameObject);
-		CommonLineRendererAttachToPlayer tether = At<CommonLineRendererAttachToPlayer>(root, "tether", 0f, 200f);
+		CommonLineRendererAttachToPlayer tether = At<CommonLineRendererAttachToPlayer>(root, 0f, 200f);
 		tether.lren = Add<LineRenderer>(tether.gameObject);
 		Fly(level);
 

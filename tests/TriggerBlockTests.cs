@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static SetPieceScenes;
+using static TestScenes;
 
 public class TriggerBlockTests : GameTest {
 	readonly GameObject scene;
@@ -14,11 +14,8 @@ public class TriggerBlockTests : GameTest {
 
 	// a CommonInstantiate of a prefab tagged by what fired it: the instances show when and how often it fired
 	CommonInstantiate Spawns(string tag) {
-		CommonInstantiate spawn = Add<CommonInstantiate>(scene);
-		spawn.instanceObject = Host.Prefab(tag).transform;
-		spawn.instanceObject.tag = tag;
 		counts[tag] = 0;
-		return spawn;
+		return Spawner(scene, tag);
 	}
 
 	void Watch(float seconds) {
@@ -75,18 +72,18 @@ public class TriggerBlockTests : GameTest {
 		sets.triggerAfterLimit = Set(Spawns("final"));
 		deadSets.setLimit = 2;
 		deadSets.triggerSets = new CommonTriggerSetRandom.TriggerSet[] { Set(Spawns("ghost")) };
-		deadSets.checkControllerIsAlive = Enemy(scene, "deadBoss", 0f);
+		deadSets.checkControllerIsAlive = Enemy(Child(scene, "deadBoss"), 0f);
 		// zones passed by a rock, then by the player: a once-only enter zone, a player-only trigger zone and wall
 		GameObject rock = Child(scene, "rock"), player = Child(scene, "player");
 		player.tag = "Player";
 		Add<SphereCollider>(rock);
 		Add<SphereCollider>(player);
-		CommonTriggerEnter enter = At<CommonTriggerEnter>(scene, "enterZone", 0f, 0f);
+		CommonTriggerEnter enter = At<CommonTriggerEnter>(scene, 0f, 0f);
 		enter.triggerScripts = On(Spawns("entered"));
-		PhysicsTriggerOnTriggerCollision zone = At<PhysicsTriggerOnTriggerCollision>(scene, "playerZone", 20f, 0f);
+		PhysicsTriggerOnTriggerCollision zone = At<PhysicsTriggerOnTriggerCollision>(scene, 20f, 0f);
 		zone.ifTag = "Player";
 		zone.triggerScripts = On(Spawns("zoned"));
-		PhysicsTriggerOnCollide wall = At<PhysicsTriggerOnCollide>(scene, "wall", 40f, 0f);
+		PhysicsTriggerOnCollide wall = At<PhysicsTriggerOnCollide>(scene, 40f, 0f);
 		wall.ifTag = "Player";
 		wall.triggerScripts = On(Spawns("bumped"));
 		MonoBehaviour[] places = { enter, zone, wall };

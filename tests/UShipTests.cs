@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static SetPieceScenes;
+using static TestScenes;
 
 public class UShipTests : GameTest {
 	LevelBossUShip boss;
@@ -59,7 +59,7 @@ public class UShipTests : GameTest {
 		boss.hurtClip = Host.Clip("hurt", 1.5f);
 
 		// the boss's hull: losing half its health hurts the boss; its entrance starts the actions
-		EnemyController hull = Enemy(ship, "hull", 100f);
+		EnemyController hull = Enemy(Child(ship, "hull"), 100f);
 		EnemyController.HealthPointTriggerEvent halfHealth = new EnemyController.HealthPointTriggerEvent();
 		halfHealth.healthThreshold = 50f;
 		halfHealth.triggerScripts = On(boss);

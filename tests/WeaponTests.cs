@@ -1,5 +1,7 @@
 using UnityEngine;
 using Xunit;
+using static GameScenes;
+using static TestScenes;
 
 public class WeaponTests : GameTest {
 	static ProjectileController[] Pooled() {
@@ -8,11 +10,11 @@ public class WeaponTests : GameTest {
 
 	[Fact]
 	public void TheSavedWeaponsSpawnAndFireOnePooledProjectileAgainAndAgain() {
-		Transform laser = GameScenes.Weapon("Laser", GameScenes.Projectile(4f), 0.9f);
+		Transform laser = Weapon("Laser", Projectile(4f), 0.9f);
 		laser.GetComponent<WeaponFireProjectile>().spawnSpots[0].poolAmount = 1; // one projectile serves every shot
 		PlayerPrefs.SetString("GRAGE_USET_PrimaryWeapon", "Laser");
-		ShipScenes.GlobalWith(new Transform[] { GameScenes.Weapon("Blaster", GameScenes.Projectile(4f), 0.15f), laser });
-		ShipScenes.Load(level => GameScenes.SpawnPoint(level, GameScenes.Enemy(10f, 100, 25), new Vector3(0f, 0f, 400f)));
+		GlobalWith(new Transform[] { Weapon("Blaster", Projectile(4f), 0.15f), laser });
+		Play(level => SpawnPoint(level, Enemy(10f, 100, 25), new Vector3(0f, 0f, 400f)));
 		VehicleShipController.Weapons weapons = Global.playerShip.weapons;
 		Assert.Equal("Laser", weapons.primaryWeapon.GetComponent<InventoryController>().itemName);
 		Assert.Equal("Pulse", weapons.supportWeapon.GetComponent<InventoryController>().itemName);
@@ -22,7 +24,7 @@ public class WeaponTests : GameTest {
 		ProjectileController projectile = Assert.Single(Pooled());
 		Assert.False(projectile.gameObject.activeSelf);
 
-		ShipScenes.ArmWeapons();
+		ArmWeapons();
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 100, 4f));
 		Assert.True(Global.playerZone.position.z < 370f, "shot down before the ship rammed it");
 		Assert.False(projectile.gameObject.activeSelf);
@@ -33,29 +35,29 @@ public class WeaponTests : GameTest {
 
 	// the given primary weapon, enemies of that health spawned at the given places, weapons armed
 	static void FlyArmed(Transform primary, float health, params Vector3[] enemies) {
-		ShipScenes.GlobalWith(new Transform[] { primary });
-		ShipScenes.Load(level => {
-			foreach (Vector3 at in enemies) GameScenes.SpawnPoint(level, GameScenes.Enemy(health, 100, 25), at);
+		GlobalWith(new Transform[] { primary });
+		Play(level => {
+			foreach (Vector3 at in enemies) SpawnPoint(level, Enemy(health, 100, 25), at);
 		});
-		ShipScenes.ArmWeapons();
+		ArmWeapons();
 	}
 
 	[Fact]
 	public void ASwiftProjectileFollowsItsSplineToTheLastSpawnedEnemy() {
-		Transform swift = GameScenes.Projectile(6f);
+		Transform swift = Projectile(6f);
 		ProjectileController projectile = swift.GetComponent<ProjectileController>();
 		projectile.speed = 0f;
 		projectile.projectileLifespan = 3f;
-		ProjectileSwiftTrack track = GameScenes.Add<ProjectileSwiftTrack>(swift.gameObject);
+		ProjectileSwiftTrack track = Add<ProjectileSwiftTrack>(swift.gameObject);
 		track.projectileController = projectile;
 		track.duration = 0.6f;
 		track.randomizeVector = new Vector3(50f, 0f, 0f);
-		track.spline = GameScenes.Child<BezierSpline>(swift.gameObject, "spline");
+		track.spline = Child<BezierSpline>(swift.gameObject, "spline");
 		track.spline.points = new Vector3[4];
-		track.projectileBase = GameScenes.Child<SphereCollider>(swift.gameObject, "base").transform;
+		track.projectileBase = Child<SphereCollider>(swift.gameObject, "base").transform;
 		track.projectileBase.tag = "ProjectilePlayer";
 		track.projectileBase.collider.isTrigger = true;
-		Transform weapon = GameScenes.Weapon("Seeker", swift, 0.5f);
+		Transform weapon = Weapon("Seeker", swift, 0.5f);
 		weapon.GetComponent<WeaponFireProjectile>().swiftProjectile = true;
 		FlyArmed(weapon, 10f, new Vector3(80f, 0f, 400f));
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 100, 3f));
@@ -68,8 +70,8 @@ public class WeaponTests : GameTest {
 		railgun.GetComponent<InventoryController>().itemName = "Railgun";
 		WeaponFireRaytrace fire = railgun.GetComponent<WeaponFireRaytrace>();
 		fire.fireRate = 0.1f;
-		fire.audioFire = GameScenes.Sound(railgun, "audioFire");
-		ProjectileHitscanController beam = GameScenes.Child<ProjectileHitscanController>(railgun, "beam");
+		fire.audioFire = Sound(railgun, "audioFire");
+		ProjectileHitscanController beam = Child<ProjectileHitscanController>(railgun, "beam");
 		beam.damage = 3f;
 		beam.randomDisplay = false;
 		fire.beams = new ProjectileHitscanController[] { beam };
@@ -79,14 +81,9 @@ public class WeaponTests : GameTest {
 		Assert.True(Global.playerZone.position.z < 370f, "killed before the ship rammed it");
 		Assert.Equal(10f, Global.lastEnemySpawn.currentHealth);
 
-		GameObject stats = GameScenes.Root("weaponStats");
-		HudWeaponStats display = GameScenes.Add<HudWeaponStats>(stats);
-		display.displayIcon = GameScenes.Add<MeshRenderer>(stats);
-		display.displayName = GameScenes.Child<TextMesh>(stats, "name");
-		display.displayDescription = GameScenes.Child<TextMesh>(stats, "description");
-		display.displayDamageBar = GameScenes.Child(stats, "damageBar").transform;
-		display.displayFirerateBar = GameScenes.Child(stats, "firerateBar").transform;
-		GameScenes.Wake(stats);
+		GameObject stats = Root("weaponStats");
+		HudWeaponStats display = Stats(stats, true);
+		Wake(stats);
 		Global.inventoryIndex.currentInventorySelected = railgun.GetComponent<InventoryController>();
 		Host.Run(2f);
 		Assert.Equal("Railgun", display.displayName.text);
@@ -97,14 +94,14 @@ public class WeaponTests : GameTest {
 
 	[Fact]
 	public void AZapChainDamagesTheEnemiesChainedToTheOneHit() {
-		Transform zapper = GameScenes.Projectile(4f);
+		Transform zapper = Projectile(4f);
 		zapper.GetComponent<ProjectileController>().despawnOnExit = false; // stays live while the zap walks the chain
-		ProjectileTriggerZapChain zap = GameScenes.Add<ProjectileTriggerZapChain>(zapper.gameObject);
+		ProjectileTriggerZapChain zap = Add<ProjectileTriggerZapChain>(zapper.gameObject);
 		zap.zapCount = 3;
 		zap.zapDamage = 5f;
-		zap.childLineRenderer = GameScenes.Child<LineRenderer>(zapper.gameObject, "zapLine");
+		zap.childLineRenderer = Child<LineRenderer>(zapper.gameObject, "zapLine");
 		zapper.GetComponent<ProjectileController>().triggerOnHitEnemy = new MonoBehaviour[] { zap };
-		FlyArmed(GameScenes.Weapon("Zapper", zapper, 0.5f), 4f,
+		FlyArmed(Weapon("Zapper", zapper, 0.5f), 4f,
 			new Vector3(60f, 0f, 400f), new Vector3(-60f, 0f, 410f), new Vector3(0f, 0f, 420f));
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 300, 3f));
 		NoScriptErrors();
@@ -112,17 +109,16 @@ public class WeaponTests : GameTest {
 
 	[Fact]
 	public void AReboundableProjectileBouncesOffAReboundAndAnotherEndsThere() {
-		Transform bouncer = GameScenes.Projectile(4f);
+		Transform bouncer = Projectile(4f);
 		bouncer.GetComponent<ProjectileController>().reboundable = true;
-		ShipScenes.GlobalWith(new Transform[] { GameScenes.Weapon("Bouncer", bouncer, 0.5f) }, GameScenes.Weapon("Pulse", GameScenes.Projectile(2f), 0.3f));
-		ShipScenes.Load(level => {
-			BoxCollider wall = GameScenes.Child<BoxCollider>(level.gameObject, "deflector");
+		GlobalWith(new Transform[] { Weapon("Bouncer", bouncer, 0.5f) }, Weapon("Pulse", Projectile(2f), 0.3f));
+		Play(level => {
+			BoxCollider wall = At<BoxCollider>(level, 0f, 350f);
 			wall.isTrigger = true;
 			wall.size = new Vector3(100f, 20f, 4f);
-			wall.transform.position = new Vector3(0f, 0f, 350f);
-			GameScenes.Add<ProjectileRebound>(wall.gameObject);
+			Add<ProjectileRebound>(wall.gameObject);
 		});
-		ShipScenes.ArmWeapons();
+		ArmWeapons();
 		Host.Run(1f);
 		ProjectileController[] live = System.Array.FindAll(Pooled(), p => p.gameObject.activeSelf);
 		Assert.Contains(live, p => p.damage == 4f && p.rigidbody.velocity.z < -100f);
