@@ -8,13 +8,7 @@ public class DeathTests : GameTest {
 
 	// an enemy projectile fired at the ship from just ahead, as an enemy weapon fires it from its pool
 	void Shoot(float damage) {
-		if (!enemyShot) {
-			GameObject go = Host.Prefab("projectileEnemy", typeof(ProjectileEnemyController), typeof(SphereCollider));
-			go.tag = "ProjectileEnemy";
-			go.GetComponent<SphereCollider>().isTrigger = true;
-			go.GetComponent<SphereCollider>().radius = 3f;
-			enemyShot = go.transform;
-		}
+		if (!enemyShot) (enemyShot = Bullet(300f)).GetComponent<SphereCollider>().radius = 3f;
 		ProjectileEnemyController shot = PathologicalGames.PoolManager.Pools["ProjectilesEnemy"].Spawn(enemyShot).GetComponent<ProjectileEnemyController>();
 		shot.damage = damage;
 		shot.Fire(Global.playerShip.transform.position + new Vector3(0f, 0f, 60f), 180f, null);
