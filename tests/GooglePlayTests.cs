@@ -7,20 +7,14 @@ using static TestScenes;
 public class GooglePlayTests : GameTest {
 	// the level select as the hub shows it, its leaderboard button not yet pressed
 	static MenuLevelSelectController LevelSelect() {
-		GameObject go = Root("levelSelect");
-		MenuLevelSelectController select = Add<MenuLevelSelectController>(go);
+		GameObject go = Root("hub");
+		MenuLevelSelectController select = IntermissionScenes.LevelSelect(go);
 		select.menuLevelSelect = Host.Prefab("levelSelectMenu").transform;
-		select.levelSlider = Child(go, "levelSlider").transform;
-		select.intelButton = Child(go, "intelButton");
-		select.fadeBackgroundIn = Child<RendererLerpMaterial>(go, "fadeIn");
-		select.fadeBackgroundOut = Child<RendererLerpMaterial>(go, "fadeOut");
-		select.rowTitle = Row(go, "rowTitle");
-		select.rowScore = Row(go, "rowScore");
 		// the sign-in prompt logs in as it opens and closes itself on either answer
 		GameObject prompt = Host.Prefab("googlePlayLogin", typeof(MenuGooglePlayLogin), typeof(CommonRealDestroy));
 		MenuGooglePlayLogin login = prompt.GetComponent<MenuGooglePlayLogin>();
 		login.loginOnStart = true;
-		login.triggerOnSuccess = login.triggerOnFailure = new MonoBehaviour[] { prompt.GetComponent<CommonRealDestroy>() };
+		login.triggerOnSuccess = login.triggerOnFailure = On(prompt.GetComponent<CommonRealDestroy>());
 		select.promptGooglePlayLogin = prompt.transform;
 		Wake(go);
 		return select;

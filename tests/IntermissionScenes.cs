@@ -62,7 +62,7 @@ public static class IntermissionScenes {
 		go.transform.position = Spot(x, y);
 		go.AddComponent<BoxCollider>();
 		HudButton button = go.AddComponent<HudButton>();
-		button.triggerOnTouch = new MonoBehaviour[] { target };
+		button.triggerOnTouch = On(target);
 		button.triggerOnTouchMethod = method;
 	}
 
@@ -185,7 +185,7 @@ public static class IntermissionScenes {
 		common.textName = Child<TextMesh>(button, "name");
 		common.selectionDisplay = Child(button, "selected");
 		common.selectionDisplay.SetActive(false);
-		button.GetComponent<HudButton>().triggerOnTouch = new MonoBehaviour[] { button.GetComponent<HudButtonSetInventoryIndexToInventory>() };
+		button.GetComponent<HudButton>().triggerOnTouch = On(button.GetComponent<HudButtonSetInventoryIndexToInventory>());
 		window.buttonPrefab = button.transform;
 		window.buttonSize = Vector2.one;
 		GameObject purchase = Child(go, "purchase");
@@ -201,13 +201,13 @@ public static class IntermissionScenes {
 		CommonAnimate open = go.GetComponent<CommonAnimate>();
 		open.animationMeshes = new Animation[] { window.animationMesh = Animated(go, "open") };
 		open.animationClip = "open";
-		open.triggerPostAnimation = new MonoBehaviour[] { window };
+		open.triggerPostAnimation = On(window);
 		open.triggerPostAnimationMethod = "WindowAnimationComplete";
-		window.triggerOnPurchaseConfirm = new MonoBehaviour[] { go.GetComponent<CommonRealDestroy>() };
+		window.triggerOnPurchaseConfirm = On(go.GetComponent<CommonRealDestroy>());
 		return go.transform;
 	}
 
-	static void LevelSelect(GameObject root) {
+	public static MenuLevelSelectController LevelSelect(GameObject root) {
 		MenuLevelSelectController select = Child<MenuLevelSelectController>(root, "levelSelect");
 		GameObject menu = Host.Prefab("menuLevelSelect", typeof(CommonTriggerTimed));
 		menu.GetComponent<CommonTriggerTimed>().onStart = false;
@@ -236,5 +236,14 @@ public static class IntermissionScenes {
 		select.intelButton = Child(root, "intelButton");
 		select.intelButton.SetActive(false);
 		select.fadeBackgroundOut = select.fadeBackgroundIn = Child<RendererLerpMaterial>(root, "fade");
+		return select;
+	}
+
+	static MenuRowInfo Row(GameObject root, string name) {
+		MenuRowInfo row = Child<MenuRowInfo>(root, name);
+		row.face = Child<TextMesh>(row.gameObject, "face");
+		row.animationMesh = Add<Animation>(row.gameObject);
+		row.startDisabled = true;
+		return row;
 	}
 }

@@ -135,15 +135,6 @@ public static class TestScenes {
 		return hit;
 	}
 
-	// a row of a menu (level select) that starts hidden
-	public static MenuRowInfo Row(GameObject parent, string name) {
-		MenuRowInfo row = Child<MenuRowInfo>(parent, name);
-		row.face = Child<TextMesh>(row.gameObject, "face");
-		row.animationMesh = Add<Animation>(row.gameObject);
-		row.startDisabled = true;
-		return row;
-	}
-
 	// the weapon stats display: icon, name, description, and the damage and fire rate bars if asked
 	public static HudWeaponStats Stats(GameObject go, bool bars) {
 		HudWeaponStats stats = go.AddComponent<HudWeaponStats>();
