@@ -11,7 +11,7 @@ public class BuzzardTests : GameTest {
 		EnemyFire.ProjectileSpawn spot = new EnemyFire.ProjectileSpawn();
 		spot.projectile = Host.Prefab(name + "Shot", typeof(ProjectileEnemyController)).transform;
 		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { spot };
-		fire.triggerOnFire = new MonoBehaviour[] { Credits(fire.gameObject, credits) }; // counts its shots
+		fire.triggerOnFire = On(Credits(fire.gameObject, credits)); // counts its shots
 		return fire;
 	}
 
@@ -42,7 +42,7 @@ public class BuzzardTests : GameTest {
 		hit.gameObject.layer = 12;
 		hit.gameObject.AddComponent<SphereCollider>().radius = 10f;
 		hit.triggerOnce = once;
-		hit.triggerScripts = new MonoBehaviour[] { Modify(hit.gameObject, "hits" + special, 1) };
+		hit.triggerScripts = On(Modify(hit.gameObject, "hits" + special, 1));
 		return hit;
 	}
 

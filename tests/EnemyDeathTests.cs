@@ -15,7 +15,7 @@ public class EnemyDeathTests : GameTest {
 		Transform scrap = Host.Prefab("scrap", typeof(InventoryController), typeof(SphereCollider)).transform;
 		scrap.tag = "Inventory";
 		scrap.GetComponent<SphereCollider>().isTrigger = true;
-		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = new MonoBehaviour[] { Credits(scrap.gameObject, 5) };
+		scrap.GetComponent<InventoryController>().triggerOnCollectionIngame = On(Credits(scrap.gameObject, 5));
 		PlayerScrapShoot wreck = Host.Prefab("wreck", typeof(PlayerScrapShoot)).GetComponent<PlayerScrapShoot>();
 		wreck.scrap = new Transform[] { scrap };
 		wreck.scrapScatter = 2f;
@@ -23,7 +23,7 @@ public class EnemyDeathTests : GameTest {
 		EnemyController enemy = fighter.GetComponent<EnemyController>();
 		PoolSpawnBasic explode = fighter.gameObject.AddComponent<PoolSpawnBasic>();
 		explode.spawnObjects = new Transform[] { wreck.transform };
-		enemy.triggerOnDeath = new MonoBehaviour[] { enemy.triggerOnDeath[0], enemy.triggerOnDeath[1], explode };
+		enemy.triggerOnDeath = On(enemy.triggerOnDeath[0], enemy.triggerOnDeath[1], explode);
 		LevelController level = Play(l => {
 			SpawnPoint(l, fighter, new Vector3(0f, 0f, 400f));
 			l.GetComponent<LevelComboController>().enemiesRemaining = new int[] { 0, 1 };
@@ -54,7 +54,7 @@ public class EnemyDeathTests : GameTest {
 		EnemyController prefab = brute.GetComponent<EnemyController>();
 		prefab.excludeFromEnemyTally = true;
 		prefab.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { new EnemyController.HealthPointTriggerEvent {
-			healthThreshold = 5f, triggerScripts = new MonoBehaviour[] { Credits(brute.gameObject, 7) } } };
+			healthThreshold = 5f, triggerScripts = On(Credits(brute.gameObject, 7)) } };
 		LevelController level = Play(l => SpawnPoint(l, brute, new Vector3(60f, 0f, 400f)));
 		EnemyController enemy = Next(level, 1);
 		enemy.Damage(5f, null);
@@ -84,7 +84,7 @@ public class EnemyDeathTests : GameTest {
 		release.addToKillTally = true;
 		release.delayStart = 0.5f;
 		EnemyController prefab = scorpion.GetComponent<EnemyController>();
-		prefab.triggerOnDeath = new MonoBehaviour[] { prefab.triggerOnDeath[0], release };
+		prefab.triggerOnDeath = On(prefab.triggerOnDeath[0], release);
 		Transform kamikaze = Foe(100000f, typeof(EnemySelfDestruct));
 		kamikaze.GetComponent<EnemySelfDestruct>().damage = 40f;
 		LevelController level = Play(l => {

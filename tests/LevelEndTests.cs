@@ -36,7 +36,7 @@ public class LevelEndTests : GameTest {
 			l.UnlockOnCompletion = new Transform[] { GameMasterObjectLookup.Instance().SecondaryWeapons[0] };
 			LevelChangeMusic theme = Child<LevelChangeMusic>(l.gameObject, "theme");
 			theme.transitionTime = 0.1f;
-			Child<LevelTriggerScript>(l.gameObject, "musicCue").scripts = new MonoBehaviour[] { theme };
+			Child<LevelTriggerScript>(l.gameObject, "musicCue").scripts = On(theme);
 		});
 		AudioSource music = Global.currentMusic.source;
 		Host.Run(1f);

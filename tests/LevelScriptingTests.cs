@@ -25,7 +25,7 @@ public class LevelScriptingTests : GameTest {
 		flyby.animationClip = "flyby";
 		flyby.offset = new Vector3(0f, 80f, -40f);
 		flyby.revertOnEnd = true;
-		flyby.triggerOnEnd = new MonoBehaviour[] { stop };
+		flyby.triggerOnEnd = On(stop);
 		level.levelSpecials = new LevelController.LevelSpecial[] { Special("gates", 1, change, flyby, weaponsOff) };
 		TriggerAt(level, 700f, Modify(level.gameObject, "gates", 1));
 		LevelSetWeaponsController weaponsOn = Add<LevelSetWeaponsController>(level);

@@ -75,7 +75,7 @@ public class LevelSelectTests : GameTest {
 		Transform carrier = Enemy(8f, 100, 25);
 		LevelAddScore intel = carrier.gameObject.AddComponent<LevelAddScore>();
 		intel.triggerOnly = intel.saveIntelCollection = true;
-		carrier.GetComponent<EnemyController>().triggerOnDeath = new MonoBehaviour[] { intel };
+		carrier.GetComponent<EnemyController>().triggerOnDeath = On(intel);
 		Play(l => SpawnPoint(l, carrier, new Vector3(0f, 0f, 500f)).spawnObjectIfIntelCollected = Enemy(8f, 100, 25), SecondLevel);
 		Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("INTEL_COLLECTED_" + SecondLevel) == 1, 30f));
 

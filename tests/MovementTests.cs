@@ -38,7 +38,7 @@ public class MovementTests : GameTest {
 			snake.spline = spline;
 			snake.duration = 2f;
 			snake.triggerPoints = new EnemyFollowBezier.TriggerPoint[] { new EnemyFollowBezier.TriggerPoint {
-				progressToTrigger = 0.5f, triggerScripts = new MonoBehaviour[] { Credits(snake.gameObject, 30) } } };
+				progressToTrigger = 0.5f, triggerScripts = On(Credits(snake.gameObject, 30)) } };
 		});
 		Assert.True(Host.RunUntil(() => level.levelCredits == 30, 2f));
 		// half way along: the curve's middle

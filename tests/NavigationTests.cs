@@ -24,7 +24,7 @@ public class NavigationTests : GameTest {
 			StateNoTargetGotoTarget toPost = soldier.gameObject.AddComponent<StateNoTargetGotoTarget>();
 			toPost.target = At(l.gameObject, 60f, 300f).transform;
 			NavigationAgentController agent = soldier.gameObject.AddComponent<NavigationAgentController>();
-			agent.stateNoTarget = new MonoBehaviour[] { toPost };
+			agent.stateNoTarget = On(toPost);
 			agent.animator = soldier.gameObject.AddComponent<Animation>();
 		});
 		Next(level, 2);

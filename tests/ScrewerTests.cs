@@ -64,7 +64,7 @@ public class ScrewerTests : GameTest {
 		CommonTriggerTimed drill = Child<CommonTriggerTimed>(screwer.gameObject, "drill");
 		drill.onStart = false;
 		drill.waitTime = 0f;
-		drill.triggerScripts = new MonoBehaviour[] { Credits(drill.gameObject, 1) };
+		drill.triggerScripts = On(Credits(drill.gameObject, 1));
 		screwer.FireOnDrillAttack = new CommonTriggerTimed[] { drill };
 		GameObject[] plates = new GameObject[5];
 		for (int i = 0; i < plates.Length; i++) (plates[i] = Child(screwer.gameObject, "plate")).tag = "Special";

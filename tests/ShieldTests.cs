@@ -58,7 +58,7 @@ public class ShieldTests : GameTest {
 	public void TheSecondaryWeaponSpendsItsLoadedShotsOnTheHudCounter() {
 		Transform missile = SecondaryWeapon("Missile");
 		WeaponSecondaryController loader = missile.GetComponent<WeaponSecondaryController>();
-		loader.fireScripts = new MonoBehaviour[] { Sound(missile.gameObject, "launch") };
+		loader.fireScripts = On(Sound(missile.gameObject, "launch"));
 		loader.fireScriptsMethod = "Play";
 		GlobalWith(new Transform[] { Weapon("Blaster", Projectile(4f), 0.15f) }, null, missile);
 		VehicleShipController ship = ArmedAtRest();

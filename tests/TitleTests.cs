@@ -18,8 +18,8 @@ public class TitleTests : GameTest {
 		CommonNewLevel newGame = Child<CommonNewLevel>(title, "newGame");
 		newGame.onStart = false;
 		newGame.levelName = FirstLevel;
-		check.triggerPostGooglePlay = new MonoBehaviour[] { easy, newGame };
-		tap.triggerOnTap = new MonoBehaviour[] { check };
+		check.triggerPostGooglePlay = On(easy, newGame);
+		tap.triggerOnTap = On(check);
 		Wake(title);
 
 		Host.Run(0.5f);
@@ -56,7 +56,7 @@ public class TitleTests : GameTest {
 		newGame.startInGameLevel = true;
 		newGame.levelName = FirstLevel;
 		newGame.useTriggerBeforehand = true;
-		newGame.triggerBeforehand = new MonoBehaviour[] { Add<PlayerSkillSet>(go) };
+		newGame.triggerBeforehand = On(Add<PlayerSkillSet>(go));
 		go.GetComponent<PlayerSkillSet>().setSkill = skill;
 		Wake(go);
 		Host.RunUntil(() => Application.loadedLevelName != "", 2f);

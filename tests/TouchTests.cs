@@ -20,7 +20,7 @@ public class TouchTests : GameTest {
 		HudButton button = HudPiece<HudButton>(name, camera);
 		button.transform.position = (camera ?? Global.hudCamera).ScreenToWorldPoint(new Vector3(screen.x, screen.y, 5f));
 		Add<BoxCollider>(button.gameObject).size = new Vector3(0.5f, 0.5f, 0.5f);
-		button.triggerOnTouch = new MonoBehaviour[] { trigger };
+		button.triggerOnTouch = On(trigger);
 		Wake(button.gameObject);
 		return button;
 	}

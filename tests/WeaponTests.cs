@@ -75,7 +75,7 @@ public class WeaponTests : GameTest {
 		beam.damage = 3f;
 		beam.randomDisplay = false;
 		fire.beams = new ProjectileHitscanController[] { beam };
-		railgun.GetComponent<WeaponController>().fireScripts = new MonoBehaviour[] { fire };
+		railgun.GetComponent<WeaponController>().fireScripts = On(fire);
 		FlyArmed(railgun.transform, 10f, new Vector3(0f, 0f, 400f), new Vector3(40f, 0f, 420f));
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 100, 3f));
 		Assert.True(Global.playerZone.position.z < 370f, "killed before the ship rammed it");
@@ -100,7 +100,7 @@ public class WeaponTests : GameTest {
 		zap.zapCount = 3;
 		zap.zapDamage = 5f;
 		zap.childLineRenderer = Child<LineRenderer>(zapper.gameObject, "zapLine");
-		zapper.GetComponent<ProjectileController>().triggerOnHitEnemy = new MonoBehaviour[] { zap };
+		zapper.GetComponent<ProjectileController>().triggerOnHitEnemy = On(zap);
 		FlyArmed(Weapon("Zapper", zapper, 0.5f), 4f,
 			new Vector3(60f, 0f, 400f), new Vector3(-60f, 0f, 410f), new Vector3(0f, 0f, 420f));
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 300, 3f));
