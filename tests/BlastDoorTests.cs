@@ -1,7 +1,6 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static TestScenes;
 
 public class BlastDoorTests : GameTest {
 	static bool Playing(string clip) { return Global.hudBlastDoors.animation.IsPlaying(clip); }

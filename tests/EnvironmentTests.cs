@@ -23,8 +23,7 @@ public class EnvironmentTests : GameTest {
 		MeshRenderer sky = Child<MeshRenderer>(lightning.gameObject, "sky");
 		lightning.tweakMaterials = new Renderer[] { sky };
 		lightning.thunderAudio = Sound(lightning.gameObject, "thunder");
-		lightning.thunderObjects = new GameObject[] { Child(lightning.gameObject, "bolt") };
-		lightning.thunderObjects[0].SetActive(false);
+		lightning.thunderObjects = new GameObject[] { Off(lightning.gameObject, "bolt") };
 		Wake(level.gameObject);
 
 		Host.Step();

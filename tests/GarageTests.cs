@@ -1,8 +1,6 @@
 using UnityEngine;
 using Xunit;
 using static IntermissionScenes;
-using static GameScenes;
-using static TestScenes;
 
 public class GarageTests : GameTest {
 	GameUserState state;

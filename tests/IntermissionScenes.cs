@@ -183,8 +183,7 @@ public static class IntermissionScenes {
 		GameObject button = Host.Prefab("windowButton", typeof(HudButtonCommon), typeof(HudButtonSetInventoryIndexToInventory), typeof(BoxCollider), typeof(HudButton));
 		HudButtonCommon common = button.GetComponent<HudButtonCommon>();
 		common.textName = Child<TextMesh>(button, "name");
-		common.selectionDisplay = Child(button, "selected");
-		common.selectionDisplay.SetActive(false);
+		common.selectionDisplay = Off(button, "selected");
 		button.GetComponent<HudButton>().triggerOnTouch = On(button.GetComponent<HudButtonSetInventoryIndexToInventory>());
 		window.buttonPrefab = button.transform;
 		window.buttonSize = Vector2.one;
@@ -233,8 +232,7 @@ public static class IntermissionScenes {
 			Add<MenuLevelSelectLock>(level).padlockObject = Child(level, "padlock");
 			select.levelButtons[i] = level.transform;
 		}
-		select.intelButton = Child(root, "intelButton");
-		select.intelButton.SetActive(false);
+		select.intelButton = Off(root, "intelButton");
 		select.fadeBackgroundOut = select.fadeBackgroundIn = Child<RendererLerpMaterial>(root, "fade");
 		return select;
 	}

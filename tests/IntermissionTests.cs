@@ -3,7 +3,6 @@ using UnityEngine;
 using Xunit;
 using static GameScenes;
 using static IntermissionScenes;
-using static TestScenes;
 
 public class IntermissionTests : GameTest {
 	[Fact]

@@ -31,8 +31,7 @@ public class IonCannonTests : GameTest {
 		boss.cameraTrigger = Child<LevelSetCameraGoal>(level.gameObject, "cameraGoal");
 		boss.cameraTrigger.triggerOnly = true;
 		boss.cameraTrigger.goal = new Vector3(0f, 0f, 200f);
-		boss.endExplosionGeo = Child(bossGo, "explosion");
-		boss.endExplosionGeo.SetActive(false);
+		boss.endExplosionGeo = Off(bossGo, "explosion");
 		return boss;
 	}
 

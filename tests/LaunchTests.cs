@@ -1,7 +1,6 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
-using static TestScenes;
 
 public class LaunchTests : GameTest {
 	// the boot scene's router; it outlives the load, as the intermission waits on its allowPassage
