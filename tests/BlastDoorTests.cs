@@ -1,11 +1,10 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
+using static TestScenes;
 
 public class BlastDoorTests : GameTest {
 	static bool Playing(string clip) { return Global.hudBlastDoors.animation.IsPlaying(clip); }
-
-	static bool Loads(string level, float seconds) { return Host.RunUntil(() => Application.loadedLevelName == level, seconds); }
 
 	[Fact]
 	public void SwitchingLevelClosesTheDoorsLoadsTheSceneAndReopens() {

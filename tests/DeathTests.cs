@@ -118,7 +118,7 @@ public class DeathTests : GameTest {
 		Shoot(400f);
 		Assert.Equal("BAD LUCK...", DeniedText());
 		Assert.Equal(0, PlayerPrefs.GetInt("GRAGE_USET_LivesLeft"));
-		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "intermission", 10f));
+		Assert.True(Loads("intermission", 10f));
 		NoScriptErrors();
 	}
 }

@@ -31,7 +31,7 @@ public class EnvironmentTests : GameTest {
 		Assert.Equal(sun.lightTint, terrain.sharedMaterial.GetColor("_LightTint"));
 		Assert.Same(sun.reflectionMap, terrain.sharedMaterial.GetTexture("_Refl"));
 		Assert.Equal(300f, RenderSettings.fogEndDistance);
-		Assert.True(Host.RunUntil(() => Object.FindObjectOfType(typeof(EnemyController)), 5f));
+		Assert.True(Host.RunUntil(() => Find<EnemyController>(), 5f));
 		Assert.Equal((Vector4)sun.lightAngle, paint.GetVector("_LightDir"));
 		Assert.Same(sun.reflectionMap, paint.GetTexture("_Refl"));
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static IntermissionScenes;
+using static TestScenes;
 
 public class GarageTests : GameTest {
 	GameUserState state;

@@ -55,8 +55,6 @@ public static class IntermissionScenes {
 		Host.Run(0.1f);
 	}
 
-	public static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
 	// a HUD button: a collider in front of the HUD camera at a fraction of the screen, triggering its target
 	static void Button(GameObject go, float x, float y, MonoBehaviour target, string method) {
 		go.transform.position = Spot(x, y);

@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 using static GameScenes;
 using static IntermissionScenes;
+using static TestScenes;
 
 public class IntermissionTests : GameTest {
 	[Fact]

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static GameScenes;
+using static TestScenes;
 
 public class LaunchTests : GameTest {
 	// the boot scene's router; it outlives the load, as the intermission waits on its allowPassage
@@ -18,7 +19,7 @@ public class LaunchTests : GameTest {
 	public void FirstLaunchSavesFullVolumesAndANewSaveGoesToTheTitle() {
 		StandardGlobal();
 		GameSwitchIfGameStarted gameSwitch = GameSwitch();
-		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "gameStart", 1f));
+		Assert.True(Loads("gameStart", 1f));
 		Assert.True(gameSwitch.allowPassage);
 		Assert.True(gameSwitch.blackFader.enabled);
 
@@ -80,7 +81,7 @@ public class LaunchTests : GameTest {
 		Host.Run(0.1f);
 		Assert.False(gameSwitch.blackFader.enabled);
 		Assert.True(Global.hudBlastDoors.animation.IsPlaying("close"));
-		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "intermission", 1f));
+		Assert.True(Loads("intermission", 1f));
 
 		Assert.True(Host.RunUntil(() => GameObject.Find("loginPrompt(Clone)"), 2f));
 		Host.Run(1f);

@@ -28,8 +28,8 @@ public class NavigationTests : GameTest {
 			agent.animator = soldier.gameObject.AddComponent<Animation>();
 		});
 		Next(level, 2);
-		Transform walking = (Object.FindObjectOfType(typeof(EnemyNavigate)) as EnemyNavigate).transform;
-		Transform flying = (Object.FindObjectOfType(typeof(NavigationBasicPath)) as NavigationBasicPath).transform;
+		Transform walking = Find<EnemyNavigate>().transform;
+		Transform flying = Find<NavigationBasicPath>().transform;
 		Assert.True(Host.RunUntil(() => Vector3.Distance(flying.position, first.transform.position) < 16f, 3f));
 		Assert.Equal(1f, walking.GetComponent<Animation>()["walk"].speed);
 		Host.Run(6f);

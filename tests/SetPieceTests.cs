@@ -119,13 +119,13 @@ public class SetPieceTests : GameTest {
 
 		Host.Run(0.4f);
 		Assert.InRange(ball.transform.localScale.x, 0.3f, 0.7f);
-		Assert.Null(Object.FindObjectOfType(typeof(ProjectileEnemyController)));
+		Assert.Null(Find<ProjectileEnemyController>());
 		Assert.InRange(car.transform.position.z, 240f, 260f);
 		Host.Run(0.7f);
 		Assert.InRange(car.transform.position.z, 270f, 300f);
 		Assert.True(Host.RunUntil(() => !ball.gameObject.activeSelf, 2f));
 		Host.Step();
-		ProjectileEnemyController shot = (ProjectileEnemyController)Object.FindObjectOfType(typeof(ProjectileEnemyController));
+		ProjectileEnemyController shot = Find<ProjectileEnemyController>();
 		Assert.True(shot && shot.isActive);
 
 		check.Trigger();

@@ -58,6 +58,11 @@ public static class TestScenes {
 
 	public static float Zone { get { return Global.playerZone.position.z; } }
 
+	// runs until the scene of that name is loaded
+	public static bool Loads(string scene, float seconds) { return Host.RunUntil(() => Application.loadedLevelName == scene, seconds); }
+
+	public static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
 	// ---- pieces of a scene
 
 	// an object placed on the ground plane under a level or another object

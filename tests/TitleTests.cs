@@ -40,7 +40,7 @@ public class TitleTests : GameTest {
 		Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_SKILL", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("GRAGE_USET_Gametype"));
 		Assert.True(Global.hudBlastDoors.animation.IsPlaying("close"));
-		Assert.True(Host.RunUntil(() => Application.loadedLevelName == FirstLevel, 1f));
+		Assert.True(Loads(FirstLevel, 1f));
 		NoScriptErrors();
 	}
 
