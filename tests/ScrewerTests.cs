@@ -61,10 +61,9 @@ public class ScrewerTests : GameTest {
 		screwer.phase2AnimationClips = phase2;
 		screwer.phase3AnimationClips = phase3;
 		screwer.audioController = Sound(screwer.gameObject, "voice");
-		CommonTriggerTimed drill = Child<CommonTriggerTimed>(screwer.gameObject, "drill");
+		GameObject drilling = Child(screwer.gameObject, "drill");
+		CommonTriggerTimed drill = Timed(drilling, 0f, Credits(drilling, 1));
 		drill.onStart = false;
-		drill.waitTime = 0f;
-		drill.triggerScripts = On(Credits(drill.gameObject, 1));
 		screwer.FireOnDrillAttack = new CommonTriggerTimed[] { drill };
 		GameObject[] plates = new GameObject[5];
 		for (int i = 0; i < plates.Length; i++) (plates[i] = Child(screwer.gameObject, "plate")).tag = "Special";

@@ -45,10 +45,7 @@ public class SetPieceTests : GameTest {
 		LevelController level = Level();
 		GameObject root = level.gameObject;
 		EnemyBossSquidy[] squidies = { At<EnemyBossSquidy>(root, -60f, 200f), At<EnemyBossSquidy>(root, 60f, 200f) };
-		CommonTriggerTimed strafe = Add<CommonTriggerTimed>(root);
-		strafe.triggerScripts = squidies;
-		strafe.triggerScriptsMethod = "Strafe";
-		strafe.waitTime = 0.2f;
+		Timed(root, 0.2f, squidies).triggerScriptsMethod = "Strafe";
 		foreach (EnemyBossSquidy squidy in squidies) {
 			squidy.animateLeft = Animate(Child(squidy.gameObject, "left"), "left", 3f);
 			squidy.animateRight = Animate(Child(squidy.gameObject, "right"), "right", 3f);

@@ -107,6 +107,14 @@ public static class TestScenes {
 		return activate;
 	}
 
+	// a CommonTriggerTimed on the object: it fires its scripts that long after it starts (or is triggered)
+	public static CommonTriggerTimed Timed(GameObject host, float wait, params MonoBehaviour[] scripts) {
+		CommonTriggerTimed timed = host.AddComponent<CommonTriggerTimed>();
+		timed.waitTime = wait;
+		timed.triggerScripts = scripts;
+		return timed;
+	}
+
 	// the object's Animation, with a clip of the given length
 	public static Animation Clip(GameObject go, string clip, float length) {
 		Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();

@@ -29,13 +29,6 @@ public class TriggerBlockTests : GameTest {
 		}
 	}
 
-	CommonTriggerTimed Timed(GameObject host, float wait, params MonoBehaviour[] scripts) {
-		CommonTriggerTimed timed = Add<CommonTriggerTimed>(host);
-		timed.waitTime = wait;
-		timed.triggerScripts = scripts;
-		return timed;
-	}
-
 	static CommonTriggerSetRandom.TriggerSet Set(params MonoBehaviour[] scripts) {
 		CommonTriggerSetRandom.TriggerSet set = new CommonTriggerSetRandom.TriggerSet();
 		set.triggerScripts = scripts;

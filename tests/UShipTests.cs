@@ -65,9 +65,7 @@ public class UShipTests : GameTest {
 		halfHealth.triggerScripts = On(boss);
 		halfHealth.triggerScriptsMethod = "Hurt";
 		hull.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { halfHealth };
-		CommonTriggerTimed entrance = Add<CommonTriggerTimed>(ship);
-		entrance.triggerScripts = On(boss);
-		entrance.waitTime = 0.5f;
+		Timed(ship, 0.5f, boss);
 		Fly(level);
 
 		Watch(5f);
