@@ -22,8 +22,7 @@ public class TransformHelperTests : GameTest {
 		global.useGlobalSettings = true;
 		global.alwaysActive = false;
 		CommonLerpTo lerp = At<CommonLerpTo>(scene, 1f, 0f);
-		lerp.endPosition = Child(scene, "end").transform;
-		lerp.endPosition.position = new Vector3(0f, 0f, 50f);
+		lerp.endPosition = At(scene, 0f, 50f).transform;
 		lerp.transitionTime = 0.5f;
 		lerp.onStart = true;
 		CommonLerpScale grow = Child<CommonLerpScale>(scene, "grow");
@@ -121,8 +120,7 @@ public class TransformHelperTests : GameTest {
 		glide.transform.localPosition = Vector3.zero;
 		glide.transform.localRotation = Quaternion.identity;
 		Add<Camera>(glide);
-		GameObject enemy = Child(root, "glideEnemy");
-		enemy.transform.position = new Vector3(10f, 0f, 140f);
+		GameObject enemy = At(root, 10f, 140f);
 		ColliderFromGlideToWorld hitbox = Child<ColliderFromGlideToWorld>(enemy, "hitbox");
 		Add<SphereCollider>(hitbox.gameObject);
 		CommonLineRendererAttachToPlayer tether = At<CommonLineRendererAttachToPlayer>(root, 0f, 200f);
