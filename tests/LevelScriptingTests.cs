@@ -4,22 +4,21 @@ using static GameScenes;
 using static TestScenes;
 
 public class LevelScriptingTests : GameTest {
-	static T Add<T>(LevelController level) where T : Component { return level.gameObject.AddComponent<T>(); }
-
 	[Fact]
 	public void TriggersCountASpecialThatChangesTheMusicFliesTheCameraAndSwitchesTheWeapons() {
 		PlayerPrefs.SetInt("GAME_HAS_BEEN_LAUNCHED", 1);
 		PlayerPrefs.SetInt("SETTINGS_MUSIC_VOLUME", 50);
 		LevelController level = Level();
+		GameObject root = level.gameObject;
 		AudioController music = Global.currentMusic;
-		LevelChangeMusic change = Add<LevelChangeMusic>(level);
+		LevelChangeMusic change = Add<LevelChangeMusic>(root);
 		change.changeTo = Host.Sound("bossTheme", 0f);
-		LevelStopMusic stop = Add<LevelStopMusic>(level);
+		LevelStopMusic stop = Add<LevelStopMusic>(root);
 		stop.findMusicPlayer = true;
 		stop.fadeTime = 1f;
-		LevelSetWeaponsController weaponsOff = Add<LevelSetWeaponsController>(level);
+		LevelSetWeaponsController weaponsOff = Add<LevelSetWeaponsController>(root);
 		// the animated rig sits under a mount placed in the level, as an animated object does
-		LevelAnimatedCamera flyby = Child<LevelAnimatedCamera>(At(level.gameObject, 0f, 900f), "flyby");
+		LevelAnimatedCamera flyby = Child<LevelAnimatedCamera>(At(root, 0f, 900f), "flyby");
 		flyby.transform.localPosition = Vector3.zero;
 		flyby.animationComponent = Clip(flyby.gameObject, "flyby", 4f);
 		flyby.animationClip = "flyby";
@@ -27,14 +26,14 @@ public class LevelScriptingTests : GameTest {
 		flyby.revertOnEnd = true;
 		flyby.triggerOnEnd = On(stop);
 		level.levelSpecials = new LevelController.LevelSpecial[] { Special("gates", 1, change, flyby, weaponsOff) };
-		TriggerAt(level, 700f, Modify(level.gameObject, "gates", 1));
-		LevelSetWeaponsController weaponsOn = Add<LevelSetWeaponsController>(level);
+		TriggerAt(level, 700f, Modify(root, "gates", 1));
+		LevelSetWeaponsController weaponsOn = Add<LevelSetWeaponsController>(root);
 		weaponsOn.setActivated = true;
 		TriggerAt(level, 900f, weaponsOn);
-		LevelTileReveal tile = Add<LevelTileReveal>(level);
-		tile.reveal = Child(level.gameObject, "tile");
+		LevelTileReveal tile = Add<LevelTileReveal>(root);
+		tile.reveal = Child(root, "tile");
 		tile.revealZSize = new Vector2(100f, 300f);
-		Wake(level.gameObject);
+		Wake(root);
 
 		Host.Run(1f);
 		Assert.False(tile.reveal.activeSelf);

@@ -4,7 +4,7 @@ using static GameScenes;
 using static TestScenes;
 
 public class WeaponTests : GameTest {
-	static ProjectileController[] Pooled() {
+	static ProjectileController[] Projectiles() {
 		return PathologicalGames.PoolManager.Pools["Projectiles"].GetComponentsInChildren<ProjectileController>(true);
 	}
 
@@ -21,7 +21,7 @@ public class WeaponTests : GameTest {
 		Assert.Equal("Missile", weapons.secondaryWeapon.GetComponent<InventoryController>().itemName);
 		Assert.Same(Global.playerShip.transform, weapons.primaryWeapon.transform.parent);
 		Host.Run(3f);
-		ProjectileController projectile = Assert.Single(Pooled());
+		ProjectileController projectile = Assert.Single(Projectiles());
 		Assert.False(projectile.gameObject.activeSelf);
 
 		ArmWeapons();
@@ -29,7 +29,7 @@ public class WeaponTests : GameTest {
 		Assert.True(Global.playerZone.position.z < 370f, "shot down before the ship rammed it");
 		Assert.False(projectile.gameObject.activeSelf);
 		Assert.True(Host.RunUntil(() => projectile.gameObject.activeSelf, 1f));
-		Assert.Single(Pooled());
+		Assert.Single(Projectiles());
 		NoScriptErrors();
 	}
 
@@ -120,7 +120,7 @@ public class WeaponTests : GameTest {
 		});
 		ArmWeapons();
 		Host.Run(1f);
-		ProjectileController[] live = System.Array.FindAll(Pooled(), p => p.gameObject.activeSelf);
+		ProjectileController[] live = System.Array.FindAll(Projectiles(), p => p.gameObject.activeSelf);
 		Assert.Contains(live, p => p.damage == 4f && p.rigidbody.velocity.z < -100f);
 		Assert.DoesNotContain(live, p => p.transform.position.z > 352f);
 		NoScriptErrors();
