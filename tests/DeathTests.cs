@@ -114,7 +114,7 @@ public class DeathTests : GameTest {
 		AtRest(1, true);
 		Shoot(400f);
 		Assert.Equal("1 LIFE LEFT!", DeniedText());
-		ArmWeapons();
+		ArmWeapons(10f); // respawned
 		Shoot(400f);
 		Assert.Equal("BAD LUCK...", DeniedText());
 		Assert.Equal(0, PlayerPrefs.GetInt("GRAGE_USET_LivesLeft"));

@@ -42,8 +42,9 @@ public static class TestScenes {
 		return Global.levelController;
 	}
 
-	public static void ArmWeapons() {
-		Assert.True(Host.RunUntil(() => Global.currentWeaponsController && Global.currentWeaponsController.WeaponsControllerActive, 10f));
+	// runs until the ship is the player's to steer and its weapons are armed
+	public static void ArmWeapons(float seconds = 5f) {
+		Assert.True(Host.RunUntil(() => Global.playerActive && Global.allowMovement && Global.currentWeaponsController && Global.currentWeaponsController.WeaponsControllerActive, seconds));
 	}
 
 	// the ship armed in a level whose zone holds still
