@@ -76,10 +76,6 @@ namespace UnityEngine {
 
 		public GameObject(string name) : this(name, true) {}
 
-		public GameObject(string name, params System.Type[] components) : this(name, true) {
-			foreach (System.Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, bool register) {
 			objectName = name;
 			transformComponent = new Transform();
@@ -281,11 +277,9 @@ namespace UnityEngine {
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Transform root { get { return parentTransform != null ? parentTransform.root : this; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Transform parent {
@@ -325,7 +319,6 @@ namespace UnityEngine {
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 		public void Rotate(Vector3 eulerAngles) { localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles); }

@@ -17,7 +17,7 @@ namespace UnityEngine {
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, A, D, P, S, W, KeypadEnter }
+	public enum KeyCode { None, Space, KeypadEnter }
 
 	public struct Touch {
 		public Vector2 position { get; set; }
@@ -45,8 +45,6 @@ namespace UnityEngine {
 			foreach (Touch t in frameTouches)
 				if (t.phase == TouchPhase.Began) PhysicsWorld.MouseDown(t.position);
 		}
-
-		internal static void EndFrame() {}
 
 		internal static void Reset() {
 			nextTouches.Clear();
@@ -78,7 +76,6 @@ namespace UnityEngine {
 						if (parts.Length != 3) continue;
 						string key = Unescape(parts[1]);
 						if (parts[0] == "i") values[key] = int.Parse(parts[2], CultureInfo.InvariantCulture);
-						else if (parts[0] == "f") values[key] = float.Parse(parts[2], CultureInfo.InvariantCulture);
 						else values[key] = Unescape(parts[2]);
 					}
 				}
@@ -93,11 +90,8 @@ namespace UnityEngine {
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : 0f; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static string GetString(string key) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : ""; }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll() { Values.Clear(); }
@@ -106,7 +100,7 @@ namespace UnityEngine {
 			if (path == null) return;
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> pair in Values) {
-				string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
+				string kind = pair.Value is int ? "i" : "s";
 				string value = pair.Value is string ? Escape((string)pair.Value) : System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
 				lines.Add(kind + "\t" + Escape(pair.Key) + "\t" + value);
 			}
@@ -116,7 +110,6 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) { Host.log.WriteLine(message); }
-		public static void LogWarning(object message) { Host.log.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Host.log.WriteLine("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) {}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) {}

@@ -328,7 +328,6 @@ namespace UnityEngine {
 						if (!c.destroyed) c.EngineUpdate(Time.deltaTime);
 			CallAll("LateUpdate");
 			EndFrame();
-			Input.EndFrame();
 		}
 
 		static void EndFrame() {
