@@ -38,9 +38,12 @@ public static class GameScenes {
 		foreach (GameObject go in roots) go.SetActive(true);
 	}
 
-	public static Animation Animated(GameObject go, params string[] clips) {
+	public static Animation Animated(GameObject go, params string[] clips) { return Animated(go, 0.5f, clips); }
+
+	// the object's Animation, with clips of that length
+	public static Animation Animated(GameObject go, float length, params string[] clips) {
 		Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-		foreach (string clip in clips) animation.AddClip(Host.Clip(clip, 0.5f), clip);
+		foreach (string clip in clips) animation.AddClip(Host.Clip(clip, length), clip);
 		return animation;
 	}
 

@@ -20,7 +20,7 @@ public class LevelScriptingTests : GameTest {
 		// the animated rig sits under a mount placed in the level, as an animated object does
 		LevelAnimatedCamera flyby = Child<LevelAnimatedCamera>(At(root, 0f, 900f), "flyby");
 		flyby.transform.localPosition = Vector3.zero;
-		flyby.animationComponent = Clip(flyby.gameObject, "flyby", 4f);
+		flyby.animationComponent = Animated(flyby.gameObject, 4f, "flyby");
 		flyby.animationClip = "flyby";
 		flyby.offset = new Vector3(0f, 80f, -40f);
 		flyby.revertOnEnd = true;

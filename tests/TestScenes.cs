@@ -116,16 +116,9 @@ public static class TestScenes {
 		return timed;
 	}
 
-	// the object's Animation, with a clip of the given length
-	public static Animation Clip(GameObject go, string clip, float length) {
-		Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-		animation.AddClip(Host.Clip(clip, length), clip);
-		return animation;
-	}
-
 	// a CommonAnimate that plays one clip of the given length when triggered
 	public static CommonAnimate Animate(GameObject go, string clip, float length) {
-		Animation animation = Clip(go, clip, length);
+		Animation animation = Animated(go, length, clip);
 		CommonAnimate animate = go.AddComponent<CommonAnimate>();
 		animate.onStart = false;
 		animate.animationMeshes = new Animation[] { animation };
