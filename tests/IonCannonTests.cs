@@ -103,7 +103,7 @@ public class IonCannonTests : GameTest {
 		for (int k = 0; k < 2; k++) {
 			Assert.True(Host.RunUntil(() => System.Array.Exists(weapons, w => w != last && w.beamAnimator.gameObject.activeSelf && w.controller.enemyActive), 12f));
 			last = System.Array.Find(weapons, w => w.controller.enemyActive);
-			Assert.Equal(1, System.Array.FindAll(weapons, w => w.controller.enemyActive).Length);
+			Assert.Single(System.Array.FindAll(weapons, w => w.controller.enemyActive));
 			Assert.False(boss.firstCylinderFire.isPlaying);
 			last.controller.Damage(20f, Global.playerShip.gameObject);
 		}

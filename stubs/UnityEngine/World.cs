@@ -217,7 +217,7 @@ namespace UnityEngine {
 			for (System.Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType) {
 				bool engine = engineType || t.Assembly == typeof(World).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if (f.IsDefined(typeof(System.NonSerializedAttribute), false) || f.IsInitOnly) continue;
 					if (!engine && (!f.IsPublic || !Serializable(f.FieldType))) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
 				}
@@ -228,7 +228,7 @@ namespace UnityEngine {
 		internal static void InitSerialized(object target, int depth) {
 			for (System.Type t = target.GetType(); t != null && t.Assembly != typeof(World).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly || !Serializable(f.FieldType) || f.GetValue(target) != null) continue;
+					if (f.IsDefined(typeof(System.NonSerializedAttribute), false) || f.IsInitOnly || !Serializable(f.FieldType) || f.GetValue(target) != null) continue;
 					System.Type ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray) f.SetValue(target, System.Array.CreateInstance(ft.GetElementType(), 0));
