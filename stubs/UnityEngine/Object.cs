@@ -240,7 +240,7 @@ namespace UnityEngine {
 		[System.NonSerialized] internal bool awoken;
 		[System.NonSerialized] internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName) { return World.StartCoroutineByName(this, methodName, World.NoArg); }
 

@@ -112,7 +112,7 @@ namespace UnityEngine {
 
 		internal static void Send(MonoBehaviour mb, string name, object arg) {
 			object result;
-			if (Invoke(mb, name, arg, out result) && result is IEnumerator) StartCoroutine(mb, (IEnumerator)result, null);
+			if (Invoke(mb, name, arg, out result) && result is IEnumerator) StartCoroutine(mb, (IEnumerator)result);
 		}
 
 		internal static void SendToObject(GameObject go, string name, object arg) {
@@ -135,10 +135,10 @@ namespace UnityEngine {
 				return null;
 			}
 			IEnumerator routine = result as IEnumerator;
-			return routine != null ? StartCoroutine(mb, routine, methodName) : null;
+			return routine != null ? StartCoroutine(mb, routine) : null;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName) {
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine) {
 			if (!mb.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 				return null;
