@@ -192,7 +192,7 @@ public static class GameScenes {
 		return display;
 	}
 
-	// ---- the persistent _Global object: game state, HUD, blast doors, player zone, cameras, pools
+	// ---- the persistent _Global object: game state, HUD, blast doors, cameras, pools
 
 	public static GameObject Global(Transform[] primaryWeapons, Transform[] supportWeapons, Transform[] secondaryWeapons, Transform[] skins) {
 		GameObject root = Root("_Global");
@@ -269,11 +269,6 @@ public static class GameScenes {
 		Add<Camera>(top).orthographic = true;
 		Add<HudSetTopCamera>(top);
 
-		GameObject zone = Child(root, "playerZone");
-		Add<PlayerSetZone>(zone);
-		Add<PlayerZoneController>(zone).garage = Child(zone, "garage");
-		zone.GetComponent<PlayerZoneController>().garage.SetActive(false);
-
 		GameObject mainCamera = Child(root, "mainCamera");
 		mainCamera.tag = "MainCamera";
 		mainCamera.transform.position = new Vector3(0f, 150f, 7.33f);
@@ -297,10 +292,14 @@ public static class GameScenes {
 		return info;
 	}
 
-	// ---- a level: its controller and start, the level's pools, spawn points and end
+	// ---- a level: its player zone, controller and start, the level's pools, spawn points and end
 
 	public static LevelController Level(string name, string unlockLevel, Transform ship) {
 		GameObject level = Root("level");
+		GameObject zone = Child(level, "playerZone"); // the level's own: the ship it holds goes with the level
+		Add<PlayerSetZone>(zone);
+		Add<PlayerZoneController>(zone).garage = Child(zone, "garage");
+		zone.GetComponent<PlayerZoneController>().garage.SetActive(false);
 		LevelController controller = Add<LevelController>(level);
 		controller.LevelName = name;
 		controller.UnlockLevel = unlockLevel;

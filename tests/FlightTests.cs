@@ -35,6 +35,20 @@ public class FlightTests : GameTest {
 	}
 
 	[Fact]
+	public void ALevelPlayedAfterAnotherHasOneShipAndAZoneOfItsOwn() {
+		Play();
+		Assert.True(Host.RunUntil(() => Zone > 100f, 10f));
+		Play(level => level.GetComponent<LevelStart>().setVelocity = 40f, SecondLevel);
+		Assert.Single(Object.FindObjectsOfType(typeof(VehicleShipController)));
+		Assert.Equal(0f, Zone, 0);
+		Host.Run(3f);
+		float z = Zone;
+		Host.Run(1f);
+		Assert.Equal(40f, Zone - z, 0);
+		NoScriptErrors();
+	}
+
+	[Fact]
 	public void AnInstantSpeedMarkerActsOnceAndLaterMarkersStillCount() {
 		Play(level => {
 			LevelSetPlayerSpeed instant = At<LevelSetPlayerSpeed>(level, 0f, 350f);
