@@ -35,6 +35,22 @@ public class EnemyFireTests : GameTest {
 	}
 
 	[Fact]
+	public void GunnersWithARandomStartDelayFireOutOfStep() {
+		Transform gunner = Foe(100000f, typeof(EnemyFire));
+		EnemyFire fire = gunner.GetComponent<EnemyFire>();
+		fire.startDelay = 0.1f;
+		fire.randomStartDelay = 1f;
+		fire.spawnSpots = new EnemyFire.ProjectileSpawn[] { new EnemyFire.ProjectileSpawn { projectile = Bullet(0f) } };
+		Play(l => {
+			SpawnPoint(l, gunner, new Vector3(-30f, 0f, 400f));
+			SpawnPoint(l, gunner, new Vector3(30f, 0f, 400f));
+		});
+		Assert.True(Host.RunUntil(() => Spawned("ProjectilesEnemy").Length > 0, 5f));
+		Assert.Single(Spawned("ProjectilesEnemy"));
+		NoScriptErrors();
+	}
+
+	[Fact]
 	public void SimpleAndInterpolatedFirersSpawnTheirBulletsAtTheirAngles() {
 		Transform turret = Foe(100000f, typeof(CommonSimpleFireProjectile)), still = Bullet(0f);
 		CommonSimpleFireProjectile simple = turret.GetComponent<CommonSimpleFireProjectile>();

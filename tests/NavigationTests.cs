@@ -43,4 +43,45 @@ public class NavigationTests : GameTest {
 		Assert.Equal(stopped, flying.position);
 		NoScriptErrors();
 	}
+
+	[Fact]
+	public void AnAgentGoesBackToItsOriginThenRushesItsTargetFiringItsWeapon() {
+		Transform shot = Projectile(1f);
+		shot.name = "agentShot";
+		NavigationAgentController rusher = null;
+		GameObject target = null;
+		Play(l => {
+			target = Off(l.gameObject, "target");
+			target.transform.position = new Vector3(0f, 0f, 300f);
+			target.tag = "NavAgent";
+			Add<SphereCollider>(target).radius = 5f;
+			NavigationAgentController foe = Add<NavigationAgentController>(target);
+			foe.startActivated = false; // it stands and waits
+			foe.team = NavigationAgentController.Team.Kareenok;
+			NavMeshAgent walker = At<NavMeshAgent>(l, 60f, 150f, "rusher");
+			walker.speed = 40f;
+			walker.tag = "NavAgent";
+			StateAdditiveFiringBasic firing = Add<StateAdditiveFiringBasic>(walker.gameObject);
+			Transform gun = (Transform)Object.Instantiate(Weapon("Gun", shot, 0.2f));
+			gun.parent = walker.transform;
+			firing.attachedShooter = gun.GetComponent<WeaponController>();
+			StateIdleFindOrigin home = Add<StateIdleFindOrigin>(walker.gameObject);
+			StateTargetRush rush = Add<StateTargetRush>(walker.gameObject);
+			rusher = Add<NavigationAgentController>(walker.gameObject);
+			rusher.stateNoTarget = On(home);
+			rusher.stateApproachTarget = On(rush);
+			rusher.stateAdditiveFiring = On(firing);
+			rusher.animator = Add<Animation>(walker.gameObject);
+		});
+		// no target yet: shoved away, it walks back to where it started
+		rusher.transform.position = new Vector3(60f, 0f, 220f);
+		Host.Run(2f);
+		Assert.Equal(new Vector3(60f, 0f, 150f), rusher.transform.position);
+		target.SetActive(true);
+		Host.Run(1f);
+		Assert.Contains("agentShot(Clone)", Names(Spawned("Projectiles")));
+		Host.Run(4f);
+		Assert.Equal(target.transform.position, rusher.transform.position);
+		NoScriptErrors();
+	}
 }

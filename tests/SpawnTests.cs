@@ -9,9 +9,15 @@ public class SpawnTests : GameTest {
 		Transform fighter = Foe(1000f), ace = Enemy(1000f, 500, 50);
 		LevelSpawn behind = null;
 		LevelController level = Play(l => {
-			SpawnPoint(l, fighter, new Vector3(10f, 0f, 400f)).spawnObjectIfIntelCollected = ace;
-			SpawnPoint(l, fighter, new Vector3(-10f, 0f, 700f)).spawnObjectIfIntelCollected = ace;
+			foreach (LevelSpawn point in new LevelSpawn[] { SpawnPoint(l, fighter, new Vector3(10f, 0f, 400f)), SpawnPoint(l, fighter, new Vector3(-10f, 0f, 700f)) }) {
+				point.spawnObjectIfIntelCollected = ace;
+				point.enemyComboId = 2;
+			}
 			behind = SpawnPoint(l, fighter, new Vector3(0f, 0f, -50f));
+			LevelComboController combo = l.GetComponent<LevelComboController>();
+			combo.enemiesRemaining = new int[] { 0, 3, 2 };
+			combo.comboFx = new Transform[] { null, null, combo.comboFx[1] };
+			combo.pools = new string[] { "Effects", "Effects", "Effects" };
 		});
 		Host.Run(0.5f);
 		Assert.True(behind == null);
@@ -28,6 +34,11 @@ public class SpawnTests : GameTest {
 		Assert.Equal(new Vector3(-10f, 0f, 700f), second.transform.position);
 		Assert.Same(first, second.chainChild);
 		Assert.Same(second, first.chainParent);
+		// both enemies of the spawn points' combo 2 die: its effect
+		first.InstantKill();
+		second.InstantKill();
+		Host.Run(0.1f);
+		Assert.Equal(new string[] { "comboFx(Clone)" }, Names(Spawned("Effects")));
 		NoScriptErrors();
 	}
 
@@ -38,6 +49,8 @@ public class SpawnTests : GameTest {
 			LevelSpawnMulti multi = At<LevelSpawnMulti>(l, 0f, 400f);
 			multi.spawnObject = fighter;
 			multi.spawnCount = 3;
+			multi.delayEntrance = 0.2f;
+			multi.enemyComboId = 2;
 			LevelSpawnDetail detail = At<LevelSpawnDetail>(l, 30f, 700f);
 			detail.spawnObjects = new Transform[] { drone };
 			detail.waitForTrigger = true;
@@ -52,6 +65,7 @@ public class SpawnTests : GameTest {
 		// each spawned within 64 to the side, triggerOffset ahead of the zone as it moves on
 		Transform[] wave = Spawned("Enemies");
 		Assert.InRange(wave[1].position.x, -64f, 64f);
+		Assert.Equal(2, wave[0].GetComponent<EnemyController>().comboId);
 		Assert.Equal(Global.playerZone.position.z + 300f, wave[2].position.z, 2);
 		Host.Run(1f);
 		Assert.Equal(3, Spawned("Enemies").Length);

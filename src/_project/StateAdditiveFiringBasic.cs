@@ -24,7 +24,7 @@ public class StateAdditiveFiringBasic : MonoBehaviour {
 			attachedShooter.StartCoroutine("Fire");
 		}
 		else if (attachedShooter.GetType() == typeof(WeaponController)) {
-			attachedShooter.GetComponent<WeaponController>().weaponActive = true;	
+			attachedShooter.GetComponent<WeaponController>().SetWeaponActivated(true);	
 		}
 
 		while (waitTime > 0.0f && controller.targetAgent.gameObject.activeSelf) {
@@ -33,7 +33,7 @@ public class StateAdditiveFiringBasic : MonoBehaviour {
 		}
 			
 		if (attachedShooter.GetType() == typeof(WeaponController)) {
-			attachedShooter.GetComponent<WeaponController>().weaponActive = false;	
+			attachedShooter.GetComponent<WeaponController>().SetWeaponActivated(false);	
 		}
 		foreach (AudioController source in controller.audioFire) {
 			source.Stop();

@@ -219,7 +219,7 @@ public class EnemyFire : MonoBehaviour {
 		}
 		
 		if(startDelay != 0)
-			yield return new WaitForSeconds(startDelay + randomStartDelay);
+			yield return new WaitForSeconds(startDelay + setRandomDelay);
 		
 		while(true) {
 			if(fired < fireLimit)

@@ -166,6 +166,7 @@ public class LevelSpawn : MonoBehaviour
 		if (sEnemy != null)
 		{
 			EnemyController tController = sEnemy.GetComponentInChildren<EnemyController>();
+			if (enemyComboId != 0 && tController) tController.comboId = enemyComboId;
 			Global.levelController.totalEnemies++;
 			tController.AddToTotalKills = true;
 			

@@ -58,10 +58,6 @@ public class LevelSpawnMulti : MonoBehaviour {
 					float distance = cachedTransform.position.z  - (Global.playerZone.position.z + triggerOffset);
 
 					if(distance < 0) {
-						if(delayEntrance != 0) {
-							yield return new WaitForSeconds(delayEntrance);
-						}
-
 						StartCoroutine(Trigger());
 
 					} else if(distance > 100f && distance < 500f) {
@@ -80,6 +76,8 @@ public class LevelSpawnMulti : MonoBehaviour {
 	}
 
 	public IEnumerator Trigger() {
+		triggered = true;
+
 		if(activateOnSpawn.Length > 0) {
 			foreach(GameObject go in activateOnSpawn) {
 				go.SetActive(true);
@@ -90,8 +88,6 @@ public class LevelSpawnMulti : MonoBehaviour {
 			yield return new WaitForSeconds(delayEntrance);
 		}
 
-		triggered = true;
-
 		for(int i = 0; i < spawnCount; i++){
 
 			Vector3 newPos = new Vector3(transform.position.x + Random.Range(-spawnXRandOffset, spawnXRandOffset), transform.position.y, Global.playerZone.position.z + triggerOffset);
@@ -100,6 +96,7 @@ public class LevelSpawnMulti : MonoBehaviour {
 
 			if(newSpawn != null) {
 				EnemyController controller = newSpawn.GetComponentInChildren<EnemyController>();
+				if(enemyComboId != 0 && controller) controller.comboId = enemyComboId;
 
 				if(controller && !controller.excludeFromEnemyTally) {
 					Global.levelController.totalEnemies++;
