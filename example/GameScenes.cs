@@ -146,8 +146,8 @@ public static class GameScenes {
 		hud.loadedAudio = Sound(go, "loadedAudio");
 		hud.secondaryWeaponsLoadCounter = Child<TextMesh>(go, "loadCounter");
 		hud.secondaryWeaponIcon = Child<MeshRenderer>(go, "secondaryIcon");
-		hud.tutorialSecondaryFire = Child(go, "tutorialSecondaryFire");
-		hud.tutorialShields = Child(go, "tutorialShields");
+		(hud.tutorialSecondaryFire = Child(go, "tutorialSecondaryFire")).SetActive(false); // shown only while they play
+		(hud.tutorialShields = Child(go, "tutorialShields")).SetActive(false);
 		hud.loadedEmitter = Child<ParticleSystem>(go, "loadedEmitter");
 		hud.renderers = new Renderer[] { Child<MeshRenderer>(go, "panel") };
 		return go.transform;
@@ -234,7 +234,9 @@ public static class GameScenes {
 		pause.pauseCogButton = Child(pause.gameObject, "pauseCog");
 		CreditsDisplay(hud, "creditsGarage", false);
 		CreditsDisplay(hud, "creditsIngame", true);
-		Add<TextMesh>(Child(hud, "deniedText")).gameObject.AddComponent<HudSetDeniedMessage>();
+		TextMesh denied = Add<TextMesh>(Child(hud, "deniedText"));
+		denied.text = "GAME OVER";
+		Add<HudSetDeniedMessage>(denied.gameObject);
 
 		GameObject doors = Child(hud, "blastDoors");
 		HudBlastDoors blastDoors = Add<HudBlastDoors>(doors);

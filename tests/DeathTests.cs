@@ -104,6 +104,14 @@ public class DeathTests : GameTest {
 		Assert.Equal(4, PlayerPrefs.GetInt("GRAGE_USET_LivesLeft"));
 		Assert.True(Host.RunUntil(() => Global.playerIsAlive, 5f));
 		Assert.Equal(100, Global.levelController.levelCredits);
+		Host.Step();
+		Assert.False(Global.hudDeniedText.activeSelf);
+		// a later death where the level has no lives shows the text the HUD started with
+		Global.levelController.levelUsesLives = false;
+		Host.Run(2.5f);
+		Shoot(400f);
+		Assert.True(Global.hudDeniedText.activeSelf);
+		Assert.Equal("GAME OVER", DeniedText());
 		NoScriptErrors();
 	}
 

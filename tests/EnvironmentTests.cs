@@ -68,7 +68,8 @@ public class EnvironmentTests : GameTest {
 		RendererAnimateMaterial dissolve = Drawn<RendererAnimateMaterial>(level, 0f);
 		dissolve.startEnabled = false;
 		dissolve.valueName = "_Dissolve";
-		dissolve.valueEnd = 2f;
+		dissolve.valueStart = 1f;
+		dissolve.valueEnd = 3f;
 		dissolve.transitionTime = 2f;
 		RendererAnimateMaterialCurve flash = Drawn<RendererAnimateMaterialCurve>(level, 0f);
 		flash.valueName = "_Flash";
@@ -92,7 +93,7 @@ public class EnvironmentTests : GameTest {
 		Assert.Same(paint.setTo, paint.renderer.sharedMaterials[1].GetTexture("_MainTex"));
 		Assert.True(show.renderer.enabled);
 		Assert.InRange(glow.renderer.material.GetFloat("_Glow"), 0.3f, 0.6f);
-		Assert.InRange(dissolve.renderer.material.GetFloat("_Dissolve"), 0.3f, 0.6f);
+		Assert.InRange(dissolve.renderer.material.GetFloat("_Dissolve"), 1.3f, 1.6f);
 		Assert.InRange(flash.renderer.material.GetFloat("_Flash"), 1.2f, 2.4f);
 		Assert.InRange(water.renderer.material.GetFloat("_InputTime"), 0.2f, 0.26f);
 		tether.target.position = new Vector3(30f, 0f, 90f);

@@ -30,12 +30,15 @@ public class LevelSelectTests : GameTest {
 		state.SetLevelUnlocked(SecondLevel);
 		state.SetLevelScore(1800, SecondLevel);
 		state.SetLevelUnlocked("total");
+		state.SetNextLevel(SecondLevel);
 		OpenLevelSelect();
 		Assert.True(select.levelSlider.gameObject.activeSelf && MenuIntermissionController.Instance().cameraLevelSelect.enabled);
+		Assert.Equal("CITY BATTLE", Row(select.rowTitle)); // the next level
+		foreach (Transform level in select.levelButtons) Assert.False(level.GetComponent<MenuLevelSelectLock>().padlockObject.activeSelf);
+		ChangeLevel(1);
 		Assert.Equal("EARTH SKY BATTLE", Row(select.rowTitle));
 		Assert.Equal("2500", Row(select.rowScore));
 		Assert.Equal("TOP SCORE", select.topScoreMesh.text);
-		foreach (Transform level in select.levelButtons) Assert.False(level.GetComponent<MenuLevelSelectLock>().padlockObject.activeSelf);
 
 		ChangeLevel(3);
 		Assert.Equal("TOTAL", Row(select.rowTitle));
@@ -47,6 +50,14 @@ public class LevelSelectTests : GameTest {
 		Assert.Equal("TOP SCORE", select.topScoreMesh.text);
 		Assert.True(select.levelButtons[1].localScale.x > 1.2f);
 		Assert.Equal(-50f, select.levelSlider.localPosition.x, 0);
+		// the selected level tapped again, and level select left and opened again: it stays selected
+		ChangeLevel(2);
+		Assert.Equal("CITY BATTLE", Row(select.rowTitle));
+		select.StartCoroutine("ReturnToIntermission");
+		Host.Run(2f);
+		Press(0.3f, 0.05f);
+		Host.Run(1.5f);
+		Assert.Equal("CITY BATTLE", Row(select.rowTitle));
 
 		Press(0.5f, 0.35f);
 		Host.Run(1.5f);

@@ -82,12 +82,21 @@ public class PauseMenuTests : GameTest {
 			Assert.Equal("Difficulty: " + skills[i], menu.skillDisplay.text);
 		}
 
+		// the game boots afresh from the erased save: no credits in the hub, none written back
+		Host.Scene("reload", () => Wake(Add<GlobalReturnToInit>(Root("reload")).gameObject));
+		Host.Scene("init", () => IntermissionScenes.Global());
 		menu.StartCoroutine("EraseSavesPrompt");
 		Find<GameKill>().Trigger();
 		Host.Step();
 		Assert.Equal("reload", Application.loadedLevelName);
 		Assert.False(PlayerPrefs.HasKey("GRAGE_USET_SavedCredits"));
 		Assert.False(GameAdController.Instance().bannerExists);
+		Assert.True(Loads("init", 0.5f));
+		EnterHub();
+		Assert.Equal(0, Global.hudCreditsDisplay.targetCredits);
+		GameUserState.Instance().AddCredits(5);
+		Assert.Equal(5, PlayerPrefs.GetInt("GRAGE_USET_SavedCredits"));
+		Assert.Single(Object.FindObjectsOfType(typeof(GameUserState)));
 		NoScriptErrors();
 	}
 }

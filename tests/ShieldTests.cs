@@ -18,6 +18,8 @@ public class ShieldTests : GameTest {
 		Host.Step();
 		Assert.True(alarm.isPlaying);
 		Assert.Equal(1f, panel.GetFloat("_Active"));
+		GameObject tutorial = Global.currentWeaponsController.tutorialShields; // a new save's first warning
+		Assert.True(tutorial.activeSelf);
 
 		ship.RequestFiringLoopToggle();
 		Assert.Equal(shieldMode, StatusIcon());
@@ -36,6 +38,7 @@ public class ShieldTests : GameTest {
 		Assert.True(shockwave.localScale.x > 100f);
 		Assert.True(Host.RunUntil(() => !shockwave.gameObject.activeSelf, 0.3f));
 		Assert.Equal(100, Global.levelController.levelScore);
+		Assert.True(Host.RunUntil(() => !tutorial.activeSelf, 5f));
 		NoScriptErrors();
 	}
 

@@ -14,13 +14,13 @@ public class RendererAnimateMaterial : MonoBehaviour {
 	
 	private void OnEnable() {
 		if(startEnabled == true) {
-			currentPhase = valueStart;
+			currentPhase = 0;
 			activated = true;
 		}
 	}
 	
 	private void Trigger() {
-		currentPhase = valueStart;
+		currentPhase = 0;
 		activated = true;
 	}
 	
@@ -28,12 +28,12 @@ public class RendererAnimateMaterial : MonoBehaviour {
 		float tmp = valueStart;
 		valueStart = valueEnd; 
 		valueEnd = tmp;
-		currentPhase = valueStart;
+		currentPhase = 0;
 		activated = true;
 	}
 	
 	private void FixedUpdate() {
-		if(activated && currentPhase != valueEnd) {
+		if(activated && currentPhase <= transitionTime) {
 			currentPhase += Time.deltaTime;
 			if(selectiveMaterial == null) {
 				renderer.material.SetFloat(valueName, Mathf.Lerp(valueStart,valueEnd,currentPhase/transitionTime));

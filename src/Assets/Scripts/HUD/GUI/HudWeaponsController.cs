@@ -65,7 +65,10 @@ public class HudWeaponsController : MonoBehaviour {
 		if(PlayerPrefs.GetInt("PLAYER_TUTORIAL_SHIELDS")==0) {
 			PlayerPrefs.SetInt("PLAYER_TUTORIAL_SHIELDS",1);
 			PlayerPrefs.Save();
+			tutorialAudio.Play();
+			tutorialShields.SetActive(true);
 			yield return new WaitForSeconds(5f);
+			tutorialShields.SetActive(false);
 		}
 	}
 	

@@ -147,7 +147,7 @@ public class MenuLevelSelectController : MonoBehaviour
         {
             GameMasterObjectLookup.LevelInfo l = GameMasterObjectLookup.Instance().LevelInformation[i];
 
-            if ((l.levelDataName == name) && (l != GameMasterObjectLookup.Instance().LevelInformation[currentLevel]))
+            if (l.levelDataName == name)
             {
                 enable = true;
                 levelTarget = levelButtons[i];
