@@ -80,6 +80,15 @@ public class NavigationTests : GameTest {
 		target.SetActive(true);
 		Host.Run(1f);
 		Assert.Contains("agentShot(Clone)", Names(Spawned("Projectiles")));
+		// its target lost mid-burst, the burst ends; a later one starts once the target is back
+		WeaponController weapon = (WeaponController)rusher.GetComponent<StateAdditiveFiringBasic>().attachedShooter;
+		Assert.True(Host.RunUntil(() => rusher.firingActive && weapon.weaponActive, 5f));
+		rusher.TargetLost();
+		Host.Step();
+		NoScriptErrors();
+		Assert.False(weapon.weaponActive);
+		Assert.False(rusher.firingActive);
+		Assert.True(Host.RunUntil(() => rusher.firingActive && weapon.weaponActive, 3f));
 		Host.Run(4f);
 		Assert.Equal(target.transform.position, rusher.transform.position);
 		NoScriptErrors();

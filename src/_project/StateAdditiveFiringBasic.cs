@@ -27,7 +27,7 @@ public class StateAdditiveFiringBasic : MonoBehaviour {
 			attachedShooter.GetComponent<WeaponController>().SetWeaponActivated(true);	
 		}
 
-		while (waitTime > 0.0f && controller.targetAgent.gameObject.activeSelf) {
+		while (waitTime > 0.0f && controller.targetAgent && controller.targetAgent.gameObject.activeSelf) {
 			waitTime -= Time.deltaTime;
 			yield return null;
 		}
@@ -39,7 +39,7 @@ public class StateAdditiveFiringBasic : MonoBehaviour {
 			source.Stop();
 		}	
 
-		if (!controller.targetAgent.gameObject.activeSelf) {
+		if (!controller.targetAgent || !controller.targetAgent.gameObject.activeSelf) {
 			controller.TargetLost();
 		}
 		else yield return new WaitForSeconds(Random.Range(0.25f, 1.0f));
