@@ -153,6 +153,7 @@ public class MenuFirepowerController : MonoBehaviour
         switch (prefToSaveAs)
         {
             case "WEAPON_PRIMARY_LEFT":
+            case "WEAPON_PRIMARY_RIGHT":
                 GameUserState.Instance().SetPrimaryWeapon(controller.transform);
                 break;
             case "WEAPON_SUPPORT":

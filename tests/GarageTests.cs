@@ -78,6 +78,21 @@ public class GarageTests : GameTest {
 	}
 
 	[Fact]
+	public void AWeaponBoughtInTheRightPrimaryWindowIsSaved() {
+		OpenHub();
+		Press(0.1f, 0.05f);
+		Host.Run(2f);
+		MenuFirepowerController.Instance().LoadPrimaryRight();
+		Host.Run(1.5f);
+		Assert.Same(Primary(0), Global.inventoryIndex.currentInventorySelected);
+		PressItem("Laser");
+		Press(0.5f, 0.15f);
+		Host.Run(0.5f);
+		Assert.Equal("Laser", PlayerPrefs.GetString("GRAGE_USET_PrimaryWeapon"));
+		NoScriptErrors();
+	}
+
+	[Fact]
 	public void BuyingASkinPaintsTheShip() {
 		OpenHub();
 		Texture chrome = GameMasterObjectLookup.Instance().ShipSkins[1].GetComponent<SkinSet>().skinTexture;

@@ -84,4 +84,19 @@ public class PoolTests : GameTest {
 		Assert.InRange(Global.playerZone.position.z, 450f, 452f);
 		NoScriptErrors();
 	}
+
+	[Fact]
+	public void StartTriggeredSpawnersSpawnOnceWhenFirstActive() {
+		Transform spark = Host.Prefab("spark").transform;
+		GameObject host = Off(Play().gameObject, "spawners");
+		PoolSpawn spawn = Add<PoolSpawn>(host);
+		PoolSpawnMatch match = Add<PoolSpawnMatch>(host);
+		spawn.spawnObjects = match.spawnObjects = new Transform[] { spark };
+		match.matchPoint = new Transform[0];
+		spawn.startTriggered = match.startTriggered = true;
+		Wake(host);
+		Host.Step();
+		Assert.Equal(2, Spawned("Effects").Length);
+		NoScriptErrors();
+	}
 }

@@ -84,6 +84,8 @@ public class TouchTests : GameTest {
 	[Fact]
 	public void WithTheHudCameraOffOrTheButlerUpTouchesGoThroughTheTopCamera() {
 		StandardGlobal();
+		// an item window opening: it checks window rays before its camera exists
+		new GameObject("window").AddComponent<HudWindowMenuGenerate>();
 		GameObject hud = Global.hudCamera.gameObject;
 		Button("hudButton", left, Spawner(hud, "Hud"));
 		Button("topButton", left, Spawner(hud, "Top"), Global.topCamera);

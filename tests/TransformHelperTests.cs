@@ -111,6 +111,7 @@ public class TransformHelperTests : GameTest {
 		shadow.copyByName = "playerZone";
 		shadow.copyPosition = shadow.copyX = shadow.copyZ = true;
 		shadow.offsetPosition = new Vector3(0f, 0f, 50f);
+		shadow.offsetPositionByDifference = true;
 		CommonLerpFollowPlayerZone escort = Child<CommonLerpFollowPlayerZone>(root, "escort");
 		escort.offset = new Vector3(30f, 0f, 80f);
 		escort.startAtTarget = true;

@@ -19,6 +19,7 @@ public class PoolSpawn : MonoBehaviour
 	public float		repeatSpawnDelay = 1f;
 	public Vector3		rotationOffset;
 	public bool			randomizeRotation;
+	bool				started;
 
     void Awake()
     {	
@@ -89,13 +90,14 @@ public class PoolSpawn : MonoBehaviour
 	
 	void Start()
 	{
+		started = true;
 		if(startTriggered)
 			Trigger();
 	}
 	
 	void OnEnable()
 	{
-		if(startTriggered)
+		if(startTriggered && started)
 			Trigger();
 	}
 }

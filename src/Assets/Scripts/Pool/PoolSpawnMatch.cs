@@ -14,6 +14,7 @@ public class PoolSpawnMatch : MonoBehaviour
 	public int repeatSpawn = 1;
 	public float repeatSpawnDelay = 1.0f;
 	public Transform[] matchPoint;
+	bool started;
 
 	void Trigger()
 	{
@@ -50,13 +51,14 @@ public class PoolSpawnMatch : MonoBehaviour
 	
 	void Start()
 	{
+		started = true;
 		if(startTriggered)
 			Trigger();
 	}
 	
 	void OnEnable()
 	{
-		if(startTriggered)
+		if(startTriggered && started)
 			Trigger();
 	}
 }

@@ -197,7 +197,7 @@ public class HudWindowMenuGenerate : MonoBehaviour {
                 Transform newButton = AddButton(items[i]);
                 //remember
                 noneItemIndex = i;
-                if((prefTag == "WEAPON_PRIMARY_LEFT" && items[i].transform.name == GameUserState.Instance().WeaponPrimary.name) 
+                if(((prefTag == "WEAPON_PRIMARY_LEFT" || prefTag == "WEAPON_PRIMARY_RIGHT") && items[i].transform.name == GameUserState.Instance().WeaponPrimary.name) 
                     || (prefTag == "WEAPON_SUPPORT" && items[i].transform.name == GameUserState.Instance().WeaponSupport.name)
                     || (prefTag == "WEAPON_SECONDARY" && items[i].transform.name == GameUserState.Instance().WeaponSecondary.name)
                     || (prefTag == "SKIN_MAIN" && items[i].transform.name == GameUserState.Instance().ShipSkin.name)) {
@@ -213,7 +213,7 @@ public class HudWindowMenuGenerate : MonoBehaviour {
             if(noneItemIndex == i) continue;
             if(GameUserState.Instance().ItemIsUnlocked(items[i].transform)) {
                 Transform newButton = AddButton(items[i]);
-                if((prefTag == "WEAPON_PRIMARY_LEFT" && items[i].transform.name == GameUserState.Instance().WeaponPrimary.name) 
+                if(((prefTag == "WEAPON_PRIMARY_LEFT" || prefTag == "WEAPON_PRIMARY_RIGHT") && items[i].transform.name == GameUserState.Instance().WeaponPrimary.name) 
                     || (prefTag == "WEAPON_SUPPORT" && items[i].transform.name == GameUserState.Instance().WeaponSupport.name)
                     || (prefTag == "WEAPON_SECONDARY" && items[i].transform.name == GameUserState.Instance().WeaponSecondary.name)
                     || (prefTag == "SKIN_MAIN" && items[i].transform.name == GameUserState.Instance().ShipSkin.name)) {

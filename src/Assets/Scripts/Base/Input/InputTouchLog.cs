@@ -49,7 +49,7 @@ public class InputTouchLog : MonoBehaviour {
 					ray = Camera.main.ScreenPointToRay(t.position);
 				}
 				//check for window raay
-				if(checkWindowRays) {
+				if(checkWindowRays && HudWindowMenuGenerate.Instance().newCamera) {
 					windowRay = HudWindowMenuGenerate.Instance().newCamera.camera.ScreenPointToRay(t.position);
 				}
                 //use hud camera, otherwise regular camera

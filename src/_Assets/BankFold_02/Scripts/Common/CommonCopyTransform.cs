@@ -45,7 +45,7 @@ public class CommonCopyTransform : MonoBehaviour {
 			cachedTrans = copy;
 			
 		if (offsetPositionByDifference)
-			offsetPos = cachedTransform.position - copy.position;
+			offsetPos = cachedTransform.position - cachedTrans.position;
 		
 		if (offsetPosition != Vector3.zero)
 			offsetPos += offsetPosition;
