@@ -35,8 +35,8 @@ public class HudBlastDoors : MonoBehaviour {
 	
 	public void Transition(int texId) {
 		if (texId != currentTexId) {
-			doorRenderer.materials[0].SetTexture("_MainTex", texturesLower[texId]);
-			doorRenderer.materials[1].SetTexture("_MainTex", texturesUpper[texId]);
+			doorRenderer.materials[0].SetTexture("_MainTex", texturesUpper[texId]);
+			doorRenderer.materials[1].SetTexture("_MainTex", texturesLower[texId]);
 			currentTexId = texId;
 		}
 		transitionSound.Play();

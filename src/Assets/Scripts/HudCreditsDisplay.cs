@@ -17,6 +17,7 @@ public class HudCreditsDisplay : MonoBehaviour {
 	public GameObject[] visibleTransforms;
 	
 	private int popId;
+	private int negId;
 	private int preAvailableCredits;
 	
 	public TextMesh negDisplay;
@@ -117,7 +118,10 @@ public class HudCreditsDisplay : MonoBehaviour {
 	}
 	
 	private IEnumerator DelayHideNegDisplay() {
+		negId++;
+		int myId = negId;
 		yield return new WaitForSeconds(2f);
-		negDisplay.text = string.Empty;
+		if (negId == myId)
+			negDisplay.text = string.Empty;
 	}
 }

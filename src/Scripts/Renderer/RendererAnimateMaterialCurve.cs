@@ -35,6 +35,10 @@ public class RendererAnimateMaterialCurve : MonoBehaviour {
 	}
 	
 	public void Trigger() {
+		active = true;
+		if(disableRendererOnEnd) {
+			renderer.enabled = true;
+		}
 		currentPhase = 0;
 	}
 	

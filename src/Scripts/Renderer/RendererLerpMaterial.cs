@@ -17,6 +17,7 @@ public class RendererLerpMaterial : MonoBehaviour {
 	public IEnumerator Trigger() {
 		currentId++;
 		int myId = currentId;
+		stopCalled = false;
 
 		float t = 0.0f;
 		yield return null;

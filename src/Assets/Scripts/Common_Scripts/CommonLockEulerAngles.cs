@@ -18,7 +18,7 @@ public class CommonLockEulerAngles : MonoBehaviour
 	{
 		if(x&&y&&z)
 		{
-			cachedTransform.eulerAngles = Vector3.zero;
+			cachedTransform.eulerAngles = offset;
 		}
 		else
 		{

@@ -102,14 +102,12 @@ public class CommonTrailManage : MonoBehaviour
 	
 	private IEnumerator FadeOutTrail()
 	{
-		TrailRenderer trail  = transform.GetComponent<TrailRenderer>();
-		
-		float startValue = trail.time;
 		float t = 0;
 		
 		while(t < 1)
 		{
-			trail.time = Mathf.Lerp(startValue,0,t);
+			for(int i=0;i<inUseTrails.Length;i++)
+				inUseTrails[i].time = Mathf.Lerp(trailTimes[i],0,t);
 			
 			t += Time.deltaTime/fadeOutTime;
 			yield return null;

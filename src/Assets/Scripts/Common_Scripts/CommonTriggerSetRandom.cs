@@ -57,7 +57,7 @@ public class CommonTriggerSetRandom : MonoBehaviour
 				{
 					randomSet = Random.Range(0,triggerSets.Length);
 					
-					if(!noRepeatedSet || randomSet != previousSet)
+					if(!noRepeatedSet || randomSet != previousSet || triggerSets.Length == 1)
 					{
 						break;
 					}

@@ -54,7 +54,8 @@ public class CommonActivate : MonoBehaviour {
 	
 	IEnumerator StaggerActivation() {
 		foreach (GameObject activateObject in activate) {
-			activateObject.SetActive(true);
+			if (activateObject != null)
+				activateObject.SetActive(true);
 			yield return new WaitForSeconds(staggerActivateTime);
 		}
 		yield return null;

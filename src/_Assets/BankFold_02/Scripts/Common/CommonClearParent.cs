@@ -15,7 +15,7 @@ public class CommonClearParent : MonoBehaviour {
 	public bool trackParentPosition = false;
 	
 	private void Deparent() {
-		if (setParentorToParent) {
+		if (setParentorToParent && objectToClear.parent) {
 			parentor = objectToClear.parent;
 		}
 		objectToClear.parent = null;

@@ -50,7 +50,8 @@ public class CommonDeactivate : MonoBehaviour {
 	IEnumerator PhysicsDeactivate() {
 		
 		foreach (GameObject deactivateObject in deactivate) {
-			
+			if (!deactivateObject)
+				continue;
 			deactivateObject.rigidbody.isKinematic= false;
 			deactivateObject.rigidbody.AddForce(new Vector3(Random.Range(-2000, 2000), Random.Range(-2000, -1000), -1000.0f));
 			deactivateObject.rigidbody.AddTorque(new Vector3(0.0f, Random.Range(-100, 100), Random.Range(-100, 100)));
@@ -65,7 +66,8 @@ public class CommonDeactivate : MonoBehaviour {
 		yield return new WaitForSeconds(5.0f);
 		
 		foreach (GameObject deactivateObject in deactivate) {
-			deactivateObject.SetActive(false);
+			if (deactivateObject)
+				deactivateObject.SetActive(false);
 		}
 		
 	}
