@@ -69,7 +69,7 @@ public class LevelBossUShip : MonoBehaviour {
                 ba.triggerScripts[i].StartCoroutine(ba.triggerScriptsMethod);
             }
             //wait for it to end
-            yield return new WaitForSeconds(ba.animationClip.length);
+            yield return new WaitForSeconds(ba.animationClip ? ba.animationClip.length : 0f);
             //if the anim is interrupted stop the next animation from playing
             if (myHurtId != hurtId)
                 yield break;

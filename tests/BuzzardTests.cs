@@ -22,6 +22,7 @@ public class BuzzardTests : GameTest {
 		boss.AddComponent<EnemyController>();
 		LevelBossBuzzard buzzard = boss.AddComponent<LevelBossBuzzard>();
 		buzzard.fireScripts = new EnemyFire[] { Gun(boss, "left", 1), Gun(boss, "right", 100) };
+		buzzard.beamCore = new GameObject[] { Off(boss, "beamCore") };
 		Wake(level.gameObject);
 
 		Host.Run(2.9f);
@@ -34,6 +35,12 @@ public class BuzzardTests : GameTest {
 		int left = level.levelCredits % 100, right = level.levelCredits / 100;
 		Assert.InRange(left + right, 4, 6);
 		Assert.True(left > 0 && right > 0);
+		// the beam: its core on for six seconds, then off
+		buzzard.StartCoroutine("BuzzardBeamFire");
+		Host.Run(1f);
+		Assert.True(buzzard.beamCore[0].activeSelf);
+		Host.Run(6f);
+		Assert.False(buzzard.beamCore[0].activeSelf);
 		NoScriptErrors();
 	}
 

@@ -49,23 +49,24 @@ public class EnemyDeathTests : GameTest {
 	}
 
 	[Fact]
-	public void OnlyDamagePastHealthKillsHealthPointsTriggerAndExcludedKillsAreNotTallied() {
+	public void DamageDownToNoHealthKillsHitsFlashHealthPointsTriggerAndExcludedKillsAreNotTallied() {
 		Transform brute = Foe(10f);
 		EnemyController prefab = brute.GetComponent<EnemyController>();
-		prefab.excludeFromEnemyTally = true;
+		prefab.excludeFromEnemyTally = prefab.flashSecondaryMaterial = true;
+		prefab.validRenderers = new Renderer[] { Add<MeshRenderer>(brute.gameObject) };
+		prefab.validRenderers[0].sharedMaterials = new Material[2];
+		Material hit = prefab.hitMaterial = new Material(prefab.validRenderers[0].sharedMaterial);
 		prefab.healthPointTriggerEvents = new EnemyController.HealthPointTriggerEvent[] { new EnemyController.HealthPointTriggerEvent {
 			healthThreshold = 5f, triggerScripts = On(Credits(brute.gameObject, 7)) } };
 		LevelController level = Play(l => SpawnPoint(l, brute, new Vector3(60f, 0f, 400f)));
 		EnemyController enemy = Next(level, 1);
 		enemy.Damage(5f, null);
+		Assert.Same(hit, enemy.validRenderers[0].sharedMaterials[1]);
 		Host.Run(0.2f);
+		Assert.NotSame(hit, enemy.validRenderers[0].sharedMaterials[1]);
 		Assert.Equal(0, level.levelCredits);
-		// down to 0: the trigger below 5 fires, but it lives on
+		// down to 0: the trigger below 5 fires, and it dies
 		enemy.Damage(5f, null);
-		Host.Run(0.2f);
-		Assert.Equal(7, level.levelCredits);
-		Assert.True(enemy.gameObject.activeSelf);
-		enemy.Damage(1f, null);
 		Host.Run(0.2f);
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.Equal(32, level.levelCredits);
@@ -103,6 +104,12 @@ public class EnemyDeathTests : GameTest {
 		Assert.True(Global.playerShip.currentHealth < 100f);
 		Host.Run(0.2f);
 		Assert.Equal(2, Spawned("Enemies").Length);
+		// spawned again from its pool: it releases its drones and tallies as before
+		stinger = PathologicalGames.PoolManager.Pools["Enemies"].Spawn(scorpion).GetComponent<EnemyController>();
+		Host.Run(1.5f);
+		stinger.InstantKill();
+		Host.Step();
+		Assert.Equal(23, level.destroyedEnemies);
 		NoScriptErrors();
 	}
 }

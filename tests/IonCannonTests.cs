@@ -115,4 +115,19 @@ public class IonCannonTests : GameTest {
 		Assert.True(Host.RunUntil(() => !boss.cylinder.activeSelf, 1.1f));
 		NoScriptErrors();
 	}
+
+	[Fact]
+	public void ALoneCylinderWeaponFiresAgainAndAgain() {
+		LevelController level = Level();
+		EnemyIonCannonCylinderWeapon weapon = Child<EnemyIonCannonCylinderWeapon>(level.gameObject, "weapon");
+		weapon.beamAnimator = Animated(Child(weapon.gameObject, "beam"), "fire");
+		weapon.triggerScripts = On(Credits(weapon.gameObject, 1));
+		weapon.triggerScriptsMethod = "Trigger";
+		Enemy(weapon.gameObject, 10f);
+		Child<EnemyIonCannonCylinderRotator>(level.gameObject, "cylinder").attachedWeapons = new EnemyIonCannonCylinderWeapon[] { weapon };
+		Wake(level.gameObject);
+		Host.Run(12f);
+		Assert.True(level.levelCredits > 1);
+		NoScriptErrors();
+	}
 }

@@ -76,7 +76,10 @@ public class LevelEndTests : GameTest {
 			SpawnPoint(l, Enemy(8f, 100, 25), new Vector3(0f, 0f, 400f));
 			End(l, 700f);
 		});
+		Transform local = PathologicalGames.PoolManager.Pools["EnemiesLocal"].transform;
+		Assert.Same(Global.playerZone, local.parent);
 		Assert.True(Host.RunUntil(() => level.levelHasEnded, 15f));
+		Assert.True(Host.RunUntil(() => local.parent == null, 6f)); // the zone's pools are kept
 		Assert.Equal(100, level.levelScore);
 		Assert.Equal(5000, PlayerPrefs.GetInt("GRAGE_USET_LevelScores_" + FirstLevel));
 		Assert.Equal(65, PlayerPrefs.GetInt("GRAGE_USET_SavedCredits"));

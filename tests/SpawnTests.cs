@@ -116,4 +116,12 @@ public class SpawnTests : GameTest {
 		Assert.Equal(2, Spawned("Enemies").Length);
 		NoScriptErrors();
 	}
+
+	[Fact]
+	public void ASpawnedObjectThatIsNoEnemyIsNotCounted() {
+		LevelController level = Play(l => SpawnPoint(l, Host.Prefab("crate").transform, new Vector3(0f, 0f, 400f)));
+		Assert.True(Host.RunUntil(() => Spawned("Enemies").Length == 1, 5f));
+		Assert.Equal(0, level.totalEnemies);
+		NoScriptErrors();
+	}
 }

@@ -94,4 +94,20 @@ public class UShipTests : GameTest {
 		Assert.False(boss.animationMesh.isPlaying);
 		NoScriptErrors();
 	}
+
+	[Fact]
+	public void AnActionWithoutAClipIsFollowedByTheNext() {
+		LevelController level = Level();
+		boss = Child<LevelBossUShip>(level.gameObject, "uShip");
+		boss.animationMesh = Add<Animation>(boss.gameObject);
+		boss.audioController = Sound(boss.gameObject, "voice");
+		boss.leftHand = boss.rightHand = Child(boss.gameObject, "hand");
+		boss.bossActions = new LevelBossUShip.BossAction[] { Action("call", 1f, Credits(boss.gameObject, 1)) };
+		boss.bossActions[0].animationClip = null;
+		Wake(level.gameObject);
+		boss.StartCoroutine("Trigger");
+		Host.Run(0.5f);
+		Assert.True(level.levelCredits > 1);
+		NoScriptErrors();
+	}
 }

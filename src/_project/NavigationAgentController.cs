@@ -192,7 +192,7 @@ public class NavigationAgentController : MonoBehaviour {
 			if (targetAgent && state == State.ApproachTarget && !firingActive){
 				RaycastHit hit;
 				if (Physics.Linecast(transform.position+new Vector3(0,1.0f,0), targetAgent.transform.position+new Vector3(0,1.0f,0), out hit)) {
-					if (hit.collider.name==targetAgent.transform.name) {
+					if (hit.collider.gameObject==targetAgent.gameObject) {
 						firingActive = true;
 						foreach (AudioController source in audioFire) {
 							source.Play();

@@ -25,7 +25,7 @@ public class StateTargetApproach : MonoBehaviour {
 			searchPoints[a] = controller.targetAgent.transform.position + new Vector3(Random.Range(-maxApproachDistance/2.0f, maxApproachDistance/2.0f),0,Random.Range(-maxApproachDistance/2.0f, maxApproachDistance/2.0f)) + (transform.position-controller.targetAgent.transform.position)*0.2f;
 			RaycastHit hit;
 			if (Physics.Linecast(searchPoints[a]+new Vector3(0,3.0f,0), controller.targetAgent.transform.position+new Vector3(0,3.0f,0), out hit)) {
-				if (hit.collider.name==controller.targetAgent.name) {
+				if (hit.collider.gameObject==controller.targetAgent.gameObject) {
 					System.Array.Resize(ref visiblePoints, visiblePoints.Length+1);
 					visiblePoints[visiblePoints.Length-1] = searchPoints[a];
 				}

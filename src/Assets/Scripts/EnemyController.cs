@@ -201,9 +201,12 @@ public class EnemyController : MonoBehaviour {
 		
 		if(flashSecondaryMaterial) {
 			Debug.Log("Hitting");
-			Material gm = validRenderers[0].materials[1];
-			validRenderers[0].sharedMaterials[1] = hitMaterial;
+			Material[] gm = validRenderers[0].sharedMaterials;
+			Material[] hitMaterials = validRenderers[0].sharedMaterials;
+			hitMaterials[1] = hitMaterial;
+			validRenderers[0].sharedMaterials = hitMaterials;
 			yield return new WaitForSeconds(0.1f);
+			if(gm[1] != hitMaterial) validRenderers[0].sharedMaterials = gm;
 		}
 		else {
 			float t = 0;
@@ -299,7 +302,7 @@ public class EnemyController : MonoBehaviour {
 			if(useVelocityMods) {
 				TranslateEnemy();
 			}
-			if(currentHealth < 0) {
+			if(currentHealth <= 0) {
 				EndLife();
 			}
 		}

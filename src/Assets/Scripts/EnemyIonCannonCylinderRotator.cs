@@ -48,6 +48,8 @@ public class EnemyIonCannonCylinderRotator : MonoBehaviour {
 				if(cw != null && cw.controller.currentHealth > 0 && cw != lastWeapon)
 					validWeapons.Add(cw);
 			}
+			if(validWeapons.Count == 0 && lastWeapon != null && lastWeapon.controller.currentHealth > 0)
+				validWeapons.Add(lastWeapon);
 			
 			if(validWeapons.Count == 0) break;
 			

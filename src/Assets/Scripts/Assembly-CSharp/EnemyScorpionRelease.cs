@@ -53,6 +53,7 @@ public class EnemyScorpionRelease : MonoBehaviour {
 	}
 	
 	void OnEnable () {
+		killTally = 12;
 		for (int i = 0; i < releasePoints.Length; i++) {
 			if (!releasePoints[i].activeSelf) {
 				releasePoints[i].SetActive(true);

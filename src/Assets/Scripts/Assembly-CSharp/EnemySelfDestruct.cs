@@ -13,7 +13,7 @@ public class EnemySelfDestruct : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		if ((transform.position - cachedPlayer.position).sqrMagnitude < explodeDistance * 5f) {
+		if ((transform.position - cachedPlayer.position).sqrMagnitude < explodeDistance * explodeDistance) {
 			Global.playerShip.DamageShip(damage);
 			
 			GetComponent<EnemyController>().InstantKill();

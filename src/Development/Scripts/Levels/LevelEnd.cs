@@ -79,7 +79,7 @@ public class LevelEnd : MonoBehaviour
 		yield return new WaitForSeconds(2);
 		
 		// Detach pooled objects from the current zone so they dont get destroyed
-		foreach(Component child in Global.playerZone.transform.GetComponentsInChildren(typeof(GameObject), true))
+		foreach(Component child in Global.playerZone.transform.GetComponentsInChildren(typeof(Transform), true))
 		{
 			if ( child.GetComponent<PoolParentToZone>() )
 			{

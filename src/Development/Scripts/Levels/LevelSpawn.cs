@@ -167,11 +167,11 @@ public class LevelSpawn : MonoBehaviour
 		{
 			EnemyController tController = sEnemy.GetComponentInChildren<EnemyController>();
 			if (enemyComboId != 0 && tController) tController.comboId = enemyComboId;
-			Global.levelController.totalEnemies++;
-			tController.AddToTotalKills = true;
 			
 			if (tController)
 			{
+				Global.levelController.totalEnemies++;
+				tController.AddToTotalKills = true;
 				tController.Spawn();
 			}
 			

@@ -11,6 +11,7 @@ public class LevelChangeMusic : MonoBehaviour {
             Global.currentMusic.FadeVolumeDown(transitionTime);
         }
         yield return new WaitForSeconds(transitionTime + 0.5f);
+        if(!Global.currentMusic) yield break;
         Debug.Log("PLAYING MUSIC");
         //fade back in
         Global.currentMusic.SetVolume();

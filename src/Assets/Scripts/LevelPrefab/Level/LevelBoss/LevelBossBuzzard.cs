@@ -30,6 +30,10 @@ public class LevelBossBuzzard : MonoBehaviour {
 
 		yield return new WaitForSeconds(6f);
 
+		for(int i = 0; i < beamCore.Length; i++) {
+			beamCore[i].SetActive(false);
+		}
+
 		specialActionActive = false;
 	}
 
