@@ -57,9 +57,13 @@ public class WeaponTests : GameTest {
 		track.projectileBase = Child<SphereCollider>(swift.gameObject, "base").transform;
 		track.projectileBase.tag = "ProjectilePlayer";
 		track.projectileBase.collider.isTrigger = true;
+		track.lookForward = true;
 		Transform weapon = Weapon("Seeker", swift, 0.5f);
 		weapon.GetComponent<WeaponFireProjectile>().swiftProjectile = true;
 		FlyArmed(weapon, 10f, new Vector3(80f, 0f, 400f));
+		Host.Run(0.2f);
+		foreach (ProjectileController live in System.Array.FindAll(Projectiles(), p => p.gameObject.activeSelf))
+			Assert.True(live.GetComponent<ProjectileSwiftTrack>().projectileBase.forward.z > 0.5f, "faces along its path");
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 100, 3f));
 		NoScriptErrors();
 	}
@@ -93,6 +97,32 @@ public class WeaponTests : GameTest {
 	}
 
 	[Fact]
+	public void WeaponsSwitchedOffAndOnAgainKeepTheirFireRate() {
+		Transform shot = Projectile(4f);
+		shot.GetComponent<ProjectileController>().projectileLifespan = 9f;
+		GameObject railgun = Host.Prefab("Railgun", typeof(InventoryController), typeof(WeaponFireRaytrace));
+		WeaponFireRaytrace fire = railgun.GetComponent<WeaponFireRaytrace>();
+		fire.fireRate = 1f;
+		fire.audioFire = Sound(railgun, "audioFire");
+		fire.beams = new ProjectileHitscanController[] { Child<ProjectileHitscanController>(railgun, "beam") };
+		railgun.GetComponent<WeaponController>().fireScripts = On(fire);
+		GlobalWith(new Transform[] { Weapon("Slow", shot, 1f) }, railgun.transform);
+		VehicleShipController ship = ArmedAtRest();
+		EnemyController target = Enemy(At(Global.levelController.gameObject, ship.transform.position.x, ship.transform.position.z + 50f), 100f);
+		Add<SphereCollider>(target.gameObject).gameObject.layer = 11;
+		target.ignoreHits = true; // the beams hit it, the projectiles fly through
+		Host.Run(0.5f);
+		int shots = Spawned("Projectiles").Length;
+		float health = target.currentHealth;
+		ship.DisableWeaponFiringLoopNoShield();
+		ship.ActivateWeaponFiringLoop();
+		Host.Run(1.9f); // a shot as they come on and one a second later, from each
+		Assert.Equal(shots + 2, Spawned("Projectiles").Length);
+		Assert.Equal(health - 1f, target.currentHealth);
+		NoScriptErrors();
+	}
+
+	[Fact]
 	public void AZapChainDamagesTheEnemiesChainedToTheOneHit() {
 		Transform zapper = Projectile(4f);
 		zapper.GetComponent<ProjectileController>().despawnOnExit = false; // stays live while the zap walks the chain
@@ -104,6 +134,34 @@ public class WeaponTests : GameTest {
 		FlyArmed(Weapon("Zapper", zapper, 0.5f), 4f,
 			new Vector3(60f, 0f, 400f), new Vector3(-60f, 0f, 410f), new Vector3(0f, 0f, 420f));
 		Assert.True(Host.RunUntil(() => Global.levelController.levelScore == 300, 3f));
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void AZapChainFromItsOriginZapsItsOneEnemy() {
+		ArmedAtRest();
+		EnemyController foe = Global.lastEnemySpawn = Enemy(At(Global.levelController.gameObject, 0f, Zone + 100f), 100f);
+		float health = foe.currentHealth;
+		ProjectileTriggerZapChain zap = At<ProjectileTriggerZapChain>(Global.levelController, 0f, Zone);
+		zap.zapFromOrigin = true;
+		zap.childLineRenderer = Add<LineRenderer>(zap.gameObject);
+		Host.Run(0.1f);
+		Assert.True(foe.currentHealth < health);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void AProjectileLeftLiveAfterItsLifespanSpawnsItsEndEffectsOnce() {
+		Transform shot = Projectile(4f);
+		ProjectileController projectile = shot.GetComponent<ProjectileController>();
+		projectile.projectileLifespan = 0.5f;
+		projectile.despawnOnExit = false;
+		projectile.alwaysSpawnEndEffects = true;
+		projectile.spawnOnDeath = new Transform[] { Host.Prefab("endFx").transform };
+		GlobalWith(new Transform[] { Weapon("Flare", shot, 20f) });
+		ArmedAtRest();
+		Host.Run(1f);
+		Assert.Single(Spawned("Effects"));
 		NoScriptErrors();
 	}
 

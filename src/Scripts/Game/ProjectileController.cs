@@ -118,7 +118,7 @@ public class ProjectileController : MonoBehaviour {
 	}
 	
 	private void CheckExit() {
-		if(usedLifespan > projectileLifespan) {
+		if(isAlive && usedLifespan > projectileLifespan) {
 			isAlive = false;
 			SpawnEndEffects (false);
 			DespawnOnExit ();
@@ -131,7 +131,7 @@ public class ProjectileController : MonoBehaviour {
 				rigidbody.velocity = Vector3.zero;
 				rigidbody.angularVelocity = Vector3.zero;
 			}
-			PoolManager.Pools["Projectiles"].Despawn(transform);
+			PoolManager.Pools[attachedPool].Despawn(transform);
 			return true;
 		}
 		return false;
@@ -165,7 +165,7 @@ public class ProjectileController : MonoBehaviour {
 	}
 
 	public void Rebound() {
-		SetCoordinates(transform.position, transform.eulerAngles.x + 180f + Random.Range(-20,20));
+		SetCoordinates(transform.position, transform.eulerAngles.y + 180f + Random.Range(-20,20));
 		AddSpeedForce();
 	}
 

@@ -63,7 +63,7 @@ public class ProjectileSwiftTrack : MonoBehaviour {
 		Vector3 relPos = pos - transform.position;
 		projectileBase.localPosition = relPos;
 		if(lookForward) {
-			projectileBase.LookAt(relPos + spline.GetDirection(progress));
+			projectileBase.LookAt(pos + spline.GetDirection(progress));
 		}
 	}
 }

@@ -31,6 +31,7 @@ public class WeaponFireProjectile : MonoBehaviour {
 	public AudioController audioExtremeFire;
 	
 	private bool firingActivated;
+	private int firingLoop;
 
 	public bool useProjectileCache = true;
 
@@ -117,7 +118,8 @@ public class WeaponFireProjectile : MonoBehaviour {
 	}
 	
 	IEnumerator StartFiringLoop() {
-		while(firingActivated) {
+		int loop = ++firingLoop;
+		while(firingActivated && loop == firingLoop) {
 			foreach (var spawn in spawnSpots) {
 				if (spawn.projectile != null) {
 					ShootProjectile(spawn.projectile, useProjectileCache, spawn);

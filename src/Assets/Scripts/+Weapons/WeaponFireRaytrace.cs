@@ -12,6 +12,7 @@ public class WeaponFireRaytrace : MonoBehaviour {
 	public AudioController audioFire;
 
 	private bool firingActivated;
+	private int firingLoop;
 
 	// gun comparison functions
 
@@ -26,7 +27,8 @@ public class WeaponFireRaytrace : MonoBehaviour {
 	}
 
 	IEnumerator StartFiringLoop() {
-		while(firingActivated) {
+		int loop = ++firingLoop;
+		while(firingActivated && loop == firingLoop) {
 			for (var i = 0; i < beams.Length; i++) {
 				beams[i].StartCoroutine(beams[i].ActivateHitscan(i, gameObject));
 				yield return new WaitForSeconds(delayBetweenSpawnSpots);

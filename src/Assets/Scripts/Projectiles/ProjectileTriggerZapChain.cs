@@ -84,7 +84,7 @@ public class ProjectileTriggerZapChain : MonoBehaviour
         childLineRenderer.SetVertexCount(zapCount + zapOffset);
         ResetChain(ec, childLineRenderer);
         
-        for(int i = zapOffset; i < zapCount; i++)
+        for(int i = 0; i < zapCount; i++)
         {
             if(ec.transform.position.z > Global.playerZone.position.z) // Don't target dead enemies.
             {
@@ -108,7 +108,7 @@ public class ProjectileTriggerZapChain : MonoBehaviour
         parentLineRenderer.SetVertexCount(zapCount + zapOffset);
         ResetChain(ec, parentLineRenderer);
         
-        for(int i = zapOffset; i < zapCount; i++)
+        for(int i = 0; i < zapCount; i++)
         {
             if(ec.transform.position.z > Global.playerZone.position.z) // Don't target dead enemies.
             {

@@ -503,8 +503,10 @@ public class VehicleShipController : MonoBehaviour {
 
 	// test fire system
 	void SetWeaponTestFire (bool setTo) {
-		weapons.primaryWeapon.SetWeaponTestFireActivated(setTo);
-		weapons.supportWeapon.SetWeaponTestFireActivated(setTo);
+		if (weapons.primaryWeapon)
+			weapons.primaryWeapon.SetWeaponTestFireActivated(setTo);
+		if (weapons.supportWeapon)
+			weapons.supportWeapon.SetWeaponTestFireActivated(setTo);
 
 		if (weapons.secondaryWeapon)
 			weapons.secondaryWeapon.testFire = setTo;
