@@ -74,4 +74,58 @@ public class EnemyFireTests : GameTest {
 		Assert.Equal(new string[] { "-5@170", "0@190", "-5@170", "0@190", "0@148", "0@205", "0@263" }, seen);
 		NoScriptErrors();
 	}
+
+	[Fact]
+	public void AnInterpolatedFirerFiresAgainAfterAStopAndAfterBeingSwitchedOffMidVolley() {
+		ArmedAtRest();
+		CommonFireProjectileInterped sweep = At<CommonFireProjectileInterped>(Global.levelController, 0f, Zone + 300f);
+		sweep.spawns = new CommonFireProjectileInterped.ProjectileSpawn[] { new CommonFireProjectileInterped.ProjectileSpawn { projectile = Bullet(0f) } };
+		sweep.Stop();
+		sweep.StartCoroutine("Fire");
+		Host.Run(0.5f);
+		int fired = Spawned("ProjectilesEnemy").Length;
+		Assert.True(fired > 0);
+		sweep.gameObject.SetActive(false);
+		sweep.gameObject.SetActive(true);
+		sweep.StartCoroutine("Fire");
+		Host.Run(0.5f);
+		Assert.True(Spawned("ProjectilesEnemy").Length > fired);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void AGlideSpaceTrackerThatReachesTheShipHurtsItOnce() {
+		VehicleShipController ship = ArmedAtRest();
+		Transform bullet = Bullet(1f);
+		ProjectileEnemyController tracker = bullet.GetComponent<ProjectileEnemyController>();
+		tracker.trackGlideSpaceVector = true;
+		tracker.trackAmount = 1f;
+		tracker.despawnDelayTime = 0.5f;
+		Global.playerGlideSpaceVector = ship.transform.position + new Vector3(0f, 0f, 30f);
+		tracker = PathologicalGames.PoolManager.Pools["ProjectilesEnemy"].Spawn(bullet).GetComponent<ProjectileEnemyController>();
+		tracker.Fire(Global.playerGlideSpaceVector, 0f, null);
+		Assert.True(Host.RunUntil(() => ship.currentHealth < 100f, 0.2f));
+		float health = ship.currentHealth;
+		Host.Run(0.4f);
+		Assert.Equal(health, ship.currentHealth);
+		NoScriptErrors();
+	}
+
+	[Fact]
+	public void ABulletOfADeadSenderEndsOnceThroughItsDespawnDelay() {
+		ArmedAtRest();
+		Transform bullet = Bullet(100f);
+		ProjectileEnemyController shot = bullet.GetComponent<ProjectileEnemyController>();
+		shot.maxDistance = 10f;
+		shot.despawnDelayTime = 0.5f;
+		shot.deathEffect = Host.Prefab("burst").transform;
+		EnemyController dead = Off(Global.levelController.gameObject, "dead").AddComponent<EnemyController>();
+		shot = PathologicalGames.PoolManager.Pools["ProjectilesEnemy"].Spawn(bullet).GetComponent<ProjectileEnemyController>();
+		shot.Fire(new Vector3(0f, 0f, Zone + 300f), 0f, dead);
+		Host.Run(0.2f);
+		int bursts = Spawned("Effects").Length;
+		Host.Run(0.2f);
+		Assert.Equal(bursts, Spawned("Effects").Length);
+		NoScriptErrors();
+	}
 }

@@ -208,6 +208,7 @@ public class ProjectileEnemyController : MonoBehaviour {
 				} else if(gameObject.activeSelf && currentController && !isActive && !currentController.enemyActive) {
 						PlayDeathEffects();
 						PoolManager.Pools["ProjectilesEnemy"].Despawn(cachedTransform, despawnDelayTime);
+						currentController = null;
 				}
 			}
 
@@ -236,6 +237,7 @@ public class ProjectileEnemyController : MonoBehaviour {
 
 			private void DetectCollisionFromGlideSpace(Vector3 transformVector, Vector3 playerVector) {
 				if((transformVector-playerVector).sqrMagnitude < 3500f){ 
+					isActive = false;
 					Global.playerShip.DamageShip(damage);
 					PlayDeathEffects();
 					PoolManager.Pools["ProjectilesEnemy"].Despawn(transform, despawnDelayTime);

@@ -34,6 +34,7 @@ public class CommonFireProjectileInterped : MonoBehaviour {
 	}
 	 
 	private void OnEnable() {
+		firing = false;
 		if (fireOnStart)
 			StartCoroutine(Trigger());
 	}
@@ -49,6 +50,7 @@ public class CommonFireProjectileInterped : MonoBehaviour {
 	public IEnumerator Trigger() {
 		
 		if (!firing) {
+			stopCalled = false;
 			
 			if (startDelay != 0.0f)
 				yield return new WaitForSeconds(startDelay);
