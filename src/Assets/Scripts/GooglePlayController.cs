@@ -42,7 +42,7 @@ public class GooglePlayController : MonoBehaviour {
 
 	public void RevealLeaderboard(int inputScore, string leaderboardId) {
 		currentLog = "Posting score";
-		long scoreToPost = (long)inputScore;
+		long scoreToPost = inputScore;
 		Social.ReportScore(scoreToPost, leaderboardId, (bool success) => {
 			if (success) {
 				currentLog = "Successfully posted score";	

@@ -39,7 +39,7 @@ public class ProjectileSwiftTrack : MonoBehaviour {
 		spline.SetControlPoint(0, origin);
 		spline.SetControlPoint(spline.points.Length-1, newEndPos - transform.position);
 		for(int i = 1; i < spline.points.Length-1; i++) {
-			float percentage = (float)i / (float)spline.points.Length;
+			float percentage = (float)i / spline.points.Length;
 			Vector3 splinePoints = (newEndPos - transform.position);
 			Vector3 newPoints = new Vector3(Mathf.Lerp(origin.x + randomizedVectors.x, splinePoints.x, percentage),
 											Mathf.Lerp(origin.y + randomizedVectors.y, splinePoints.y, percentage), 

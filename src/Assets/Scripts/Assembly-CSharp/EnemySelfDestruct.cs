@@ -9,7 +9,7 @@ public class EnemySelfDestruct : MonoBehaviour {
 	public float explodeDistance = 10f;
 	
 	void Awake () {
-		cachedPlayer = (Transform)Global.playerShip.transform;
+		cachedPlayer = Global.playerShip.transform;
 	}
 	
 	void FixedUpdate () {

@@ -92,7 +92,7 @@ public class LevelSpawnMulti : MonoBehaviour {
 
 			Vector3 newPos = new Vector3(transform.position.x + Random.Range(-spawnXRandOffset, spawnXRandOffset), transform.position.y, Global.playerZone.position.z + triggerOffset);
 			spawnPos = newPos;
-			Transform newSpawn = PoolManager.Pools[pool].Spawn(spawnObject, spawnPos, cachedTransform.rotation)as Transform;
+			Transform newSpawn = PoolManager.Pools[pool].Spawn(spawnObject, spawnPos, cachedTransform.rotation);
 
 			if(newSpawn != null) {
 				EnemyController controller = newSpawn.GetComponentInChildren<EnemyController>();

@@ -210,7 +210,7 @@ public class MenuIntermissionController : MonoBehaviour
         weaponStatsWindow = RevealWeaponStatsSimple();
         Transform newWindow = RevealMenuWindow();
 
-        HudWindowMenuGenerate wgen = ((Transform)newWindow).GetComponent<HudWindowMenuGenerate>();
+        HudWindowMenuGenerate wgen = newWindow.GetComponent<HudWindowMenuGenerate>();
         wgen.Configure("Skins", "SKIN_MAIN", this, "PurchaseSkin");
 
         while (newWindow)

@@ -38,8 +38,8 @@ public class CommonAnimate : MonoBehaviour {
 		cachedTransform = transform;
 
 		for (int i = 0; i < animationMeshes.Length; i++) {
-			if (!string.IsNullOrEmpty(animationClip) && animationMeshes[i] && animationMeshes[i] && ((Animation)animationMeshes[i]).animation[animationClip] && ((Animation)animationMeshes[i]).animation[animationClip].speed != speed)
-				((Animation)animationMeshes[i]).animation[animationClip].speed = speed;
+			if (!string.IsNullOrEmpty(animationClip) && animationMeshes[i] && animationMeshes[i] && animationMeshes[i].animation[animationClip] && animationMeshes[i].animation[animationClip].speed != speed)
+				animationMeshes[i].animation[animationClip].speed = speed;
 		
 		}
 	}

@@ -16,7 +16,7 @@ public class LevelBossBuzzardBeam : MonoBehaviour {
 	}
 	
 	void Update() {
-		if (Physics.Linecast (transform.position, Global.playerGlideSpaceVector, out hit, (int)ignoreCollisions)) {
+		if (Physics.Linecast (transform.position, Global.playerGlideSpaceVector, out hit, ignoreCollisions)) {
 			lineRenderer.SetPosition(0, transform.position);
 			lineRenderer.SetPosition(1, hit.point);
 
