@@ -170,8 +170,7 @@ public class EnemyController : MonoBehaviour {
 			ProjectileController projectile = collider.GetComponent<ProjectileController>();
 			if(!projectile) projectile = collider.transform.parent.GetComponent<ProjectileController>();
 			if(projectile && projectile.usedLifespan > 0.05f || projectile && collider.tag == "Drone") {
-				bool a = Damage(projectile.damage, collider.gameObject);
-				if(a) {
+				if(Damage(projectile.damage, collider.gameObject)) {
 					projectile.TriggerEnemyHitScripts(this);
 					projectile.EndLife();
 				}

@@ -54,8 +54,7 @@ public class GameMasterObjectLookup : MonoBehaviour
 				return ShipSkins;
 		}
 		
-		Transform[] EmptyTrans;
-		return EmptyTrans = new Transform[0];
+		return new Transform[0];
 	}
 	
     public Transform FindWeaponFromString(string Weapon)

@@ -14,9 +14,7 @@ public class CommonTrailManage : MonoBehaviour
 	
 	void Awake()
 	{
-		TrailRenderer[] tmpTrailRenderers  = GetComponents<TrailRenderer>();
-		
-		trailRenderers = tmpTrailRenderers;
+		trailRenderers = GetComponents<TrailRenderer>();
 	}
 	
 	void OnEnable()

@@ -79,7 +79,6 @@ public class ProjectileTriggerZapChain : MonoBehaviour
 	
 	private IEnumerator WalkChildChain(EnemyController ec)
 	{
-		EnemyController origin = ec;
 		childLineRenderer.enabled = true;
         childLineRenderer.SetVertexCount(zapCount + zapOffset);
         ResetChain(ec, childLineRenderer);
@@ -103,7 +102,6 @@ public class ProjectileTriggerZapChain : MonoBehaviour
 
 	private IEnumerator WalkParentChain(EnemyController ec)
 	{
-		EnemyController origin = ec;
 		parentLineRenderer.enabled = true;
         parentLineRenderer.SetVertexCount(zapCount + zapOffset);
         ResetChain(ec, parentLineRenderer);

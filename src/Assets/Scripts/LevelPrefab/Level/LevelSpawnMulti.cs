@@ -90,8 +90,7 @@ public class LevelSpawnMulti : MonoBehaviour {
 
 		for(int i = 0; i < spawnCount; i++){
 
-			Vector3 newPos = new Vector3(transform.position.x + Random.Range(-spawnXRandOffset, spawnXRandOffset), transform.position.y, Global.playerZone.position.z + triggerOffset);
-			spawnPos = newPos;
+			spawnPos = new Vector3(transform.position.x + Random.Range(-spawnXRandOffset, spawnXRandOffset), transform.position.y, Global.playerZone.position.z + triggerOffset);
 			Transform newSpawn = PoolManager.Pools[pool].Spawn(spawnObject, spawnPos, cachedTransform.rotation);
 
 			if(newSpawn != null) {

@@ -657,10 +657,7 @@ public class VehicleShipController : MonoBehaviour {
 			}
 			
 			if (glideCamera) {
-				Vector3 newPos;
-				newPos = glideCamera.ScreenToWorldPoint(screenPos);
-				
-				Global.playerGlideSpaceVector = newPos;
+				Global.playerGlideSpaceVector = glideCamera.ScreenToWorldPoint(screenPos);
 			}
 		}
 	}
