@@ -235,14 +235,14 @@ public class EnemyController : MonoBehaviour {
 	
 	public SphereCollider checkSphereColliderBeforeDamage;
 	
-	public bool Damage (float damageArguments, GameObject sender) {
+	public bool Damage (float damageAmount, GameObject sender) {
 		
 		if(DoDamage()) {
 			if(enemyActive && delayTakeDamage == 0 || enemyActive && Time.time - triggerTime > delayTakeDamage) {
 				
 				if(Global.cameraAttach) Global.cameraAttach.enemyHitSource.volume = 1 * (Global.settingsSoundVolume/100f);
 				
-				currentHealth -= damageArguments;
+				currentHealth -= damageAmount;
 				
 				if(currentHealth > 0) StartCoroutine(FlashShields());
 				

@@ -6,7 +6,7 @@ public class CommonRotate : MonoBehaviour
 	public Vector3 rotationVector;
 	public bool setRandom;
 	
-	bool enabled;
+	bool rotating;
 	bool process = true;
 	Vector3 randomRotation;
 	
@@ -23,9 +23,9 @@ public class CommonRotate : MonoBehaviour
 			SetRandom();
 		}
 		
-		if(!enabled)
+		if(!rotating)
 		{
-			enabled = true;
+			rotating = true;
 		}
 	}
 
@@ -45,7 +45,7 @@ public class CommonRotate : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if(enabled && process)
+		if(rotating && process)
 		{
 			if(!setRandom)
 			{
@@ -60,15 +60,15 @@ public class CommonRotate : MonoBehaviour
 	
 	public void Trigger()
 	{
-		if(!enabled)
+		if(!rotating)
 		{
-			enabled = true;
+			rotating = true;
 		}
 	}
 	
 	public void Stop()
 	{
-		enabled = false;	
+		rotating = false;	
 	}
 
 }

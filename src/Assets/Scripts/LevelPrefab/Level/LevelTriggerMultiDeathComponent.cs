@@ -13,16 +13,16 @@ public class LevelTriggerMultiDeathComponent : MonoBehaviour {
 	}
 
 	public void Trigger() {
-		bool allDead = false;
+		bool anyAlive = false;
 
 		foreach(GameObject go in otherComponents) {
 			if(go.activeSelf ) {
-				allDead = true;
+				anyAlive = true;
 				break;
 			}
 		}
 
-		if(!allDead) {
+		if(!anyAlive) {
 			foreach(MonoBehaviour g in triggerScripts) {
 				g.StartCoroutine(triggerScriptsMethod);
 			}

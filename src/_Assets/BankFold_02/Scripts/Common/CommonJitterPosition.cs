@@ -46,10 +46,10 @@ public class CommonJitterPosition : MonoBehaviour {
 		
 		float t = 0;
 		
-		Vector3 startrot = transform.position;	
+		Vector3 startPos = transform.position;	
 			while (t < 1f) {
 				
-				transform.position = new Vector3(Mathf.LerpAngle(startrot.x, target.x, t), Mathf.LerpAngle(startrot.y, target.y, t), Mathf.LerpAngle(startrot.z, target.z, t));
+				transform.position = new Vector3(Mathf.LerpAngle(startPos.x, target.x, t), Mathf.LerpAngle(startPos.y, target.y, t), Mathf.LerpAngle(startPos.z, target.z, t));
 				
 				t += Time.deltaTime / fequency;
 							
