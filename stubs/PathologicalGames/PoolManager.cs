@@ -105,14 +105,8 @@ namespace PathologicalGames
 			public int serial;   // bumped on every spawn, so a delayed despawn only hits the spawn it was meant for
 		}
 
-		class RefComparer : IEqualityComparer<Transform>
-		{
-			public bool Equals(Transform a, Transform b) { return object.ReferenceEquals(a, b); }
-			public int GetHashCode(Transform t) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(t); }
-		}
-
 		readonly List<PrefabPool> prefabPools = new List<PrefabPool>();
-		readonly Dictionary<Transform, Item> items = new Dictionary<Transform, Item>(new RefComparer());
+		readonly Dictionary<Transform, Item> items = new Dictionary<Transform, Item>(ReferenceEqualityComparer.Instance);
 		int serialCounter;
 
 		void Awake()
